@@ -1,0 +1,130 @@
+using UnityEngine;
+
+public class ConfirmSortButton:ButtonAction
+{
+	public enum ORDER_STATE{
+		ASC=0,
+		DESC,
+	}
+	
+	public enum SORT_STATE{
+		DISABLE=0,
+		OFF,
+		ON,
+	}
+
+	[SerializeField]
+	private	ConfirmSort	_parent_confirm;
+	[SerializeField]
+	private	GameObject[] _obj_state;
+	[SerializeField]
+	private	GameObject[] _obj_order;
+	
+	private	SORT_STATE	_sort_state;
+	public SORT_STATE sort_state{
+		get{return _sort_state;}
+	}
+
+	[SerializeField]
+	private	StdChara.SORT	_sort_asc = StdChara.SORT.NONE;
+	[SerializeField]
+	private	StdChara.SORT	_sort_desc = StdChara.SORT.NONE;
+	
+	private	ORDER_STATE	_order_state = ORDER_STATE.DESC;
+	public ORDER_STATE order_state{
+		get{return _order_state;}
+	}
+	
+	public void SetSort(StdChara.SORT a_sort_asc,StdChara.SORT a_sort_desc)
+	{
+		_sort_asc = a_sort_asc;
+		_sort_desc = a_sort_desc;
+	}
+	
+	public StdChara.SORT GetSort()
+	{
+		if(_order_state == ORDER_STATE.ASC){
+			return _sort_asc;
+		}
+		return _sort_desc;
+	}
+	
+	public StdChara.SORT	GetSortAsc()
+	{
+		return _sort_asc;
+	}
+	
+	public StdChara.SORT	GetSortDesc()
+	{
+		return _sort_desc;
+	}
+	
+	public void UpdateSortState()
+	{
+		if(_sort_state==SORT_STATE.DISABLE){
+			return;
+		}
+		if(_sort_state == SORT_STATE.ON){
+			if(_order_state == ORDER_STATE.DESC){
+				SetSortState(SORT_STATE.ON,ORDER_STATE.ASC);
+			}else{
+				SetSortState(SORT_STATE.ON,ORDER_STATE.DESC);
+			}
+		}else{
+			SetSortState(SORT_STATE.ON);
+		}
+	}
+
+	public void SetSortState(SORT_STATE a_sort_state,ORDER_STATE a_order_state = ORDER_STATE.DESC)
+	{
+		_sort_state = a_sort_state;
+		_order_state = a_order_state;
+		
+		if(_sort_state!=SORT_STATE.DISABLE){
+			_invalid_flg = false;
+			_obj_state[0].SetActive(false);
+			_obj_state[1].SetActive(_sort_state==SORT_STATE.OFF);
+			_obj_state[2].SetActive(_sort_state==SORT_STATE.ON);
+			
+			if(_sort_state == SORT_STATE.ON){
+				_obj_order[0].SetActive(_order_state==ORDER_STATE.ASC);
+				_obj_order[1].SetActive(_order_state==ORDER_STATE.DESC);
+			}else{
+				_obj_order[0].SetActive(false);
+				_obj_order[1].SetActive(false);
+			}
+		}else{
+			_invalid_flg = true;
+			_obj_state[0].SetActive(true);
+			_obj_state[1].SetActive(false);
+			_obj_state[2].SetActive(false);
+			_obj_order[0].SetActive(false);
+			_obj_order[1].SetActive(false);
+		}
+	}
+	
+	
+	//-------------------------------------------------------------------
+	public override void Action()
+	{
+		base.Action();
+		UpdateSortState();
+		_parent_confirm.SetSort(GetSort());
+	}
+	
+	//============================================================
+	private void Awake()
+	{
+		base.Awake();
+	}
+
+	private void Start () 
+	{
+		base.Start();
+	}
+	
+	private void Update () 
+	{
+		base.Update();
+	}
+}

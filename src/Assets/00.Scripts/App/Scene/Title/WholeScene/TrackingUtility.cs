@@ -1,0 +1,10 @@
+public class TrackingUtility
+{
+  public static void TrackInit()
+  {
+  }
+  
+  public static void TrackEvent( string actionName )
+  {
+  }
+}

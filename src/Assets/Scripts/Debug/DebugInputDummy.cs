@@ -1,0 +1,5 @@
+using UnityEngine;
+using DebugCom;
+
+public class DebugInputDummy : DebugInputBase {
+}

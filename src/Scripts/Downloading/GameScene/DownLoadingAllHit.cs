@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Downloading {
+public class DownLoadingAllHit : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
+}

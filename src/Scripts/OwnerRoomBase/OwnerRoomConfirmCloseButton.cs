@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace OwnerRoom
+{
+	public class OwnerRoomConfirmCloseButton : ButtonAction
+	{
+		public override void Action (){
+			base.Action ();
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace Shop{
+	public class ConfirmExchange : ConfirmBase {
+	}
+}
