@@ -5,15 +5,9 @@ using UnityEngine;
 
 using System;
 using GameLib;
-using MessageData;
 
-using SolsaTra.PlayerSetting;
 using GameData;
 
-using SolsaTra.Utility;
-using SolsaTra.HttpClient;
-using GameDB.Login;
-using PartlyData;
 
 namespace Title
 {

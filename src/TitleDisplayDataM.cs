@@ -1,4 +1,3 @@
-using GameDB;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -351,3 +351,9 @@ namespace UnityEngine.UI
 		public Sprite sprite { get; set; }
 	}
 }
+
+namespace UnityEngine.Networking
+{
+	/// <summary>The namespace src imports (CrashReport); nothing of it is called.</summary>
+	public class UnityWebRequest { }
+}

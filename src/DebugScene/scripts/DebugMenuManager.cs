@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameDataLocal;
 
 public class DebugMenuManager : ButtonAction
 {

@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using LitJson;
-using FieldImageEffectSystem;
 using GameLib;
-using TextUtil = GameLib.TextUtil;
-using StdChara = GameLib.StdChara;
 using League;
-using AssetBundles;
 
 namespace LeagueGame2
 {

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameLib;
-using StdChara;
+using static GameLib.StdChara;
 using League;
 
 namespace League2Result

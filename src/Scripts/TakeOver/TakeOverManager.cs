@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using GameLib;
-using StdChara;
+using static GameLib.StdChara;
 using TakeOver;
 
 // 引き継ぎキー　共通クラス

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameLib;
-using StdChara;
+using static GameLib.StdChara;
 
 namespace Team
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using StdChara;
+using static GameLib.StdChara;
 using System.Collections.Generic;
 
 namespace Team

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using StdChara;
+using static GameLib.StdChara;
 
 namespace Chara {
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using GameLib;
-using GameParts2;
 using Team;
 namespace Expedition {
 	//*****************************************************************

@@ -1,4 +1,3 @@
-using GameDataDefine;
 using UnityEngine;
 
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using GameLib;
-using GameLib.Utility;
 using UnityEngine.UI;
 
 namespace Chara

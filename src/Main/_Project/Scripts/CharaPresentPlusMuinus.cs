@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Runtime.CompilerServices;
 using GameLib;
-using GameLib.Utility;
 
 public class CharaPresentPlusMuinus : MonoBehaviour, PlusMinusBehaviour2.IEventCallback {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using vp_Utility;
 
 /// <summary>
 /// Lobi録画確認ウィンドウの管理

@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 using GameLib;
 using Team;
-using StdChara;
+using static GameLib.StdChara;
 
 namespace League2Select
 {

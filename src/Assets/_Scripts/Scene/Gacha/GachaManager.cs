@@ -4,11 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using GameLib;
-using Network;
-using SecurityKey;
 
 using LitJson;
-using MenuPartsDesign;
 
 namespace Gacha
 {

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using GameLib;
-using StdChara;
-using ObjectIcon;
+using static GameLib.StdChara;
+using static ObjectIcon;
 using Deck2;
 
 namespace Team

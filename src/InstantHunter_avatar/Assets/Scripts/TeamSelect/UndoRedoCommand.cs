@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using Deck2;
-using StdChara;
-using ObjectIcon;
+using static GameLib.StdChara;
+using static ObjectIcon;
 
 namespace Team
 {

@@ -1,12 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameLib;
-using StdChara;
-using StdConst;
-using StdMaster;
+using static GameLib.StdChara;
 using LitJson;
-using TalkWindow;
-using StdEventReward;
 
 public class UserData {
     static string DES_PASS = "PLACEHOLDER_KEY0";

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameLib;
-using StdChara;
-using StdConst;
-using StdMaster;
+using static GameLib.StdChara;
 public class UserInfo : Singleton <UserInfo>{
     public int ReviewFlg;
     public int PresentNum { get; set; }

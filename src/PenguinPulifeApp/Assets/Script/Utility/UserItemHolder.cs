@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameLib;
-using AdvertisementData;
 using StdItem;
-using StdMaster;
 using System.Linq;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using vp_Utility;
 
 using GameLib;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
-using Tapjoy;
 
 namespace GameLib {
 	class GameMgr {
@@ -1087,8 +1086,8 @@ namespace GameLib {
 
 		public void initNoah(){
 			Advertise.NoahInit();
-			Common.Log2("Noah SetGUID :" + GameLib.UserData.GetUserId().ToString(),1);
-			NoahUnity.Noah.Instance.SetGUID( GameLib.UserData.GetUserId().ToString() );
+			Common.Log2("Noah SetGUID :" + UserData.GetUserId().ToString(),1);
+			NoahUnity.Noah.Instance.SetGUID( UserData.GetUserId().ToString() );
 		}
 
 		protected UnityEngine.GameObject tmp_CreateErrorPanel() {
@@ -1120,7 +1119,7 @@ namespace GameLib {
 									}
 									EndErrorPanel();
 									ResetSystem();
-									GameLib.SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
+									SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
 									UnityEngine.Application.LoadLevel("_common");
 								} );
 			err_panel.StartErrorPanel();
@@ -1146,7 +1145,7 @@ namespace GameLib {
 									}
 									EndErrorPanel();
 									ResetSystem();
-									GameLib.SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
+									SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
 									UnityEngine.Application.LoadLevel("_common");
 								} );
 			err_panel.StartErrorPanel();
@@ -1171,7 +1170,7 @@ namespace GameLib {
 							}
 							EndErrorPanel();
 							ResetSystem();
-							GameLib.SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
+							SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
 							UnityEngine.Application.LoadLevel("_common");
 						});
 			err_panel.StartErrorPanel();
@@ -1193,7 +1192,7 @@ namespace GameLib {
 									}
 									EndErrorPanel();
 									ResetSystem();
-									GameLib.SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
+									SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
 									UnityEngine.Application.LoadLevel("_common");
 								} );
 			err_panel.StartErrorPanel();
@@ -1223,7 +1222,7 @@ namespace GameLib {
                         delegate {
                             EndErrorPanel();
                             ResetSystem();
-                            GameLib.SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
+                            SingletonMonoBehaviour2<FadeManager>.GetInstance().Reset();
                             UnityEngine.Application.LoadLevel("_common");
                         });
             err_panel.StartErrorPanel();
@@ -1944,8 +1943,8 @@ namespace GameLib {
 
 			//Sometimes onPause calls before userdate of current scene load in finished.
 
-			Common.Log2("Login Noah SetGUID :" + GameLib.UserData.GetUserId().ToString(),1);
-			NoahUnity.Noah.Instance.SetGUID( GameLib.UserData.GetUserId().ToString() );
+			Common.Log2("Login Noah SetGUID :" + UserData.GetUserId().ToString(),1);
+			NoahUnity.Noah.Instance.SetGUID( UserData.GetUserId().ToString() );
 
 			_is_user_check_cmp = true;
 		}
@@ -3221,6 +3220,12 @@ namespace GameLib {
 			if(_chara_ranking_data_ary.ContainsKey(a_chara_id)) {
 				_chara_ranking_data_ary.Remove(a_chara_id);
 			}
+		}
+		/// <summary>
+		/// リーグの状態 (1～4 は試合中)
+		/// </summary>
+		public static class LEAGUE_STATE {
+			public const int START_1R = 1;
 		}
 		public void SetLeagueState(int a_state = -1){
 			_league_state = a_state;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GameLib;
-using StdChara;
+using static GameLib.StdChara;
 using LitJson;
 
 namespace LeagueGame2

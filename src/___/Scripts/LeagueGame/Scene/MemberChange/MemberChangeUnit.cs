@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameLib;
-using League2Dat;
-using League2Script;
 
 
 

@@ -6,7 +6,6 @@ using GooglePlayGames;
 using UnityEngine.SocialPlatforms;
 using GameLib;
 using Title;
-using SNSLogin;
 
 namespace Title {
     public class SNSTitleLoginManager : SingletonMonoBehaviour<SNSTitleLoginManager>

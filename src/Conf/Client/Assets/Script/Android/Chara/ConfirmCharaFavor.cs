@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameLib;
-using StdChara;
+using static GameLib.StdChara;
 
 // 好感度確認クラス.
 namespace Chara

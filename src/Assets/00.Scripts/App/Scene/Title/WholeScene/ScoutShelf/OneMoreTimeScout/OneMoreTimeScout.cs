@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLib;
-using GameLib.Http;
 using Gacha;
 
 public class OneMoreTimeScout : MonoBehaviour

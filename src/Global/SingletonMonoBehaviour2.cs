@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// シングルトン (シーンをまたいで残るコンポーネント用)
+/// シーンに無ければクラス名のプレハブから作り、シーン遷移で破棄しない
+/// </summary>
+public class SingletonMonoBehaviour2<T> : MonoBehaviour where T : MonoBehaviour
+{
+	private static T _instance;
+
+	public static T Instance
+	{
+		get {
+			if (_instance == null) {
+				_instance = FindObjectOfType<T>();
+			}
+			if (_instance == null) {
+				GameObject obj = Instantiate(Resources.Load(typeof(T).Name)) as GameObject;
+				obj.name = typeof(T).Name;
+				DontDestroyOnLoad(obj);
+				_instance = obj.GetComponent<T>();
+			}
+			return _instance;
+		}
+	}
+
+	public static T instance { get { return Instance; } }
+
+	public static T GetInstance()
+	{
+		return Instance;
+	}
+}

@@ -1,0 +1,10 @@
+namespace StdItem
+{
+	/// <summary>
+	/// アイテムID
+	/// </summary>
+	public enum ID
+	{
+		HEART = 1,	// ハート（クリスタル）
+	}
+}
