@@ -357,3 +357,9 @@ namespace UnityEngine.Networking
 	/// <summary>The namespace src imports (CrashReport); nothing of it is called.</summary>
 	public class UnityWebRequest { }
 }
+
+namespace UnityEngine.Assertions
+{
+	/// <summary>The namespace src imports (team edit); nothing of it is called.</summary>
+	public static class Assert { }
+}
