@@ -468,7 +468,7 @@ namespace GameLib {
 		/// <summary>
 		/// ユーザーのキャラデータ(マスタ＋育成状態)
 		/// </summary>
-		public class CharaDataEx : CharaMasterData {
+		public class CharaDataEx : CharaData {
 			/// <summary>
 			/// スキル装備の可否
 			/// </summary>
@@ -484,8 +484,6 @@ namespace GameLib {
 			public int _max_lv = 1;
 			public int _exp;					// 累計経験値
 			public int _rank_exp;				// 累計ランク経験値
-			public int _pose;
-			public int _costume;
 			public int _captain;
 			public int _rental;					// レンタルに出している
 			public int _favorite;				// お気に入り
@@ -769,9 +767,14 @@ namespace GameLib {
 		}
 
 		/// <summary>
-		/// キャラデータ
+		/// キャラデータ(マスタ＋今の衣装)
 		/// </summary>
-		public class CharaData : CharaDataEx {
+		public class CharaData : CharaMasterData {
+			public int _pose;
+			public int _costume;
+
+			public CharaData() : base() { }
+			public CharaData(object a_src) : base(a_src) { }
 		}
 	}
 }

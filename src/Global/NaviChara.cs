@@ -209,7 +209,7 @@ public class NaviChara : MonoBehaviour
 	/// <summary>
 	/// 所持キャラで設定（今の衣装）
 	/// </summary>
-	public void SetChara(StdChara.CharaDataEx a_data, StdChara.FACE a_face = StdChara.FACE.BASIC, bool a_dere = false)
+	public void SetChara(StdChara.CharaData a_data, StdChara.FACE a_face = StdChara.FACE.BASIC, bool a_dere = false)
 	{
 		SetChara(a_data._chara_id, a_data._pose, a_data._costume, a_face, a_dere, false);
 	}

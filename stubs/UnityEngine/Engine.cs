@@ -29,6 +29,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static int s_build_depth;
 		static int s_fill_depth;
+		static int s_scene_building;
 		static string s_pending_scene;
 		internal static string s_scene_name = "";
 
@@ -110,6 +111,14 @@ namespace UnityEngine
 			a_target.SendMessage("OnMouseUpAsButton");
 		}
 
+		/// <summary>A key pressed for the next frame (the phone's back key is Escape).</summary>
+		public static void PressKey(KeyCode a_key)
+		{
+			Input.s_key = a_key;
+			Input.s_key_frame = Time.frameCount + 1;
+			RunFrame();
+		}
+
 		static bool Alive(MonoBehaviour a_mb) { return !a_mb._destroyed && a_mb._game_object != null && a_mb._game_object.IsLive; }
 
 		/// <summary>Every object of the scene, parents before their children.</summary>
@@ -172,7 +181,7 @@ namespace UnityEngine
 		internal static void OnComponentAdded(Component a_component)
 		{
 			GameObject go = a_component._game_object;
-			if (go._blank && s_fill_depth == 0) Fill(a_component, 0);
+			if (go._blank && s_fill_depth == 0 && s_scene_building == 0) Fill(a_component, 0);
 			if (a_component is MonoBehaviour && go.IsLive && s_build_depth == 0) Wake(go);
 		}
 
@@ -292,6 +301,7 @@ namespace UnityEngine
 			s_pending_scene = null;
 			var before = new HashSet<GameObject>(s_roots);
 			BeginBuild();
+			s_scene_building++;
 			try
 			{
 				SceneBuilder?.Invoke(name);
@@ -303,11 +313,19 @@ namespace UnityEngine
 			}
 			finally
 			{
+				s_scene_building--;
 				EndBuild();
 			}
 		}
 
 		// ---- the editor's data: serialized references that the scene or prefab would hold ----
+
+		/// <summary>An object of the scene's data, under a_parent or at the root: its parts are made when asked for.</summary>
+		public static GameObject NewBlank(string a_name, Transform a_parent = null)
+		{
+			if (a_parent != null) return MakeChild(a_parent, a_name);
+			return new GameObject(a_name) { _blank = true };
+		}
 
 		/// <summary>A child object named a_name under a_parent, blank like a prefab's part.</summary>
 		internal static GameObject MakeChild(Transform a_parent, string a_name)

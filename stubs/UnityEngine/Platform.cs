@@ -78,8 +78,12 @@ namespace UnityEngine
 		}
 	}
 
+	public enum KeyCode { None = 0, Escape = 27 }
+
 	public static class Input
 	{
+		internal static KeyCode s_key;
+		internal static int s_key_frame = -1;
 		internal static Vector3 s_mouse_position;
 		internal static bool s_button;
 		internal static int s_button_down_frame = -1;
@@ -89,12 +93,13 @@ namespace UnityEngine
 		public static bool GetMouseButton(int a_button) { return a_button == 0 && s_button; }
 		public static bool GetMouseButtonDown(int a_button) { return a_button == 0 && s_button_down_frame == Time.frameCount; }
 		public static bool GetMouseButtonUp(int a_button) { return a_button == 0 && s_button_up_frame == Time.frameCount; }
+		public static bool GetKeyDown(KeyCode a_key) { return a_key == s_key && s_key_frame == Time.frameCount; }
 
 		internal static void Reset()
 		{
 			s_mouse_position = Vector3.zero;
 			s_button = false;
-			s_button_down_frame = s_button_up_frame = -1;
+			s_button_down_frame = s_button_up_frame = s_key_frame = -1;
 		}
 	}
 

@@ -1,0 +1,315 @@
+// Stands in for the game's server: the game API (web/**.php). Each answer is computed from the request's
+// form fields and the user's state, which it updates; unknown endpoints answer res_code 0 and are logged.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	sealed class GameApi
+	{
+		const string TIME_FORMAT = "yyyy-MM-dd HH:mm:ss";
+		/// <summary>Tutorial scenes the opening tutorial's skip marks done (treatment, tutorial_chara).</summary>
+		static readonly int[] SKIP_TUTORIAL_SCENE_ID = { 19, 31 };
+
+		readonly Master _master;
+		readonly UserStore _store;
+		readonly AssetServer _assets;
+
+		public GameApi(Master a_master, UserStore a_store, AssetServer a_assets)
+		{
+			_master = a_master;
+			_store = a_store;
+			_assets = a_assets;
+		}
+
+		/// <summary>The answer to a web/**.php request.</summary>
+		public JsonObject Answer(string a_path, IDictionary<string, string> a_form)
+		{
+			JsonObject user = _store.Load();
+			if (user != null) RecoverAct(user);
+			JsonObject answer;
+			switch (a_path)
+			{
+				case "web/install/get_install_info_data.php": answer = InstallInfo(); break;
+				case "web/user/create_user.php": answer = CreateUser(ref user); break;
+				case "web/user/get_user_data.php": answer = GetUserData(user, a_form); break;
+				case "web/title/get_title_data.php": answer = TitleData(user); break;
+				case "web/friendinvites/get_friend_invites_log.php": answer = new JsonObject(); break;
+				case "web/minigame/get_minigame_reward.php": answer = MinigameReward(user, a_form); break;
+				case "web/tutorial/exe_tutorial_skip.php": answer = TutorialSkip(user); break;
+				case "web/league2/exe_cancel_league.php": answer = CancelLeague(user); break;
+				case "web/ownerroom/get_onwer_room_first.php": answer = OwnerRoomFirst(user); break;
+				default:
+					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
+					return new JsonObject { ["res_code"] = 0 };
+			}
+			if (!answer.ContainsKey("res_code")) answer["res_code"] = 0;
+			answer["set_timer"] = Server.Now();
+			if (user != null && (int)answer["res_code"] == 0)
+			{
+				AddUserStatus(answer, user);
+				_store.Save(user);
+			}
+			return answer;
+		}
+
+		/// <summary>Data and cache versions: all follow the asset server's file list.</summary>
+		JsonObject InstallInfo()
+		{
+			return new JsonObject
+			{
+				["data_ver"] = _assets.ListNo,
+				["cache_val"] = _assets.ListNo.ToString(),
+				["file_list_cache_val"] = _assets.ListNo.ToString(),
+				["install_val"] = _assets.ListNo.ToString(),
+				["adv_file_cache_val"] = "0",
+				["chara_update_list_val"] = 1,
+				["server_ver"] = "1",
+			};
+		}
+
+		/// <summary>Makes the user (replacing any former one) with its starting characters and deck.</summary>
+		JsonObject CreateUser(ref JsonObject a_user)
+		{
+			int user_id = a_user == null ? 1 : (int)a_user["user_id"] + 1;
+			a_user = UserStore.Create(_master, user_id);
+			JsonObject answer = BootData(a_user);
+			answer["time"] = Server.Now();
+			return answer;
+		}
+
+		/// <summary>The login of the user the client keeps (its user id and session token).</summary>
+		JsonObject GetUserData(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			if (a_user == null || Field(a_form, "user_id") != a_user["user_id"].ToString() || Field(a_form, "sv") != (string)a_user["sv"])
+			{
+				return new JsonObject { ["res_code"] = 1 };
+			}
+			a_user["last_login"] = Server.Now();
+			JsonObject answer = BootData(a_user);
+			answer["friend_num"] = a_user["friends"].AsArray().Count;
+			return answer;
+		}
+
+		/// <summary>What the client keeps from the login: user, characters, decks, constants, tutorials, events.</summary>
+		JsonObject BootData(JsonObject a_user)
+		{
+			var tutorial = new JsonObject();
+			foreach (var scene in a_user["tutorial"].AsObject())
+			{
+				tutorial[tutorial.Count.ToString()] = scene.Key + ":" + scene.Value;
+			}
+			// ログインボーナスのマスタが無いので、次の受け取りは翌日
+			DateTime next_login_bonus = DateTime.Now.Date.AddDays(1);
+			return new JsonObject
+			{
+				["user_data"] = new JsonObject
+				{
+					["user_id"] = (int)a_user["user_id"],
+					["uuid"] = (string)a_user["uuid"],
+					["sv"] = (string)a_user["sv"],
+					["iv"] = (string)a_user["iv"],
+					["opening_step"] = (int)a_user["opening_step"],
+					["takeover_key"] = (string)a_user["takeover_key"],
+					["owner_name"] = (string)a_user["owner_name"],
+					["lv"] = (int)a_user["lv"],
+					["team_name"] = (string)a_user["team_name"],
+					["go_review"] = (int)a_user["go_review"],
+				},
+				["is_login_bonus"] = "False",
+				["next_login_bonus_time"] = next_login_bonus.ToString(TIME_FORMAT),
+				["chara_data"] = a_user["chara"].DeepClone(),
+				["deck_data"] = a_user["deck"].DeepClone(),
+				["const_data"] = _master.Settings("const_data"),
+				["league_state"] = (int)a_user["league_state"],
+				["event_data"] = new JsonObject { ["event"] = OpenEvents() },
+				["tutorial_data"] = tutorial,
+				["scenario_user"] = a_user["scenario"].DeepClone(),
+				["add_house_data"] = a_user["add_house"].DeepClone(),
+			};
+		}
+
+		/// <summary>The caution screen's data: management message, invite, review and Tapjoy flags.</summary>
+		JsonObject TitleData(JsonObject a_user)
+		{
+			JsonObject title = _master.Settings("title");
+			string mng_msg = (string)title["mng_msg"];
+			return new JsonObject
+			{
+				["is_mng_msg"] = string.IsNullOrEmpty(mng_msg) ? 0 : 1,
+				["mng_msg"] = mng_msg,
+				["chk_invite"] = 0,
+				["chk_review"] = a_user != null && (int)a_user["go_review"] == 0 && (int)a_user["lv"] >= 10 ? 1 : 0,
+				["chk_tapjoy_view"] = (int)title["chk_tapjoy_view"],
+			};
+		}
+
+		/// <summary>The downloading mini-game's reward: its hearts are added once per finished game.</summary>
+		JsonObject MinigameReward(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			int get_flg = 0;
+			if (a_user != null && Field(a_form, "reward_flg") == "True")
+			{
+				int vheart = int.Parse(Field(a_form, "get_vheart") ?? "0");
+				a_user["heart"] = (int)a_user["heart"] + vheart;
+				a_user["minigame_reward_num"] = (int)a_user["minigame_reward_num"] + 1;
+				a_user["minigame_score"] = int.Parse(Field(a_form, "get_score") ?? "0");
+				get_flg = 1;
+			}
+			return new JsonObject { ["minigame_reward_get_flg"] = get_flg };
+		}
+
+		/// <summary>Skips the opening tutorial: the step "skipped" (OpeningTutorial.OpeningTutorialStep.Skip), its tutorial scenes done.</summary>
+		JsonObject TutorialSkip(JsonObject a_user)
+		{
+			if (a_user == null) return new JsonObject { ["res_code"] = 1 };
+			a_user["opening_step"] = 3;
+			JsonObject tutorial = a_user["tutorial"].AsObject();
+			foreach (int scene_id in SKIP_TUTORIAL_SCENE_ID)
+			{
+				if (!tutorial.ContainsKey(scene_id.ToString())) tutorial[scene_id.ToString()] = 1;
+			}
+			return new JsonObject();
+		}
+
+		/// <summary>Gives up the interrupted match: the league is no longer in play.</summary>
+		JsonObject CancelLeague(JsonObject a_user)
+		{
+			if (a_user == null) return new JsonObject { ["res_code"] = 1 };
+			a_user["league_state"] = -1;
+			a_user.Remove("league_play");
+			return new JsonObject();
+		}
+
+		/// <summary>The owner room: banners in their period, event banners, open exhibitions, events, room background.</summary>
+		JsonObject OwnerRoomFirst(JsonObject a_user)
+		{
+			DateTime now = DateTime.Now;
+			var banner_data = new JsonObject();
+			foreach (var banner in _master.Settings("banner"))
+			{
+				if (now < Parse((string)banner.Value["start_time"]) || now > Parse((string)banner.Value["end_time"])) continue;
+				banner_data[banner_data.Count.ToString()] = new JsonObject
+				{
+					["img_id"] = (int)banner.Value["img_id"],
+					["end_time"] = (string)banner.Value["end_time"],
+					["transition"] = (string)banner.Value["transition"],
+				};
+			}
+			var event_banner_data = new JsonObject();
+			foreach (var ev in _master.Table("event_data_m"))
+			{
+				JsonObject row = ev.Value.AsObject();
+				if (now < Parse2((string)row["start_teaser_time"]) || now > Parse2((string)row["end_result_time"])) continue;
+				bool teaser = now < Parse2((string)row["start_time"]);
+				bool result = now > Parse2((string)row["end_time"]);
+				event_banner_data[event_banner_data.Count.ToString()] = new JsonObject
+				{
+					["event_id"] = (int)row["event_id"],
+					["event_type"] = (int)row["event_type"],
+					["banner_teaser"] = teaser ? Opt(row, "banner_teaser") : "",
+					["banner_open"] = !teaser && !result ? (string)row["banner_open"] : "",
+					["banner_result"] = result ? (string)row["banner_result"] : "",
+					["transition_teaser"] = Opt(row, "transition_teaser"),
+					["transition_open"] = (string)row["transition_open"],
+					["transition_result"] = (string)row["transition_result"],
+					["end_time"] = Parse2((string)row["end_result_time"]).ToString(TIME_FORMAT),
+				};
+			}
+			var exhibition_data = new JsonObject();
+			foreach (var exhibition in _master.Table("exhibition_data_m"))
+			{
+				exhibition_data[exhibition_data.Count.ToString()] = (int)exhibition.Value["exhibition_id"];
+			}
+			return new JsonObject
+			{
+				["banner_data"] = banner_data,
+				["event_banner_data"] = event_banner_data,
+				["exhibition_data"] = exhibition_data,
+				["event_data"] = new JsonObject { ["event"] = OpenEvents() },
+				["bg"] = a_user == null ? 1 : (int)a_user["room_bg"],
+			};
+		}
+
+		/// <summary>The events of event_data_m open now (the client's event list).</summary>
+		JsonObject OpenEvents()
+		{
+			DateTime now = DateTime.Now;
+			var events = new JsonObject();
+			foreach (var ev in _master.Table("event_data_m"))
+			{
+				JsonObject row = ev.Value.AsObject();
+				DateTime start = Parse2((string)row["start_time"]);
+				DateTime end = Parse2((string)row["end_time"]);
+				if (now < start || now > end) continue;
+				events[row["event_id"].ToString()] = new JsonObject
+				{
+					["event_id"] = (int)row["event_id"],
+					["event_type"] = (int)row["event_type"],
+					["start_time"] = start.ToString(TIME_FORMAT),
+					["end_time"] = end.ToString(TIME_FORMAT),
+				};
+			}
+			return events;
+		}
+
+		/// <summary>The user's status keys every answer carries (stamina, level, gold, names, league state).</summary>
+		static void AddUserStatus(JsonObject a_answer, JsonObject a_user)
+		{
+			foreach (string key in new[] { "act", "act_max", "act_time", "lv", "exp", "gp", "owner_name", "team_name", "league_state" })
+			{
+				a_answer[key] = a_user[key]?.DeepClone();
+			}
+		}
+
+		/// <summary>Stamina recovers one point per rec_act_time_interval seconds up to its maximum.</summary>
+		void RecoverAct(JsonObject a_user)
+		{
+			int act = (int)a_user["act"];
+			int act_max = (int)a_user["act_max"];
+			int interval = int.Parse(_master.Settings("const_data")["rec_act_time_interval"].ToString());
+			DateTime now = DateTime.Now;
+			if (act >= act_max)
+			{
+				a_user["act_time"] = null;
+				return;
+			}
+			if (a_user["act_time"] == null)
+			{
+				a_user["act_time"] = now.AddSeconds(interval).ToString(TIME_FORMAT);
+				return;
+			}
+			DateTime next = Parse((string)a_user["act_time"]);
+			while (act < act_max && next <= now)
+			{
+				act++;
+				next = next.AddSeconds(interval);
+			}
+			a_user["act"] = act;
+			a_user["act_time"] = act < act_max ? next.ToString(TIME_FORMAT) : null;
+		}
+
+		static string Field(IDictionary<string, string> a_form, string a_key)
+		{
+			return a_form.TryGetValue(a_key, out string value) ? value : null;
+		}
+
+		static string Opt(JsonObject a_row, string a_key)
+		{
+			return a_row.ContainsKey(a_key) ? (string)a_row[a_key] : "";
+		}
+
+		static DateTime Parse(string a_time)
+		{
+			return DateTime.ParseExact(a_time, TIME_FORMAT, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>The master tables' "yyyyMMddHHmmss" times.</summary>
+		static DateTime Parse2(string a_time)
+		{
+			return DateTime.ParseExact(a_time, "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+		}
+	}
+}
