@@ -29,11 +29,7 @@ namespace GameLib
 			if (tex == null) {
 				return;
 			}
-			SpriteRenderer sprite_renderer = GetComponent<SpriteRenderer>();
-			if (sprite_renderer == null) {
-				sprite_renderer = gameObject.AddComponent<SpriteRenderer>();
-			}
-			sprite_renderer.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+			Common.Add_OR_GetComponent<SpriteRenderer>(gameObject).sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 		}
 	}
 }

@@ -47,11 +47,7 @@ public class NaviChara : MonoBehaviour
 			{
 				if (_trans_unit == null)
 				{
-					_trans_unit = GetComponent<TransUnit2D>();
-					if (_trans_unit == null)
-					{
-						_trans_unit = gameObject.AddComponent<TransUnit2D>();
-					}
+					_trans_unit = Common.Add_OR_GetComponent<TransUnit2D>(gameObject);
 				}
 				return _trans_unit;
 			}
@@ -132,11 +128,7 @@ public class NaviChara : MonoBehaviour
 	{
 		public void SetMessage(string a_message)
 		{
-			TextUnit text = GetComponent<TextUnit>();
-			if (text == null)
-			{
-				text = gameObject.AddComponent<TextUnit>();
-			}
+			TextUnit text = Common.Add_OR_GetComponent<TextUnit>(gameObject);
 			text.SetText(a_message);
 		}
 	}

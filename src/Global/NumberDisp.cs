@@ -27,11 +27,7 @@ public class NumberDisp : MonoBehaviour
 	public void updateDisp()
 	{
 		long num = (_type == TYPE.GOLD) ? UserData.GetGold() : GameLib.GameMgr.GetInstance().GetVirtualCurrancySum();
-		TextUnit text = GetComponent<TextUnit>();
-		if (text == null)
-		{
-			text = gameObject.AddComponent<TextUnit>();
-		}
+		TextUnit text = Common.Add_OR_GetComponent<TextUnit>(gameObject);
 		text.SetText(Common.GetValueCommaStr(num));
 	}
 }

@@ -29,11 +29,7 @@ public class TextUnit : MonoBehaviour
 		{
 			if (_trans_unit == null)
 			{
-				_trans_unit = GetComponent<TransUnit2D>();
-				if (_trans_unit == null)
-				{
-					_trans_unit = gameObject.AddComponent<TransUnit2D>();
-				}
+				_trans_unit = Common.Add_OR_GetComponent<TransUnit2D>(gameObject);
 			}
 			return _trans_unit;
 		}
@@ -97,15 +93,8 @@ public class TextUnit : MonoBehaviour
 	{
 		if (_text_mesh == null)
 		{
-			_text_mesh = GetComponent<TextMesh>();
-			if (_text_mesh == null)
-			{
-				_text_mesh = gameObject.AddComponent<TextMesh>();
-			}
-			if (GetComponent<MeshRenderer>() == null)
-			{
-				gameObject.AddComponent<MeshRenderer>();
-			}
+			_text_mesh = Common.Add_OR_GetComponent<TextMesh>(gameObject);
+			Common.Add_OR_GetComponent<MeshRenderer>(gameObject);
 		}
 		return _text_mesh;
 	}
