@@ -12,13 +12,7 @@ public class SingletonMonoBehaviour2<T> : MonoBehaviour where T : MonoBehaviour
 	{
 		get {
 			if (_instance == null) {
-				_instance = FindObjectOfType<T>();
-			}
-			if (_instance == null) {
-				GameObject obj = Instantiate(Resources.Load(typeof(T).Name)) as GameObject;
-				obj.name = typeof(T).Name;
-				DontDestroyOnLoad(obj);
-				_instance = obj.GetComponent<T>();
+				_instance = SingletonMonoBehaviour<T>.FindOrCreate(true);
 			}
 			return _instance;
 		}

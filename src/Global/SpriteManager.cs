@@ -47,18 +47,7 @@ public static class SpriteManager
 	/// </summary>
 	public static void SetSortingLayer(GameObject a_obj, string a_sorting_layer, GameObject a_ignore_obj = null)
 	{
-		if (a_obj == a_ignore_obj)
-		{
-			return;
-		}
-		foreach (Renderer renderer in a_obj.GetComponents<Renderer>())
-		{
-			renderer.sortingLayerName = a_sorting_layer;
-		}
-		foreach (Transform child in a_obj.transform)
-		{
-			SetSortingLayer(child.gameObject, a_sorting_layer, a_ignore_obj);
-		}
+		ForEachRenderer(a_obj, a_ignore_obj, a_renderer => a_renderer.sortingLayerName = a_sorting_layer);
 	}
 
 	/// <summary>
@@ -66,17 +55,23 @@ public static class SpriteManager
 	/// </summary>
 	public static void SetSortingOrder(GameObject a_obj, int a_order, GameObject a_ignore_obj = null)
 	{
+		ForEachRenderer(a_obj, a_ignore_obj, a_renderer => a_renderer.sortingOrder = a_order);
+	}
+
+	// 子も含めたRendererごとに（a_ignore_obj以下は除く）
+	private static void ForEachRenderer(GameObject a_obj, GameObject a_ignore_obj, System.Action<Renderer> a_func)
+	{
 		if (a_obj == a_ignore_obj)
 		{
 			return;
 		}
 		foreach (Renderer renderer in a_obj.GetComponents<Renderer>())
 		{
-			renderer.sortingOrder = a_order;
+			a_func(renderer);
 		}
 		foreach (Transform child in a_obj.transform)
 		{
-			SetSortingOrder(child.gameObject, a_order, a_ignore_obj);
+			ForEachRenderer(child.gameObject, a_ignore_obj, a_func);
 		}
 	}
 }
