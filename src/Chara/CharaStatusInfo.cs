@@ -16,6 +16,9 @@ namespace Chara
 		[SerializeField] private TextUnit[] _param_text;		// パラメータ（StdChara.PARAM_TYPE順）
 		[SerializeField] private GameObject[] _page;			// 情報のページ
 		[SerializeField] private GameObject _ssp_view;			// SSPの表示先
+		[SerializeField] private CharaStatusInfoSkillUnit[] _skill_slot;	// スキル枠（習得スキル順）
+
+		public CharaStatusInfoSkillUnit[] skill_slot { get { return _skill_slot; } }
 
 		private int _chara_id = -1;
 		private int _uniform_id = -1;
@@ -52,7 +55,23 @@ namespace Chara
 			{
 				_page[i].SetActive(i == a_index);
 			}
+			for (int i = 0; i < _skill_slot.Length; i++)
+			{
+				_skill_slot[i].SetParam(i < a_data._lern_skill.Count ? a_data._lern_skill[i] : null);
+			}
 			CreateSSP();
+		}
+
+		/// <summary>
+		/// 習得スキルIDのスキル枠（無ければnull）
+		/// </summary>
+		public CharaStatusInfoSkillUnit GetSkillUnit_fromManId(int a_skill_man_id)
+		{
+			foreach (CharaStatusInfoSkillUnit unit in _skill_slot)
+			{
+				if (a_skill_man_id != -1 && unit.skill_man_id == a_skill_man_id) return unit;
+			}
+			return null;
 		}
 
 		/// <summary>

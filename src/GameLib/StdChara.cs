@@ -184,6 +184,16 @@ namespace GameLib {
 		public static ItemManager.CATEGORY _present_category = ItemManager.CATEGORY.NONE;	// 贈り物の絞り込み
 		public static FILTER _list_filter = FILTER.ALL;					// 一覧のフィルタ
 		public static int _playersbook_chara_id = -1;					// 選手図鑑で選択するキャラ
+		public static Chara.CharaMenu.MENU _select_menu = Chara.CharaMenu.MENU.STATUS;	// 開くタブ
+
+		/// <summary>
+		/// キャラ画面へ(表示するキャラとタブを決めて遷移)
+		/// </summary>
+		public static void LoadLevel(int a_man_id, Chara.CharaMenu.MENU a_menu, float a_fade_in = 0.2f, float a_fade_out = -0.2f) {
+			_man_id = a_man_id;
+			_select_menu = a_menu;
+			FadeManager.Instance.LoadLevel("chara", a_fade_in, a_fade_out);
+		}
 		#endregion
 
 		#region キャラID

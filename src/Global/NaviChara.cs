@@ -330,10 +330,31 @@ public class NaviChara : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 台詞データの読み込み（台詞はサーバーの serif_data で GameMgr が持つ。ボイスは鳴らないので読む物はない）
+	/// 台詞データの読み込み（インストールした台詞マスタからキャラの台詞を GameMgr へ。ボイスは鳴らないので読む物はない）
 	/// </summary>
 	public static void LoadSerifData(MonoBehaviour a_mono, List<int> a_chara_id_list, int a_place = -1, bool a_load_voice = true)
 	{
+		int error_id;
+		string text = TextUtil.LoadTextFile_Cryptography(Common.GetLocalInstallFilePath("db/serif_data_m.dat"), "YOUR_16CHAR_KEY_", out error_id);
+		if (error_id != 0)
+		{
+			return;
+		}
+		Dictionary<string, object> serif_data = new Dictionary<string, object>();
+		foreach (int chara_id in a_chara_id_list)
+		{
+			serif_data[chara_id.ToString()] = new Dictionary<string, object>();
+		}
+		foreach (KeyValuePair<string, object> row in Common.JsonData2DictionaryEx(LitJson.JsonMapper.ToObject(text)))
+		{
+			Dictionary<string, object> data = (Dictionary<string, object>)row.Value;
+			string chara_id = data["chara_id"].ToString();
+			if (serif_data.ContainsKey(chara_id) && (a_place == -1 || data["place"].ToString() == a_place.ToString()))
+			{
+				((Dictionary<string, object>)serif_data[chara_id])[row.Key] = data;
+			}
+		}
+		GameMgr.GetInstance().SetSerifData(serif_data);
 	}
 
 	public static bool IsLoadingSerifData()

@@ -3,11 +3,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	sealed class GameApi
+	sealed partial class GameApi
 	{
 		const string TIME_FORMAT = "yyyy-MM-dd HH:mm:ss";
 		/// <summary>Tutorial scenes the opening tutorial's skip marks done (treatment, tutorial_chara).</summary>
@@ -41,6 +42,16 @@ namespace GameServer
 				case "web/tutorial/exe_tutorial_skip.php": answer = TutorialSkip(user); break;
 				case "web/league2/exe_cancel_league.php": answer = CancelLeague(user); break;
 				case "web/ownerroom/get_onwer_room_first.php": answer = OwnerRoomFirst(user); break;
+				case "web/chara/get_chara.php": answer = GetChara(user, a_form); break;
+				case "web/chara/exe_chara_favorite.php": answer = ExeCharaFavorite(user, a_form); break;
+				case "web/chara/exe_chara_rental.php": answer = ExeCharaRental(user, a_form); break;
+				case "web/chara/get_chara_training.php": answer = GetCharaTraining(user); break;
+				case "web/chara/exe_chara_training.php": answer = ExeCharaTraining(user, a_form); break;
+				case "web/chara/exe_chara_skill_equip.php": answer = ExeCharaSkillEquip(user, a_form); break;
+				case "web/chara/exe_chara_skill_remove.php": answer = ExeCharaSkillRemove(user, a_form); break;
+				case "web/chara/exe_chara_skill_buy.php": answer = ExeCharaSkillBuy(user, a_form); break;
+				case "web/chara/exe_chara_item.php": answer = ExeCharaItem(user, a_form); break;
+				case "web/chara/exe_chara_favor.php": answer = ExeCharaFavor(user, a_form); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
@@ -50,6 +61,7 @@ namespace GameServer
 			if (user != null && (int)answer["res_code"] == 0)
 			{
 				AddUserStatus(answer, user);
+				if (Field(a_form, "is_item_update") == "1") AddItems(answer, user, null);
 				_store.Save(user);
 			}
 			return answer;
@@ -103,7 +115,7 @@ namespace GameServer
 			}
 			// ログインボーナスのマスタが無いので、次の受け取りは翌日
 			DateTime next_login_bonus = DateTime.Now.Date.AddDays(1);
-			return new JsonObject
+			var answer = new JsonObject
 			{
 				["user_data"] = new JsonObject
 				{
@@ -129,6 +141,9 @@ namespace GameServer
 				["scenario_user"] = a_user["scenario"].DeepClone(),
 				["add_house_data"] = a_user["add_house"].DeepClone(),
 			};
+			// 所持アイテムとハートはログインの答えで渡す（クライアントは他で受け取らない）
+			AddItems(answer, a_user, null);
+			return answer;
 		}
 
 		/// <summary>The caution screen's data: management message, invite, review and Tapjoy flags.</summary>
@@ -262,6 +277,49 @@ namespace GameServer
 			{
 				a_answer[key] = a_user[key]?.DeepClone();
 			}
+		}
+
+		/// <summary>
+		/// The items the client's common update reads (GameMgr.UpdateSystemRespons, the format without res_res_ver_key):
+		/// the counts of a_item_ids (all the user's items when null) and the hearts.
+		/// </summary>
+		static void AddItems(JsonObject a_answer, JsonObject a_user, IEnumerable<int> a_item_ids)
+		{
+			var user_item = new JsonObject();
+			foreach (int item_id in a_item_ids ?? a_user["items"].AsObject().Select(a_item => int.Parse(a_item.Key)))
+			{
+				user_item[user_item.Count.ToString()] = new JsonObject
+				{
+					["item_id"] = item_id,
+					["item_num"] = ItemNum(a_user, item_id),
+					["last_add_time"] = (string)(a_user["item_time"]?[item_id.ToString()] ?? a_user["created"]),
+				};
+			}
+			a_answer["res_update_item"] = 1;
+			a_answer["user_item"] = user_item;
+			a_answer["virtual_currancy_data"] = new JsonObject { ["free"] = (int)a_user["heart"], ["pay"] = 0 };
+		}
+
+		static int ItemNum(JsonObject a_user, int a_item_id)
+		{
+			JsonNode num = a_user["items"][a_item_id.ToString()];
+			return num == null ? 0 : (int)num;
+		}
+
+		/// <summary>Adds a_num (less than 0: spends) of an item; a gain is the item's last add time.</summary>
+		static void AddItem(JsonObject a_user, int a_item_id, int a_num)
+		{
+			a_user["items"][a_item_id.ToString()] = ItemNum(a_user, a_item_id) + a_num;
+			if (a_num > 0) a_user["item_time"][a_item_id.ToString()] = Server.Now();
+		}
+
+		/// <summary>A number below a_max from the user's seeded random; the seed moves on with each draw.</summary>
+		static int Draw(JsonObject a_user, int a_max)
+		{
+			var random = new Random((int)a_user["rand_seed"]);
+			int value = random.Next(a_max);
+			a_user["rand_seed"] = random.Next();
+			return value;
 		}
 
 		/// <summary>Stamina recovers one point per rec_act_time_interval seconds up to its maximum.</summary>

@@ -11,6 +11,9 @@ namespace GameServer
 	sealed class UserStore
 	{
 		static readonly string[] PARAM_KEY = { "shoot", "dribble", "pass", "technic", "stamina", "recovery", "company", "stadium", "clubhouse" };
+		/// <summary>The rarities at which a chara's skill slots open (CharaSkillStatus: GENIUS .. S_VENUS).</summary>
+		const int FIRST_SKILL_SLOT_RARITY = 3;
+		const int LAST_SKILL_SLOT_RARITY = 7;
 		readonly string _path;
 
 		public UserStore(string a_data_folder)
@@ -30,7 +33,7 @@ namespace GameServer
 			File.WriteAllText(_path, a_user.ToJsonString(new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
 		}
 
-		/// <summary>A new user with the starting characters and deck.</summary>
+		/// <summary>A new user with the starting characters, deck, items and training menus.</summary>
 		public static JsonObject Create(Master a_master, int a_user_id)
 		{
 			JsonObject start = a_master.Settings("start_user");
@@ -55,6 +58,8 @@ namespace GameServer
 				["league_state"] = -1,
 				["room_bg"] = 1,
 				["items"] = start["items"].DeepClone(),
+				["item_time"] = new JsonObject(),
+				["rand_seed"] = (int)start["rand_seed"],
 				["tutorial"] = new JsonObject(),
 				["scenario"] = new JsonObject(),
 				["add_house"] = new JsonObject(),
@@ -71,6 +76,14 @@ namespace GameServer
 			}
 			user["chara"] = charas;
 			user["next_man_id"] = man_id + 1;
+			var training_menu = new JsonObject();
+			foreach (JsonNode menu in start["training_menus"].AsArray())
+			{
+				int menu_man_id = training_menu.Count + 1;
+				training_menu[menu_man_id.ToString()] = new JsonObject { ["man_id"] = menu_man_id, ["menu"] = (int)menu, ["get_time"] = Server.Now() };
+			}
+			user["training_menu"] = training_menu;
+			user["training_menu_max"] = (int)a_master.Settings("training")["extend"]["0"]["extend"];
 			JsonObject deck = start["deck"].AsObject();
 			user["deck"] = new JsonObject
 			{
@@ -129,8 +142,23 @@ namespace GameServer
 				chara[key] = (int)master[key];
 				chara["training_" + key] = 0;
 			}
-			chara["appearance_data"] = new JsonObject { [string.Format("{0:D2}{1:D2}", pose, costume)] = new JsonObject { ["favor"] = 0, ["lock"] = 0 } };
-			chara["lern_skill"] = new JsonObject();
+			// マスタにあるこのキャラの衣装を全部持ち、着ているもの以外は好感度が最大になるまでロック
+			var appearance_data = new JsonObject();
+			foreach (var row in a_master.Table("chara_appearance_data_m"))
+			{
+				if ((int)row.Value["chara_id"] != chara_id) continue;
+				bool worn = (int)row.Value["pose"] == pose && (int)row.Value["costume"] == costume;
+				appearance_data[string.Format("{0:D2}{1:D2}", (int)row.Value["pose"], (int)row.Value["costume"])] = new JsonObject { ["favor"] = 0, ["lock"] = worn ? 0 : 1 };
+			}
+			chara["appearance_data"] = appearance_data;
+			// スキル枠（今のレアリティまで開く）: skill_man_id = man_id * 10 + 開くレアリティ
+			var lern_skill = new JsonObject();
+			for (int rarity = FIRST_SKILL_SLOT_RARITY; rarity <= Math.Min((int)master["rarity"], LAST_SKILL_SLOT_RARITY); rarity++)
+			{
+				int skill_man_id = a_man_id * 10 + rarity;
+				lern_skill[skill_man_id.ToString()] = new JsonObject { ["skill_man_id"] = skill_man_id, ["skill_id"] = -1, ["lern_rarity"] = rarity };
+			}
+			chara["lern_skill"] = lern_skill;
 			return chara;
 		}
 

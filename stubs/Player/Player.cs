@@ -33,6 +33,7 @@ namespace Player
 			GameLib.GameMgr.FreeInstance();
 			Engine.Reset(a_data_folder);
 			Engine.SceneBuilder = SceneTable.Build;
+			Engine.ArrayLength = SceneTable.ArrayLength;
 			Engine.LoadScene("_common");
 			Settle(MAX_FRAMES);
 		}
@@ -110,9 +111,13 @@ namespace Player
 				|| (GameLib.GameMgr.IsCreated() && (GameLib.GameMgr.GetInstance().IsLoadingPanel() || GameLib.GameMgr.GetInstance().IsIndicatorPanel()));
 		}
 
+		/// <summary>The hierarchy path; a name that its siblings share gets @n, its place among them.</summary>
 		static string PathOf(Transform a_transform)
 		{
-			return a_transform.parent == null ? a_transform.name : PathOf(a_transform.parent) + "/" + a_transform.name;
+			if (a_transform.parent == null) return a_transform.name;
+			string name = a_transform.name;
+			var same = a_transform.parent.Cast<Transform>().Where(t => t.name == name).ToList();
+			return PathOf(a_transform.parent) + "/" + name + (same.Count > 1 ? "@" + same.IndexOf(a_transform) : "");
 		}
 
 		static bool IsTappable(GameObject a_obj)

@@ -15,7 +15,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public const float FRAME_TIME = 1f / 30f;
-		const int FILL_DEPTH = 3;
+		const int FILL_DEPTH = 5;
 
 		internal sealed class Invocation
 		{
@@ -35,6 +35,8 @@ namespace UnityEngine
 
 		/// <summary>Builds the root objects of a scene by name (the player's scene table).</summary>
 		public static Action<string> SceneBuilder;
+		/// <summary>How many elements the editor's data holds in a component type's serialized array field (none when not given).</summary>
+		public static Func<Type, string, int> ArrayLength;
 		/// <summary>Exceptions thrown by the game's code, in order; each is also written to standard error.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 		/// <summary>The folder of PlayerPrefs and the data paths.</summary>
@@ -370,7 +372,13 @@ namespace UnityEngine
 		static object Make(Type a_type, string a_name, Component a_owner, int a_depth)
 		{
 			if (a_type == typeof(string)) return "";
-			if (a_type.IsArray) return Array.CreateInstance(a_type.GetElementType(), 0);
+			if (a_type.IsArray)
+			{
+				int length = a_owner == null || ArrayLength == null ? 0 : ArrayLength(a_owner.GetType(), a_name);
+				Array array = Array.CreateInstance(a_type.GetElementType(), length);
+				for (int i = 0; i < length; i++) array.SetValue(Make(a_type.GetElementType(), a_name + "[" + i + "]", a_owner, a_depth), i);
+				return array;
+			}
 			if (a_type.IsGenericType && a_type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(a_type);
 			if (a_depth >= FILL_DEPTH) return null;
 			if (typeof(Object).IsAssignableFrom(a_type))
@@ -379,9 +387,17 @@ namespace UnityEngine
 				if (a_type == typeof(GameObject)) return MakeChild(a_owner.transform, a_name);
 				if (a_type == typeof(Transform)) return MakeChild(a_owner.transform, a_name).transform;
 				if (!typeof(Component).IsAssignableFrom(a_type) || a_type.IsAbstract || a_type.ContainsGenericParameters) return null;
-				Component c = MakeChild(a_owner.transform, a_name).AddComponent(a_type);
-				Fill(c, a_depth + 1);
-				return c;
+				BeginBuild();
+				try
+				{
+					Component c = MakeChild(a_owner.transform, a_name).AddComponent(a_type);
+					Fill(c, a_depth + 1);
+					return c;
+				}
+				finally
+				{
+					EndBuild();
+				}
 			}
 			if (a_type.IsClass && a_type.IsSerializable && !a_type.IsAbstract && !typeof(Delegate).IsAssignableFrom(a_type)
 				&& a_type.GetConstructor(Type.EmptyTypes) != null && !typeof(IDictionary).IsAssignableFrom(a_type))

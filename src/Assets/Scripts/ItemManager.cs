@@ -417,7 +417,7 @@ public class ItemManager
     /// カテゴリ用アイテムリストを取得
     /// </summary>
     /// <returns>リスト</returns>
-	public static List<ItemManager.ItemData> GetItemData_fromCategory(ItemManager.CATEGORY[] a_category_list)
+	public static List<ItemManager.ItemData> GetItemData_fromCategory(params ItemManager.CATEGORY[] a_category_list)
     {
         List<ItemManager.ItemData> item_data_list = new List<ItemManager.ItemData>(GetData_fromCategory(new List<CATEGORY>(a_category_list)).Values);
         // ソート処理

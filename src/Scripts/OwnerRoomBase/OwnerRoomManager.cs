@@ -19,6 +19,7 @@ public class OwnerRoomManager : CommonManager {
 	private readonly string[] _load_se = { "se_0112" };
 
 	[SerializeField] private OwnerRoomBehaviour _onwerRoomBh;
+	[SerializeField] private ClubHouseBehaviour _club_house;
 
 	[SerializeField] private GameObject _notice_info_obj;
 
@@ -330,6 +331,7 @@ public class OwnerRoomManager : CommonManager {
         SetupBG();
 		//========================================
 		setupBtn();
+		_club_house.SetCharaData(GameMgr.GetInstance().GetCharaData_fromFavoriteDesc()._man_id);
 
 		
         // エクスハンドのがあったらここ
