@@ -34,6 +34,7 @@ namespace Player
 			Engine.Reset(a_data_folder);
 			Engine.SceneBuilder = SceneTable.Build;
 			Engine.ArrayLength = SceneTable.ArrayLength;
+			Engine.ParentField = SceneTable.ParentField;
 			Engine.LoadScene("_common");
 			Settle(MAX_FRAMES);
 		}

@@ -37,6 +37,8 @@ namespace UnityEngine
 		public static Action<string> SceneBuilder;
 		/// <summary>How many elements the editor's data holds in a component type's serialized array field (none when not given).</summary>
 		public static Func<Type, string, int> ArrayLength;
+		/// <summary>The serialized field of the same component whose object holds a field's object in the editor's data (none: the component's own object).</summary>
+		public static Func<Type, string, string> ParentField;
 		/// <summary>Exceptions thrown by the game's code, in order; each is also written to standard error.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 		/// <summary>The folder of PlayerPrefs and the data paths.</summary>
@@ -369,6 +371,17 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Where a_owner's field a_field is made: under the object of its parent field (made first), or under a_owner.</summary>
+		static Transform ParentOf(Component a_owner, string a_field, int a_depth)
+		{
+			string parent = ParentField?.Invoke(a_owner.GetType(), a_field);
+			FieldInfo f = parent == null ? null : SerializedFields(a_owner.GetType()).FirstOrDefault(x => x.Name == parent);
+			if (f == null) return a_owner.transform;
+			object value = f.GetValue(a_owner);
+			if (value == null || value is Object o && o == null) f.SetValue(a_owner, value = Make(f.FieldType, f.Name, a_owner, a_depth));
+			return value is GameObject go ? go.transform : ((Component)value).transform;
+		}
+
 		static object Make(Type a_type, string a_name, Component a_owner, int a_depth)
 		{
 			if (a_type == typeof(string)) return "";
@@ -384,13 +397,14 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(a_type))
 			{
 				if (a_owner == null) return null;
-				if (a_type == typeof(GameObject)) return MakeChild(a_owner.transform, a_name);
-				if (a_type == typeof(Transform)) return MakeChild(a_owner.transform, a_name).transform;
+				Transform parent = ParentOf(a_owner, a_name.Split('[')[0], a_depth);
+				if (a_type == typeof(GameObject)) return MakeChild(parent, a_name);
+				if (a_type == typeof(Transform)) return MakeChild(parent, a_name).transform;
 				if (!typeof(Component).IsAssignableFrom(a_type) || a_type.IsAbstract || a_type.ContainsGenericParameters) return null;
 				BeginBuild();
 				try
 				{
-					Component c = MakeChild(a_owner.transform, a_name).AddComponent(a_type);
+					Component c = MakeChild(parent, a_name).AddComponent(a_type);
 					Fill(c, a_depth + 1);
 					return c;
 				}

@@ -123,7 +123,7 @@ namespace Chara
 			_parent.UpdateData(a_chara_man_id);
 			base.Off();
 			
-			GameMgr.GetInstance().EndLoadingPanel();
+			GameMgr.GetInstance().EndIndicatorPanel();
 		}
 		
 
