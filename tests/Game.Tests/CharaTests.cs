@@ -98,6 +98,16 @@ namespace Game.Tests
 
 				Assert.Contains("DialogCharaResult(Clone)/_text_favor_up: 10", output);
 				Assert.Equal(29, (int)run.Server.ReadUser()["items"]["101"]);
+				Assert.Equal(10, (int)Chara(run, 1)["appearance_data"]["0000"]["favor"]);
+
+				run.Server.EditUser(a_user => a_user["chara"]["1"]["appearance_data"]["0000"]["favor"] = 150);
+				output = run.Play("tap Touch to Start", MENU + "[0]", "tap CharaAppearanceUnit(Clone)@1/_button_favor", "tap _favor_plus_minus/_plus_minus/_button_plus",
+					"tap _favor_plus_minus/_plus_minus/_button_plus", "screen", "tap _button_favor_convert", "screen");
+
+				Assert.Contains("_favor_plus_minus/_text_favor_from: 148", output);
+				Assert.Contains("_favor_plus_minus/_text_favor_to: 2", output);
+				Assert.Equal(148, (int)Chara(run, 1)["appearance_data"]["0000"]["favor"]);
+				Assert.Equal(2, (int)Chara(run, 1)["appearance_data"]["0102"]["favor"]);
 			}
 		}
 
