@@ -26,15 +26,7 @@ namespace GameLib
 		/// </summary>
 		public void Init(object a_parent, StdChara.AppearanceData a_data, bool a_now, StdChara.CharaDataEx a_chara_data, ConfirmCharaFavor a_confirm_favor, bool a_tutorial_flg = false)
 		{
-			if(_icon == null)
-			{
-				GameObject load_prefab = Instantiate(Resources.Load("Prefabs/Common/Icon")) as GameObject;
-				load_prefab.transform.parent = _obj_icon.transform;
-				load_prefab.transform.localPosition = Vector3.zero;
-
-				_icon = load_prefab.GetComponent<ObjectIcon>();
-				_icon.SetLayer("List", "middle", 30);
-			}
+			if(_icon == null) _icon = ObjectIcon.Create(_obj_icon, "List", 30);
 			_icon.SetIcon(ObjectIcon.TYPE.CHARA_ICON, ObjectIcon.SIZE.SIZE_96, a_data._chara_id, a_data._pose, a_data._costume, ObjectIcon.FRAME.NOT_TOUCH);
 
 			_text_name.SetText(a_data._name, 0, false);

@@ -23,16 +23,7 @@ namespace GameLib
 		{
 			_item_id = a_item_id;
 
-			if(_icon == null)
-			{
-				GameObject load_prefab = Instantiate(Resources.Load("Prefabs/Common/Icon")) as GameObject;
-				load_prefab.transform.parent = _obj_icon.transform;
-				load_prefab.transform.localPosition = Vector3.zero;
-				load_prefab.transform.localScale = Vector3.one;
-
-				_icon = load_prefab.GetComponent<ObjectIcon>();
-				_icon.SetLayer("ConfirmList", "middle", 40);
-			}
+			if(_icon == null) _icon = ObjectIcon.Create(_obj_icon, "ConfirmList", 40);
 
 			_button_select.SetDecisionState(ButtonAction.State.NONE);
 			_button_select.SetActionFunction(() => {

@@ -30,15 +30,7 @@ namespace GameLib
 			_object_param = a_parent;
 			_tutorial_flg = a_tutorial_flg;
 
-			if(_icon == null)
-			{
-				GameObject load_prefab = Instantiate(Resources.Load("Prefabs/Common/Icon")) as GameObject;
-				load_prefab.transform.parent = _obj_icon.transform;
-				load_prefab.transform.localPosition = Vector3.zero;
-
-				_icon = load_prefab.GetComponent<ObjectIcon>();
-				_icon.SetLayer("List", "middle", 30);
-			}
+			if(_icon == null) _icon = ObjectIcon.Create(_obj_icon, "List", 30);
 
 			_button_present.SetDecisionState(ButtonAction.State.NONE);
 			_button_present.SetActionFunction(() => {

@@ -282,6 +282,20 @@ public class ObjectIcon : MonoBehaviour
 		_param.SetActive(a_param != PARAM.NONE);
 	}
 
+	/// <summary>
+	/// アイコンのプレハブを a_parent の下に作る（レイヤーとソーティング順を設定）
+	/// </summary>
+	public static ObjectIcon Create(GameObject a_parent, string a_layer, int a_order)
+	{
+		GameObject load_prefab = Instantiate(Resources.Load("Prefabs/Common/Icon")) as GameObject;
+		load_prefab.transform.parent = a_parent.transform;
+		load_prefab.transform.localPosition = Vector3.zero;
+		load_prefab.transform.localScale = Vector3.one;
+		ObjectIcon icon = load_prefab.GetComponent<ObjectIcon>();
+		icon.SetLayer(a_layer, "middle", a_order);
+		return icon;
+	}
+
 	/* レイヤー */
 
 	/// <summary>
