@@ -68,6 +68,7 @@ public class CommonManager : MonoBehaviour
 	{
 		StartBefore();
 		Init();
+		GameMgr.GetInstance().SetActiveCommonMgr(this);
 		GameMgr.GetInstance().StartupScene(this);
 		StartAfter();
 	}
