@@ -37,11 +37,11 @@ namespace Team
 		private int _swap_deck_num = -1;		// 交代するスタメン
 		private bool _swap_bench_flg = false;
 		private Dictionary<string, int> _affiliation_position_index = new Dictionary<string, int>();
-		private List<ICommand> _undo_list = new List<ICommand>();
-		private List<ICommand> _redo_list = new List<ICommand>();
+		private UndoRedoStack _undo_redo;
 
 		public override void InitScene()
 		{
+			_undo_redo = new UndoRedoStack(_btn_undo, _btn_redo);
 			bool is_back = _jump_shop_flg;
 			_jump_shop_flg = false;
 			if (!is_back)
@@ -63,10 +63,7 @@ namespace Team
 			}
 			HideRightDetail();
 
-			_btn_reset.SetActionFunction(() => ExeCommand(new UndoRedoCommand.HarfTimeResetDeck(this, _deck_data, _bench_data, _change_cnt, _change_flg_list)));
-			_btn_undo.SetActionFunction(Undo);
-			_btn_redo.SetActionFunction(Redo);
-			UpdateUndoRedoButton();
+			_btn_reset.SetActionFunction(() => _undo_redo.Exe(new UndoRedoCommand.HarfTimeResetDeck(this, _deck_data, _bench_data, _change_cnt, _change_flg_list)));
 		}
 
 		#region 取得
@@ -148,7 +145,7 @@ namespace Team
 			}
 			int before_cnt = _change_cnt;
 			SetChangeCnt(before_cnt + 1);
-			ExeCommand(new UndoRedoCommand.SetDeckHarfTimeUndoRedo(this, a_deck_num, true, _swap_deck_num, false, before_cnt, before_cnt + 1));
+			_undo_redo.Exe(new UndoRedoCommand.SetDeckHarfTimeUndoRedo(this, a_deck_num, true, _swap_deck_num, false, before_cnt, before_cnt + 1));
 		}
 
 		/// <summary>
@@ -200,40 +197,6 @@ namespace Team
 			}
 			_text_change_cnt.SetText((CHANGE_MAX - _change_cnt).ToString());
 			SetSelectDetail();
-		}
-		#endregion
-
-		#region 元に戻す・やり直す
-		private void ExeCommand(ICommand a_command)
-		{
-			a_command.Do();
-			_undo_list.Add(a_command);
-			_redo_list.Clear();
-			UpdateUndoRedoButton();
-		}
-
-		private void Undo()
-		{
-			ICommand command = _undo_list[_undo_list.Count - 1];
-			_undo_list.Remove(command);
-			command.Undo();
-			_redo_list.Add(command);
-			UpdateUndoRedoButton();
-		}
-
-		private void Redo()
-		{
-			ICommand command = _redo_list[_redo_list.Count - 1];
-			_redo_list.Remove(command);
-			command.Redo();
-			_undo_list.Add(command);
-			UpdateUndoRedoButton();
-		}
-
-		private void UpdateUndoRedoButton()
-		{
-			_btn_undo.SetVisible(_undo_list.Count > 0);
-			_btn_redo.SetVisible(_redo_list.Count > 0);
 		}
 		#endregion
 	}

@@ -64,8 +64,7 @@ namespace Team
 		private int _swap_deck_num = -1;				// ドラッグ中に上にある位置
 		private bool _swap_bench_flg = false;
 
-		private List<ICommand> _undo_list = new List<ICommand>();
-		private List<ICommand> _redo_list = new List<ICommand>();
+		private UndoRedoStack _undo_redo;
 
 		// デッキID → キャラ管理ID → 所属ポジション / ポジション番号
 		private Dictionary<int, Dictionary<int, int>> _affiliation_position = new Dictionary<int, Dictionary<int, int>>();
@@ -78,6 +77,7 @@ namespace Team
 		#region シーン
 		public override void InitScene()
 		{
+			_undo_redo = new UndoRedoStack(_btn_undo, _btn_redo);
 			_right_detail.Init();
 			_team_edit_change.InitDeckData(GameMgr.GetInstance().GetDeckDataAry());
 
@@ -106,10 +106,7 @@ namespace Team
 				ShowPanel(_position_change.gameObject);
 				_position_change.SetEmptyCharaDetail();
 			});
-			_btn_undo.SetActionFunction(Undo);
-			_btn_redo.SetActionFunction(Redo);
 			ShowPanel(_right_detail.gameObject);
-			UpdateUndoRedoButton();
 		}
 
 		public override void UpdateAfter()
@@ -207,9 +204,7 @@ namespace Team
 		/// </summary>
 		public void ResetDeckStat()
 		{
-			_undo_list.Clear();
-			_redo_list.Clear();
-			UpdateUndoRedoButton();
+			_undo_redo.Clear();
 			SetDeckTopChara();
 		}
 		#endregion
@@ -341,7 +336,7 @@ namespace Team
 		/// </summary>
 		public void SwapDeckChara(int a_num, bool a_is_bench, bool a_is_position_change)
 		{
-			ExeCommand(new UndoRedoCommand.SetDeckUndoRedo(this, a_num, a_is_bench, _change_chara_deck_num, _change_chara_is_bench, a_is_position_change));
+			_undo_redo.Exe(new UndoRedoCommand.SetDeckUndoRedo(this, a_num, a_is_bench, _change_chara_deck_num, _change_chara_is_bench, a_is_position_change));
 		}
 
 		public void ExeSwapDeckChara(int a_num, bool a_is_bench, bool a_is_position_change)
@@ -372,7 +367,7 @@ namespace Team
 				AudioManager.PlaySe("se_0008");
 				return;
 			}
-			ExeCommand(new UndoRedoCommand.ListInDeckUndoRedo(this, a_chara_data, _select_member_num, a_index, _select_deck_type));
+			_undo_redo.Exe(new UndoRedoCommand.ListInDeckUndoRedo(this, a_chara_data, _select_member_num, a_index, _select_deck_type));
 		}
 
 		/// <summary>
@@ -414,7 +409,7 @@ namespace Team
 		#region 自動編成
 		public void AutoDeck(int a_edit_id)
 		{
-			ExeCommand(new UndoRedoCommand.AutoEdit(this, a_edit_id, GetNowDeck()));
+			_undo_redo.Exe(new UndoRedoCommand.AutoEdit(this, a_edit_id, GetNowDeck()));
 		}
 
 		/// <summary>
@@ -536,40 +531,6 @@ namespace Team
 			{
 				detail.SetSelectFormationBtnStat(a_formation_id);
 			}
-		}
-		#endregion
-
-		#region 元に戻す・やり直す
-		private void ExeCommand(ICommand a_command)
-		{
-			a_command.Do();
-			_undo_list.Add(a_command);
-			_redo_list.Clear();
-			UpdateUndoRedoButton();
-		}
-
-		private void Undo()
-		{
-			ICommand command = _undo_list[_undo_list.Count - 1];
-			_undo_list.Remove(command);
-			command.Undo();
-			_redo_list.Add(command);
-			UpdateUndoRedoButton();
-		}
-
-		private void Redo()
-		{
-			ICommand command = _redo_list[_redo_list.Count - 1];
-			_redo_list.Remove(command);
-			command.Redo();
-			_undo_list.Add(command);
-			UpdateUndoRedoButton();
-		}
-
-		private void UpdateUndoRedoButton()
-		{
-			_btn_undo.SetVisible(_undo_list.Count > 0);
-			_btn_redo.SetVisible(_redo_list.Count > 0);
 		}
 		#endregion
 	}

@@ -112,13 +112,20 @@ namespace Player
 				|| (GameLib.GameMgr.IsCreated() && (GameLib.GameMgr.GetInstance().IsLoadingPanel() || GameLib.GameMgr.GetInstance().IsIndicatorPanel()));
 		}
 
-		/// <summary>The hierarchy path; a name that its siblings share gets @n, its place among them.</summary>
+		/// <summary>The scene's root objects, taken before paths are made.</summary>
+		static List<Transform> s_roots = new List<Transform>();
+
+		static void TakeRoots()
+		{
+			s_roots = Engine.AllSceneObjects().Select(o => o.transform).Where(t => t.parent == null).ToList();
+		}
+
+		/// <summary>The hierarchy path; a name that its siblings (or the other roots) share gets @n, its place among them.</summary>
 		static string PathOf(Transform a_transform)
 		{
-			if (a_transform.parent == null) return a_transform.name;
 			string name = a_transform.name;
-			var same = a_transform.parent.Cast<Transform>().Where(t => t.name == name).ToList();
-			return PathOf(a_transform.parent) + "/" + name + (same.Count > 1 ? "@" + same.IndexOf(a_transform) : "");
+			var same = (a_transform.parent == null ? s_roots : a_transform.parent.Cast<Transform>()).Where(t => t.name == name).ToList();
+			return (a_transform.parent == null ? "" : PathOf(a_transform.parent) + "/") + name + (same.Count > 1 ? "@" + same.IndexOf(a_transform) : "");
 		}
 
 		static bool IsTappable(GameObject a_obj)
@@ -140,6 +147,7 @@ namespace Player
 		/// <summary>The scene's name, then each active object that shows text or takes taps, and the GUI's controls.</summary>
 		public static string Screen()
 		{
+			TakeRoots();
 			var sb = new StringBuilder("scene: " + Application.loadedLevelName + "\n");
 			foreach (GameObject obj in Engine.AllSceneObjects().Where(o => o.activeInHierarchy))
 			{
@@ -160,6 +168,7 @@ namespace Player
 			int hash = a_path.LastIndexOf('#');
 			if (hash < 0 || !int.TryParse(a_path.Substring(hash + 1), out int index)) return null;
 			string owner = a_path.Substring(0, hash);
+			TakeRoots();
 			return GUI.Controls.FirstOrDefault(c => c.Index == index && (PathOf(c.Owner.transform) == owner || PathOf(c.Owner.transform).EndsWith("/" + owner)));
 		}
 
@@ -167,6 +176,7 @@ namespace Player
 		static GameObject Find(string a_path, out string a_error)
 		{
 			a_error = null;
+			TakeRoots();
 			GameObject[] found = Engine.AllSceneObjects().Where(o => o.activeInHierarchy)
 				.Where(o => PathOf(o.transform) == a_path || PathOf(o.transform).EndsWith("/" + a_path)).ToArray();
 			if (found.Length > 1) found = found.Where(IsTappable).DefaultIfEmpty(found[0]).ToArray();
