@@ -52,9 +52,16 @@ public class ScrollControlList : MonoBehaviour
 
 	/* 行の数・登録 */
 
+	/// <summary>
+	/// 行の数（登録した行はその数までにする。続けてAddNumで登録し直せる）
+	/// </summary>
 	public void SetNum(int a_num)
 	{
 		_num = a_num;
+		if (_obj_list.Count > a_num)
+		{
+			_obj_list.RemoveRange(a_num, _obj_list.Count - a_num);
+		}
 		UpdateListNone();
 	}
 

@@ -13,6 +13,8 @@ namespace GameServer
 		const string TIME_FORMAT = "yyyy-MM-dd HH:mm:ss";
 		/// <summary>Tutorial scenes the opening tutorial's skip marks done (treatment, tutorial_chara).</summary>
 		static readonly int[] SKIP_TUTORIAL_SCENE_ID = { 19, 31 };
+		/// <summary>Most friends a user has.</summary>
+		const int FRIEND_MAX = 30;
 
 		readonly Master _master;
 		readonly UserStore _store;
@@ -52,6 +54,8 @@ namespace GameServer
 				case "web/chara/exe_chara_skill_buy.php": answer = ExeCharaSkillBuy(user, a_form); break;
 				case "web/chara/exe_chara_item.php": answer = ExeCharaItem(user, a_form); break;
 				case "web/chara/exe_chara_favor.php": answer = ExeCharaFavor(user, a_form); break;
+				case "web/skill_mixer/get_skill_mixer_data.php": answer = GetSkillMixerData(user); break;
+				case "web/skill_mixer/exe_skill_mixer.php": answer = ExeSkillMixer(user, a_form); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
@@ -61,6 +65,7 @@ namespace GameServer
 			if (user != null && (int)answer["res_code"] == 0)
 			{
 				AddUserStatus(answer, user);
+				answer["user_info"] = UserInfo(user);
 				if (Field(a_form, "is_item_update") == "1") AddItems(answer, user, null);
 				_store.Save(user);
 			}
@@ -277,6 +282,21 @@ namespace GameServer
 			{
 				a_answer[key] = a_user[key]?.DeepClone();
 			}
+		}
+
+		/// <summary>
+		/// user_info, read from every answer (GameMgr.UpdateSystemRespons): no present box, unread boards, information,
+		/// challenge tickets, paid plan or rental points here; the friend limit; the skill mixer open or not.
+		/// </summary>
+		JsonObject UserInfo(JsonObject a_user)
+		{
+			var info = new JsonObject { ["friend_max_num"] = FRIEND_MAX, ["local_flag"] = new JsonObject(), ["is_open_skill_mixer"] = HasMixableSkill(a_user) ? 1 : 0 };
+			foreach (string key in new[] { "present_num", "present_num_general", "present_num_administration", "midoku_scenario_num", "midoku_captaion_scenario_num",
+				"friend_offer_num", "challenge_num", "infomation_num", "vip_lv", "monthly_day", "sale_price", "rental_point" })
+			{
+				info[key] = 0;
+			}
+			return info;
 		}
 
 		/// <summary>

@@ -371,11 +371,19 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Where a_owner's field a_field is made: under the object of its parent field (made first), or under a_owner.</summary>
+		/// <summary>
+		/// Where a_owner's field a_field (an array's element: a_field[i]) is made: under the object of its parent field
+		/// (made first); under a plain object of that name, one an element, when no field has it; or under a_owner.
+		/// </summary>
 		static Transform ParentOf(Component a_owner, string a_field, int a_depth)
 		{
-			string parent = ParentField?.Invoke(a_owner.GetType(), a_field);
+			string parent = ParentField?.Invoke(a_owner.GetType(), a_field.Split('[')[0]);
 			FieldInfo f = parent == null ? null : SerializedFields(a_owner.GetType()).FirstOrDefault(x => x.Name == parent);
+			if (parent != null && f == null)
+			{
+				string name = parent + (a_field.Contains('[') ? a_field.Substring(a_field.IndexOf('[')) : "");
+				return a_owner.transform.Cast<Transform>().FirstOrDefault(t => t.name == name) ?? MakeChild(a_owner.transform, name).transform;
+			}
 			if (f == null) return a_owner.transform;
 			object value = f.GetValue(a_owner);
 			if (value == null || value is Object o && o == null) f.SetValue(a_owner, value = Make(f.FieldType, f.Name, a_owner, a_depth));
@@ -397,7 +405,7 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(a_type))
 			{
 				if (a_owner == null) return null;
-				Transform parent = ParentOf(a_owner, a_name.Split('[')[0], a_depth);
+				Transform parent = ParentOf(a_owner, a_name, a_depth);
 				if (a_type == typeof(GameObject)) return MakeChild(parent, a_name);
 				if (a_type == typeof(Transform)) return MakeChild(parent, a_name).transform;
 				if (!typeof(Component).IsAssignableFrom(a_type) || a_type.IsAbstract || a_type.ContainsGenericParameters) return null;
