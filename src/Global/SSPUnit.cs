@@ -128,7 +128,6 @@ public class SSPUnit
 		}
 		_obj = null;
 		_obj_ssp = null;
-		_ssspr = null;
 		_texture_list.Clear();
 	}
 

@@ -56,6 +56,8 @@ namespace GameServer
 				case "web/chara/exe_chara_favor.php": answer = ExeCharaFavor(user, a_form); break;
 				case "web/skill_mixer/get_skill_mixer_data.php": answer = GetSkillMixerData(user); break;
 				case "web/skill_mixer/exe_skill_mixer.php": answer = ExeSkillMixer(user, a_form); break;
+				case "web/scout/get_gacha.php": answer = GetGacha(user); break;
+				case "web/scout/exe_scout.php": answer = ExeScout(user, a_form); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };

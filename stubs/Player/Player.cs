@@ -138,6 +138,9 @@ namespace Player
 
 		static string TextOf(GameObject a_obj)
 		{
+			// a number drawn with digit sprites (the game's NumericObj) shows as its value
+			Component numeric = a_obj.GetComponent("NumericObj");
+			if (numeric != null) return (string)numeric.GetType().GetField("_val", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(numeric);
 			TextMesh text = a_obj.GetComponent<TextMesh>();
 			Renderer renderer = a_obj.GetComponent<Renderer>();
 			if (text == null || string.IsNullOrEmpty(text.text) || (renderer != null && !renderer.enabled)) return null;

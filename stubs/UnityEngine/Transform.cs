@@ -103,7 +103,7 @@ namespace UnityEngine
 				Transform next = t._children.Find(c => c.name == part);
 				if (next == null)
 				{
-					if (!gameObject._blank) return null;
+					if (!t.gameObject._blank) return null;
 					next = Engine.MakeChild(t, part).transform;
 				}
 				t = next;

@@ -195,7 +195,7 @@ public static class TimeManager
     }
 
     public static DateTime String2DateTime(string aTime) {
-        if (aTime == string.Empty || aTime == null) aTime = "0001-01-01 00:00:00";
+        if (aTime == string.Empty || aTime == null || aTime == "0") aTime = "0001-01-01 00:00:00";
         string[] _workA = aTime.Split(' ');                             // 日付と時分秒を分離
         string[] _workB = _workA[0].Split('-');                         // 日付を年月日に分割
         string[] _workC = _workA[1].Split(':');                         // 時、分、秒に分割

@@ -60,7 +60,7 @@ public class ConfirmScout : ConfirmBase {
 			SingletonMonoBehaviour2<FadeManager>.Instance.LoadLevel("shop", 0.2f, -0.2f);
 		});
 		_button_scout.SetActionFunction(()=>{
-			((Scout.ScoutManager)CommonManager.Instance).ExeScout(scout_id, tryNum, scoutNum, needItemId, needNum, isFree, isFirst);
+			((Gacha.GachaManager)CommonManager.Instance).ExeScout(scout_id, tryNum, scoutNum, needItemId, needNum, isFree, isFirst, 0);
 		});
 	}
 
