@@ -41,6 +41,8 @@ public class CommonManager : MonoBehaviour
 	// シーン名の%以降 (例 "%0%1")
 	private string _param_all_str = "";
 	private string[] _param_ary = new string[0];
+	// 読み込みの作業（名前 → 終わったか）。全部終わるまで開始しない
+	private System.Collections.Generic.Dictionary<string, bool> _load_task = new System.Collections.Generic.Dictionary<string, bool>();
 
 	public static CommonManager Instance { get { return _instance; } }
 
@@ -94,7 +96,7 @@ public class CommonManager : MonoBehaviour
 			}
 			break;
 		case STATE.WAIT_START_STEP2:
-			if (IsStartSceneOK_Step2()) {
+			if (IsStartSceneOK_Step2() && !_load_task.ContainsValue(false)) {
 				StartScene_Step2();
 				Preparation();
 				PreparationLast();
@@ -131,6 +133,11 @@ public class CommonManager : MonoBehaviour
 	internal void RequestEndScene() { _is_end_request = true; }
 	internal bool IsEndScene() { return _state == STATE.END; }
 	internal bool IsUpdateScene() { return _state == STATE.UPDATE; }
+
+	/// <summary>
+	/// 読み込みの作業が終わったかを設定する
+	/// </summary>
+	public void SetLoadTask(string a_name, bool a_is_end) { _load_task[a_name] = a_is_end; }
 
 	public bool IsInstall() { return _is_install; }
 	public bool IsCheckLogin() { return _is_check_login; }

@@ -16,9 +16,9 @@ public class PlusMinusBehaviour2 : MonoBehaviour
 	}
 
 	[SerializeField]
-	private ButtonAction _button_plus = null;
+	protected ButtonAction _button_plus = null;
 	[SerializeField]
-	private ButtonAction _button_minus = null;
+	protected ButtonAction _button_minus = null;
 	[SerializeField]
 	private TextUnit _text_val = null;
 

@@ -7,6 +7,22 @@ public class TabControl : MonoBehaviour
 {
 	private int _tab_index = 0;
 
+	void Start()
+	{
+		// ボタンの無い子の"Tab1"～は、押すとそのタブにする
+		foreach (Transform tab in transform)
+		{
+			int no;
+			if (tab.name.StartsWith("Tab") && int.TryParse(tab.name.Substring(3), out no) && tab.GetComponents<ButtonAction>().Length == 0)
+			{
+				int index = no - 1;
+				ButtonAction button = tab.gameObject.AddComponent<ButtonAction>();
+				button.SetDecisionState(ButtonAction.State.NONE);
+				button.SetActionFunction(() => ChangeTab(index));
+			}
+		}
+	}
+
 	/// <summary>
 	/// 選択中のタブ番号
 	/// </summary>

@@ -58,6 +58,11 @@ namespace GameServer
 				case "web/skill_mixer/exe_skill_mixer.php": answer = ExeSkillMixer(user, a_form); break;
 				case "web/scout/get_gacha.php": answer = GetGacha(user); break;
 				case "web/scout/exe_scout.php": answer = ExeScout(user, a_form); break;
+				case "web/shop/get_shop.php": answer = GetShop(user, a_form); break;
+				case "web/shop/exe_buy_vheart.php": answer = ExeBuyVheart(user, a_form); break;
+				case "web/shop/exe_buy_gold.php": answer = ExeBuyGold(user, a_form); break;
+				case "web/shop/exe_vip_lvup.php": answer = ExeVipLvup(user); break;
+				case "web/common/do_nothing.php": answer = new JsonObject(); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
