@@ -30,7 +30,11 @@ namespace Player
 					: GameServer.Server.Start(a_data_folder, Port("GAME_SERVER_PORT", 8080), Port("GAME_SERVER_HTTPS_PORT", 8443));
 				Environment.SetEnvironmentVariable("GAME_DOMAIN_SERVER", "http://127.0.0.1:" + _server.HttpPort + "/domain.php");
 			}
+			// a new start of the app: its manager, the domains it asked for and the user it read are gone
 			GameLib.GameMgr.FreeInstance();
+			Common.web_domain = null;
+			Common.asset_domain = null;
+			typeof(UserData).GetField("_user_id", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, -1);
 			Engine.Reset(a_data_folder);
 			Engine.SceneBuilder = SceneTable.Build;
 			Engine.ArrayLength = SceneTable.ArrayLength;
