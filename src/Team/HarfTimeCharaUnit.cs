@@ -42,13 +42,17 @@ namespace Team
 		public bool GetBenchFlg() { return _is_bench; }
 
 		/// <summary>
-		/// 所属ポジション（0:FW 1:MF 2:DF 3:GK）のアイコンを出す
+		/// 所属ポジション（0:FW 1:MF 2:DF 3:GK）のアイコンと、その中のポジション番号（a_position_index+1の子）を出す
 		/// </summary>
 		public void SetAffiliationPosition(int a_position, int a_position_index)
 		{
 			for (int i = 0; i < _icon_position.Length; ++i)
 			{
 				_icon_position[i].SetActive(i == a_position);
+				foreach (Transform number in _icon_position[i].transform)
+				{
+					number.gameObject.SetActive(number.name == (a_position_index + 1).ToString());
+				}
 			}
 		}
 	}
