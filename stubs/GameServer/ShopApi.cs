@@ -84,7 +84,7 @@ namespace GameServer
 			JsonNode good = _master.Settings("shop")[a_list].AsArray().FirstOrDefault(a_sale => (int)a_sale["sale_id"] == Int(a_form, "sale_id"));
 			int num = Int(a_form, "buy_num");
 			if (good == null) return new JsonObject { ["res_code"] = 0, ["is_out_period"] = 1 };
-			int count = (int)(ShopCounts(a_user)[good["sale_id"].ToString()] ?? 0);
+			int count = ShopCount(a_user, (int)good["sale_id"]);
 			int price = (int)good["sale_price"] * num;
 			if (num < 1 || ((int)good["limit_count"] >= 0 && count + num > (int)good["limit_count"]) || (int)a_user[a_money] < price) return Refused();
 			a_user[a_money] = (int)a_user[a_money] - price;
@@ -108,7 +108,7 @@ namespace GameServer
 			foreach (JsonNode sale in _master.Settings("shop")[a_list].AsArray())
 			{
 				JsonObject good = sale.DeepClone().AsObject();
-				good["count"] = (int)(ShopCounts(a_user)[sale["sale_id"].ToString()] ?? 0);
+				good["count"] = ShopCount(a_user, (int)sale["sale_id"]);
 				goods.Add(good);
 			}
 			return Numbered(goods);
@@ -138,6 +138,12 @@ namespace GameServer
 		static JsonObject Vip(JsonObject a_user)
 		{
 			return (a_user["vip"] ??= new JsonObject { ["vip_lv"] = 1, ["update_num"] = 0, ["pay_point"] = 0, ["common_update_num"] = 0 }).AsObject();
+		}
+
+		static int ShopCount(JsonObject a_user, int a_sale_id)
+		{
+			JsonNode count = ShopCounts(a_user)[a_sale_id.ToString()];
+			return count == null ? 0 : (int)count;
 		}
 
 		static JsonObject ShopCounts(JsonObject a_user)

@@ -12,10 +12,7 @@ namespace Game.Tests
 
 		static string Play(PlayerRun a_run, params string[] a_commands)
 		{
-			string output = a_run.Play(BOOT.Concat(a_commands).ToArray());
-			Assert.DoesNotContain("error in the game", output);
-			Assert.DoesNotContain("no active object", output);
-			return output;
+			return a_run.PlayCleanly(BOOT.Concat(a_commands).ToArray());
 		}
 
 		static JsonNode Chara(PlayerRun a_run, int a_man_id)

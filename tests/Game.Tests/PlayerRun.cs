@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -37,6 +38,15 @@ namespace Game.Tests
 				if (!player.WaitForExit(120000)) player.Kill();
 				return output;
 			}
+		}
+
+		/// <summary>Plays a_commands; the game threw nothing and each object typed was there.</summary>
+		public string PlayCleanly(params string[] a_commands)
+		{
+			string output = Play(a_commands);
+			Assert.DoesNotContain("error in the game", output);
+			Assert.DoesNotContain("no active object", output);
+			return output;
 		}
 
 		public void Dispose()

@@ -15,10 +15,7 @@ namespace Game.Tests
 
 		static string Play(PlayerRun a_run, params string[] a_commands)
 		{
-			string output = a_run.Play(BOOT.Concat(a_commands).ToArray());
-			Assert.DoesNotContain("error in the game", output);
-			Assert.DoesNotContain("no active object", output);
-			return output;
+			return a_run.PlayCleanly(BOOT.Concat(a_commands).ToArray());
 		}
 
 		/// <summary>The name the screen at a_index (of those printed) shows for a_label.</summary>
