@@ -63,6 +63,15 @@ namespace GameServer
 				case "web/shop/exe_buy_gold.php": answer = ExeBuyGold(user, a_form); break;
 				case "web/shop/exe_vip_lvup.php": answer = ExeVipLvup(user); break;
 				case "web/common/do_nothing.php": answer = new JsonObject(); break;
+				case "web/league2/get_league_data.php": answer = GetLeagueData(user, false); break;
+				case "web/league2/get_exhibition_data.php": answer = GetLeagueData(user, true); break;
+				case "web/league2/exe_reset_league.php": answer = ExeResetLeague(user, a_form); break;
+				case "web/league2/get_rental_data.php": answer = GetRentalData(user, a_form); break;
+				case "web/league2/exe_friendmatch_data.php": answer = ExeFriendmatchData(user, a_form); break;
+				case "web/league2/exe_matching_exhibition_game.php": answer = ExeMatchingExhibitionGame(user, a_form); break;
+				case "web/league2/exe_start_league.php": answer = ExeStartLeague(user, a_form); break;
+				case "web/league2/exe_start_league_exhibition_team_btl.php": answer = ExeStartLeague(user, a_form); break;
+				case "web/league2/exe_result_league_game.php": answer = ExeResultLeagueGame(user); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
@@ -201,12 +210,12 @@ namespace GameServer
 			return new JsonObject();
 		}
 
-		/// <summary>Gives up the interrupted match: the league is no longer in play.</summary>
+		/// <summary>Gives up the interrupted match: it counts as lost, and the league is no longer in play.</summary>
 		JsonObject CancelLeague(JsonObject a_user)
 		{
 			if (a_user == null) return new JsonObject { ["res_code"] = 1 };
+			if (a_user["league_play"] != null) RecordLeagueGame(a_user, RESULT_LOSE, "0-0");
 			a_user["league_state"] = -1;
-			a_user.Remove("league_play");
 			return new JsonObject();
 		}
 

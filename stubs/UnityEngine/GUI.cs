@@ -128,6 +128,7 @@ namespace UnityEngine
 		}
 
 		public static string TextField(Rect a_position, string a_text) { return TextField(a_position, a_text, int.MaxValue, null); }
+		public static string TextField(Rect a_position, string a_text, int a_max_length) { return TextField(a_position, a_text, a_max_length, null); }
 
 		public static Vector2 BeginScrollView(Rect a_position, Vector2 a_scroll, Rect a_view) { return a_scroll; }
 

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace League {
+	/// <summary>
+	/// 試合結果の受信データ（結果画面が読む）
+	/// </summary>
+	public static class StdLeagueResult {
+		private static Dictionary<string, object> s_result_data;
+
+		/// <summary>
+		/// exe_result_league_game.php の応答を記憶する
+		/// </summary>
+		public static void SetLeagueResultDBData(Dictionary<string, object> a_result_data) {
+			s_result_data = a_result_data;
+		}
+	}
+}
