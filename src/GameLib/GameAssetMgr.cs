@@ -420,7 +420,9 @@ namespace GameLib
 					_ctrl_list[a_ctrl_key].Add(a_path);
 				}
 			}
-			a_mono_behaviour.StartCoroutine(load_coroutine(a_path, a_ctrl_key, a_to_disk, a_is_event_cache, a_retry_num, a_cb));
+			// 非表示のウインドウから頼まれたロードはシステムで進める
+			MonoBehaviour runner = a_mono_behaviour.gameObject.activeInHierarchy ? a_mono_behaviour : GameMgr.GetInstance().GetSystemMonobehaviour();
+			runner.StartCoroutine(load_coroutine(a_path, a_ctrl_key, a_to_disk, a_is_event_cache, a_retry_num, a_cb));
 		}
 
 		private void start_load_to_disk(string a_path, string a_ctrl_key, bool a_is_event_cache, Action a_cb)

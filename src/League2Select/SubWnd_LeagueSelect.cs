@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +11,7 @@ namespace League2Select
 	{
 		private Main_League2Select		_root;
 		private List<League2SymbolOne>	_symbol_list	= new List<League2SymbolOne>();
+		private League2DivisionDataM	_open_division_m;		// 開いたらすぐ確認へ進むディビジョン
 
 		public void Startup(Main_League2Select root)
 		{
@@ -18,7 +20,7 @@ namespace League2Select
 		}
 
 		/// <summary>
-		/// 開催中のリーグのシンボルを作る（シーン引数%0%リーグ%ディビジョンなら、そのディビジョンを次に挑むものにして開く）
+		/// 開催中のリーグのシンボルを作る（シーン引数%0%リーグ%ディビジョンなら、そのディビジョンを次に挑むものにして、開いたら確認へ進む）
 		/// </summary>
 		public void InitWnd()
 		{
@@ -38,8 +40,7 @@ namespace League2Select
 				League2DivisionDataM	division_m	= _root.GetDivisionDataM(_root.GetParamInt(1), _root.GetParamInt(2));
 				League2SymbolOne		symbol		= _symbol_list.Find(one => one.GetLeagueId() == division_m._league_id);
 				symbol.SetPrePlaying(division_m.GetDivisionDataI());
-				symbol.UpdateParam();
-				SetSelectDivision(division_m);
+				_open_division_m	= division_m;
 			}
 		}
 
@@ -68,6 +69,20 @@ namespace League2Select
 				_symbol_list[i].UpdateParam();
 			}
 			base.StartWnd();
+			if(_open_division_m != null)
+			{
+				StartCoroutine(tmp_open_division());
+			}
+		}
+
+		/// <summary>
+		/// このウインドウに切り替わった次のフレームで、ディビジョンの確認へ進む
+		/// </summary>
+		private IEnumerator tmp_open_division()
+		{
+			yield return null;
+			SetSelectDivision(_open_division_m);
+			_open_division_m	= null;
 		}
 
 		public override void StartupMenu()

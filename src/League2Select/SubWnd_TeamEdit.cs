@@ -22,8 +22,12 @@ namespace League2Select
 			_team	= Common.Add_OR_GetComponent<TeamEditTeam>(Common.GetFindGameObj_formPath(gameObject, "Team"));
 			_team.Startup(0, this, true);
 			_team.SetIconAction(this);
-			Common.GetFindGameObj_formPath(gameObject, "btn_prev").GetComponent<ButtonAction>().SetActionFunction(() => { SetDeckIndex(_deck_index - 1); });
-			Common.GetFindGameObj_formPath(gameObject, "btn_next").GetComponent<ButtonAction>().SetActionFunction(() => { SetDeckIndex(_deck_index + 1); });
+			foreach(int step in new int[] { -1, 1 })
+			{
+				ButtonAction	btn	= Common.GetFindGameObj_formPath(gameObject, step < 0 ? "btn_prev" : "btn_next").GetComponent<ButtonAction>();
+				btn.SetDecisionState(ButtonAction.State.NONE);
+				btn.SetActionFunction(() => { SetDeckIndex(_deck_index + step); });
+			}
 			Common.GetFindGameObj_formPath(gameObject, "btn_decide").GetComponent<ButtonAction>().SetActionFunction(() => { MoveNextWnd(); });
 		}
 

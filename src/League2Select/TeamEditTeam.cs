@@ -92,6 +92,7 @@ namespace League2Select
 				TeamEditNode	node	= Common.Add_OR_GetComponent<TeamEditNode>(obj);
 				node.Setup(deck_node, _enable_condition);
 				ButtonAction	btn		= Common.Add_OR_GetComponent<ButtonAction>(obj);
+				btn.SetDecisionState(ButtonAction.State.NONE);
 				btn.SetActionFunction(() => { _icon_act.OnClick(btn, node); });
 				_node_list.Add(node);
 			}
