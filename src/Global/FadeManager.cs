@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// シーン遷移 (フェード) の管理
 /// 今のシーンの CommonManager を終了させてから次のシーンを読み込み、次のシーンが始まるまでフェード中とする
+/// その間はローディングパネルを出す (シーンの終了処理がポップアップのために一時的に外すことがある)
 /// シーン名には%以降にパラメータを付けられる (例 "league2_select%1")
 /// 戻る先のシーンは履歴として積む
 /// </summary>
@@ -51,6 +52,9 @@ public class FadeManager : SingletonMonoBehaviour2<FadeManager>
 		if (_is_fade && !_is_fade_in) {
 			return;
 		}
+		if (!_is_fade) {
+			GameLib.GameMgr.GetInstance().StartLoadingPanel();
+		}
 		StopAllCoroutines();
 		_is_fade = true;
 		_is_fade_in = false;
@@ -87,6 +91,7 @@ public class FadeManager : SingletonMonoBehaviour2<FadeManager>
 		while (CommonManager.Instance != null && !CommonManager.Instance.IsUpdateScene()) {
 			yield return null;
 		}
+		GameLib.GameMgr.GetInstance().EndLoadingPanel();
 		// フェードイン
 		yield return new WaitForSeconds(Mathf.Abs(a_fade_out));
 		_is_fade = false;

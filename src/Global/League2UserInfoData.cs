@@ -14,6 +14,7 @@ public class League2UserInfoData
 	private int		_captain_chara_id;		//!< 隊長のキャラID.
 	private int		_captain_pose;			//!< 隊長のポーズ.
 	private int		_captain_costume;		//!< 隊長の衣装.
+	private string	_login_time	= string.Empty;	//!< 最後のログイン日時.
 
 	private Deck2.DeckData						_deck_data;									//!< 出場デッキ（対戦相手のみ）.
 	private List<Dictionary<string, object>>	_chara_meta_list = new List<Dictionary<string, object>>();	//!< デッキの選手.
@@ -31,6 +32,10 @@ public class League2UserInfoData
 		_captain_chara_id	= int.Parse( meta_obj["captain_chara_id"].ToString() );
 		_captain_pose		= int.Parse( meta_obj["captain_pose"].ToString() );
 		_captain_costume	= int.Parse( meta_obj["captain_costume"].ToString() );
+		if( meta_obj.ContainsKey( "login_time" ) )
+		{
+			_login_time		= meta_obj["login_time"].ToString();
+		}
 		if( meta_obj.ContainsKey( "deck_data" ) )
 		{
 			_deck_data		= new Deck2.DeckData( (Dictionary<string, object>)meta_obj["deck_data"] );
@@ -49,6 +54,18 @@ public class League2UserInfoData
 	public int		GetCaptainCharaId()			{ return _captain_chara_id; }
 	public int		GetCaptainCharaPose()		{ return _captain_pose; }
 	public int		GetCaptainCharaCostume()	{ return _captain_costume; }
+	/// <summary>
+	/// 最後のログインからの時間（"N分前"、"N小時前"、"N天前"）.
+	/// </summary>
+	public string	GetOwnerLoginTimeStr()
+	{
+		System.TimeSpan	span	= TimeManager.GetNowDateTime() - TimeManager.String2DateTime( _login_time );
+		if( span.TotalHours < 1 )
+		{
+			return (int)span.TotalMinutes + "分前";
+		}
+		return span.TotalDays < 1 ? (int)span.TotalHours + "小時前" : (int)span.TotalDays + "天前";
+	}
 	public Deck2.DeckData						GetDeckData()		{ return _deck_data; }
 	public List<Dictionary<string, object>>		GetCharaMetaList()	{ return _chara_meta_list; }
 }

@@ -13,5 +13,12 @@ namespace League {
 		public static void SetLeagueResultDBData(Dictionary<string, object> a_result_data) {
 			s_result_data = a_result_data;
 		}
+
+		/// <summary>
+		/// 試合の後に流すシナリオ（なければnull）
+		/// </summary>
+		public static string GetLeagueEndAdvId() {
+			return s_result_data != null && s_result_data.ContainsKey("end_adv_id") ? s_result_data["end_adv_id"].ToString() : null;
+		}
 	}
 }

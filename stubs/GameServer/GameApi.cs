@@ -72,6 +72,9 @@ namespace GameServer
 				case "web/league2/exe_start_league.php": answer = ExeStartLeague(user, a_form); break;
 				case "web/league2/exe_start_league_exhibition_team_btl.php": answer = ExeStartLeague(user, a_form); break;
 				case "web/league2/exe_result_league_game.php": answer = ExeResultLeagueGame(user); break;
+				case "web/league2/get_league_result_data.php": answer = GetLeagueResultData(user); break;
+				case "web/league2/exe_result_end_league_game.php": answer = ExeResultEndLeagueGame(user); break;
+				case "web/friend/exe_friend_applicate.php": answer = ExeFriendApplicate(user, a_form); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
@@ -308,10 +311,11 @@ namespace GameServer
 		{
 			var info = new JsonObject { ["friend_max_num"] = FRIEND_MAX, ["local_flag"] = new JsonObject(), ["is_open_skill_mixer"] = HasMixableSkill(a_user) ? 1 : 0 };
 			foreach (string key in new[] { "present_num", "present_num_general", "present_num_administration", "midoku_scenario_num", "midoku_captaion_scenario_num",
-				"friend_offer_num", "challenge_num", "infomation_num", "vip_lv", "monthly_day", "sale_price", "rental_point" })
+				"friend_offer_num", "challenge_num", "infomation_num", "vip_lv", "monthly_day", "sale_price" })
 			{
 				info[key] = 0;
 			}
+			info["rental_point"] = (int)(a_user["rental_point"] ?? 0);
 			return info;
 		}
 

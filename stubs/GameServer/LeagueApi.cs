@@ -186,7 +186,7 @@ namespace GameServer
 			JsonObject deck = a_form.ContainsKey("deck_data_json") ? JsonNode.Parse(Field(a_form, "deck_data_json")).AsObject() : a_user["deck"]["1"].AsObject();
 			List<JsonObject> my_charas = deck["member_list"].AsObject().Concat(deck["bench_list"].AsObject()).Select(m => a_user["chara"][m.Value.ToString()].AsObject()).ToList();
 			JsonObject rental_owner = deck.ContainsKey("rental_user_id") ? Owner((int)deck["rental_user_id"]) : null;
-			if (rental_owner != null) my_charas.Add(OwnerCharas(rental_owner).First(c => (int)c["man_id"] == (int)deck["rental_man_id"]));
+			JsonObject rental = rental_owner == null ? null : OwnerCharas(rental_owner).First(c => (int)c["man_id"] == (int)deck["rental_man_id"]);
 			JsonObject target = division != null ? DivisionOpponent(division) : Owner(Int(a_form, "target_id"));
 			if (target == null) return Refused();
 
@@ -203,7 +203,9 @@ namespace GameServer
 				["target_id"] = (int)target["user_id"],
 				["my_man_ids"] = Index(my_charas.Select(c => (JsonNode)(int)c["man_id"])),
 				["rental_user_id"] = rental_owner == null ? 0 : (int)rental_owner["user_id"],
+				["rental_man_id"] = rental == null ? 0 : (int)rental["man_id"],
 			};
+			if (rental != null) my_charas.Add(rental);
 			a_user["league_state"] = LEAGUE_STATE_START;
 			JsonObject setting = _master.Settings("league");
 			var target_info = OwnerInfo(target, true);
@@ -270,7 +272,7 @@ namespace GameServer
 			int goals = 1 + Draw(a_user, 3);
 			int other = result == RESULT_PK ? goals : Draw(a_user, goals);
 			string score = result == RESULT_LOSE ? other + "-" + goals : goals + "-" + other;
-			return new JsonObject { ["league_result_data"] = RecordLeagueGame(a_user, result, score) };
+			return new JsonObject { ["league_result_data"] = RecordLeagueGame(a_user, result, score), ["end_adv_id"] = "-1" };
 		}
 
 		/// <summary>
@@ -292,14 +294,17 @@ namespace GameServer
 				["win_point_get"] = win_point,
 			};
 			JsonObject division = league["division"][man_id[1] + ":" + man_id[2]]?.AsObject();
+			bool championship = false;
 			if (man_id[0] == "0" && division != null)
 			{
 				league["play_data"].AsArray().Add(new JsonObject { ["league_id"] = (int)division["league_id"], ["division_id"] = (int)division["division_id"], ["result"] = a_result, ["win_point_get"] = win_point });
 				division["division_cnt"] = (int)division["division_cnt"] + 1;
 				division["now_win_point"] = (int)division["now_win_point"] + win_point;
 				result_data["division_data_i"] = division.DeepClone();
-				EndDivisionRound(league, division);
+				championship = EndDivisionRound(league, division);
+				if (championship) result_data["division_data_i"]["championship_num"] = (int)division["championship_num"];
 			}
+			KeepLeagueResult(a_user, result_data, championship);
 			a_user.Remove("league_play");
 			a_user["league_state"] = LEAGUE_STATE_RESULT;
 			return result_data;
@@ -307,19 +312,21 @@ namespace GameServer
 
 		/// <summary>
 		/// After a division's last game: with the promote points it is won (the next division and the league it
-		/// unlocks open), then its round starts again.
+		/// unlocks open), then its round starts again. True when it was won.
 		/// </summary>
-		void EndDivisionRound(JsonObject a_league, JsonObject a_division)
+		bool EndDivisionRound(JsonObject a_league, JsonObject a_division)
 		{
 			JsonObject division_m = DivisionMaster(a_division);
-			if ((int)a_division["division_cnt"] < (int)division_m["max_games"]) return;
-			if ((int)a_division["now_win_point"] >= (int)division_m["promote_point"])
+			if ((int)a_division["division_cnt"] < (int)division_m["max_games"]) return false;
+			bool championship = (int)a_division["now_win_point"] >= (int)division_m["promote_point"];
+			if (championship)
 			{
 				a_division["championship_num"] = (int)a_division["championship_num"] + 1;
 				OpenDivision(a_league, (int)a_division["league_id"], (int)a_division["division_id"] + 1);
 				OpenDivision(a_league, (int)division_m["unlock_league_id"], 1);
 			}
 			ResetDivision(a_league, a_division);
+			return championship;
 		}
 
 		static void ResetDivision(JsonObject a_league, JsonObject a_division)
@@ -429,6 +436,7 @@ namespace GameServer
 				["captain_chara_id"] = (int)a_owner["captain_chara_id"],
 				["captain_pose"] = 0,
 				["captain_costume"] = 0,
+				["login_time"] = DateTime.Now.AddMinutes(-(int)a_owner["login_minutes_ago"]).ToString(TIME_FORMAT),
 			};
 			if (!a_with_deck) return info;
 			List<JsonObject> charas = OwnerCharas(a_owner);

@@ -1,6 +1,6 @@
 // Stand-in for Unity's rendering, 2D physics and animation components. Nothing is drawn: art is a blank
 // placeholder, the camera maps world and screen orthographically, colliders are boxes that touches and
-// rays find, and an Animator's state has always played to its end.
+// rays find, and an Animator's state plays for half a second from its start (the component's making or Play).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -170,14 +170,19 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		public float normalizedTime { get { return 1f; } }
+		internal float _normalized_time;
+		public float normalizedTime { get { return _normalized_time; } }
 		public bool IsName(string a_name) { return true; }
 	}
 
 	public class Animator : Behaviour
 	{
-		public void Play(string a_state, int a_layer = -1, float a_normalized_time = 0f) { }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int a_layer) { return new AnimatorStateInfo(); }
+		/// <summary>Every state's length: there are no clips.</summary>
+		const float STATE_LENGTH = 0.5f;
+		float _start = Time.time;
+
+		public void Play(string a_state, int a_layer = -1, float a_normalized_time = 0f) { _start = Time.time - a_normalized_time * STATE_LENGTH; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int a_layer) { return new AnimatorStateInfo { _normalized_time = (Time.time - _start) / STATE_LENGTH }; }
 	}
 
 	public class Collider2D : Behaviour

@@ -74,21 +74,21 @@ namespace Game.Tests
 				Assert.Equal(14, (int)user["act"]);
 				Assert.Equal(1, (int)play["play_mode"]);
 				Assert.Equal(9001, (int)play["rental_user_id"]);
-				Assert.Equal(deck["member_list"].AsObject().Concat(deck["bench_list"].AsObject()).Select(m => (int)m.Value), play["my_man_ids"].AsObject().Take(12).Select(m => (int)m.Value));
-				Assert.Equal(13, play["my_man_ids"].AsObject().Count);
+				Assert.Equal(deck["member_list"].AsObject().Concat(deck["bench_list"].AsObject()).Select(m => (int)m.Value), play["my_man_ids"].AsObject().Select(m => (int)m.Value));
+				Assert.Equal(5, (int)play["rental_man_id"]);
 				Assert.Equal(1, (int)user["league"]["division"]["1:1"]["play_flg"]);
 			}
 		}
 
 		[Fact]
-		public void J23_ASecondGameIsSkippedWithATicketAfterTheDivisionsPointsAreSummed()
+		public void J23_ASecondGameIsSkippedWithATicketAfterTheDivisionsPointsAreSummedAndItsResultLeadsBackWithTheNewPoints()
 		{
 			using (var run = new PlayerRun())
 			{
 				Boot(run, "tap _onwerRoomBh/_btnLeague");
 				run.Server.EditUser(a_user => SetDivision(a_user, "1:1", 1, 2, 5, 0, 1, 3));
 				string output = run.PlayCleanly("tap Touch to Start", "tap _onwerRoomBh/_btnLeague", "tap " + DIVISION + "2", "screen", "tap _case_can_skip/btn_gameskip",
-					"tap DialogGameSkip/btn_ok", "wait 30", "screen");
+					"tap DialogGameSkip/btn_ok", "wait 30", "screen", "tap TouchScreen", "screen", "tap btn_next", "screen");
 
 				Assert.Contains("ssp_view/league_point/_dytext_get_fan: 5點", output);
 				Assert.Contains("LeagueDivisionStageOne 2/score/_case_win/_dytext_challenge1: +2", output);
@@ -97,7 +97,11 @@ namespace Game.Tests
 				Assert.Equal(2, (int)user["items"]["6"]);
 				Assert.Equal(3, (int)user["league"]["division"]["1:1"]["division_cnt"]);
 				Assert.Equal(3, user["league"]["play_data"].AsArray().Count);
-				Assert.Equal(5, (int)user["league_state"]);
+				Assert.Equal(-1, (int)user["league_state"]);
+				int points = (int)user["league"]["division"]["1:1"]["now_win_point"];
+				string[] screens = output.Split("scene: ");
+				Assert.Contains("SkipGameResult/_dytext_score: " + user["league_result"]["league_result_data"]["score"].ToString().Replace("-", " - "), screens[3]);
+				Assert.Contains(DIVISION + "2/state/_case_playing/_dytext_point: " + points + "/9", screens[4]);
 			}
 		}
 

@@ -236,7 +236,7 @@ namespace League2Result
 
 			Dictionary<string, object> result_data = scene_loader.GetResponceData("scene_request");
 
-			if (result_data.ContainsKey("exe_result") && ((int)result_data["exe_result"] == 0))
+			if (result_data.ContainsKey("exe_result") && ((int)result_data["exe_result"] == 1))
 			{
 				is_success = true;
 			}
