@@ -75,6 +75,9 @@ namespace GameServer
 				case "web/league2/get_league_result_data.php": answer = GetLeagueResultData(user); break;
 				case "web/league2/exe_result_end_league_game.php": answer = ExeResultEndLeagueGame(user); break;
 				case "web/friend/exe_friend_applicate.php": answer = ExeFriendApplicate(user, a_form); break;
+				case "web/expedition/get_expedition.php": answer = GetExpedition(user); break;
+				case "web/expedition/exe_start_expedition.php": answer = ExeStartExpedition(user, a_form); break;
+				case "web/expedition/exe_change_member.php": answer = ExeChangeMember(user, a_form); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
