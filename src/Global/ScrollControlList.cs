@@ -284,9 +284,9 @@ public class ScrollControlList : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 使い回すオブジェクトをa_num個作る
+	/// 使い回すオブジェクトをa_num個作る（a_create_func:データが割り当てられた時の作成、a_update_func:表示の更新）
 	/// </summary>
-	public void CreateBaseObject(GameObject a_src, int a_num, ObjectFunc a_create_func, ObjectFunc a_update_func)
+	public void CreateBaseObject(GameObject a_src, int a_num, ObjectFunc a_update_func, ObjectFunc a_create_func)
 	{
 		_create_func = a_create_func;
 		_update_func = a_update_func;
@@ -330,14 +330,14 @@ public class ScrollControlList : MonoBehaviour
 			}
 			one.transform.localPosition = GetListPos(index);
 			one.gameObject.SetActive(true);
-			if (one.index == -1)
+			if (one.index != index)
 			{
 				one.index = index;
 				_create_func(one, _base_data_list[index]);
+				_update_func(one, _base_data_list[index]);
 			}
-			else if (a_force || one.index != index)
+			else if (a_force)
 			{
-				one.index = index;
 				_update_func(one, _base_data_list[index]);
 			}
 		}

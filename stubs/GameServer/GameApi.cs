@@ -78,6 +78,10 @@ namespace GameServer
 				case "web/expedition/get_expedition.php": answer = GetExpedition(user); break;
 				case "web/expedition/exe_start_expedition.php": answer = ExeStartExpedition(user, a_form); break;
 				case "web/expedition/exe_change_member.php": answer = ExeChangeMember(user, a_form); break;
+				case "web/manage/get_manage_data.php": answer = GetManageData(user); break;
+				case "web/manage/exe_manage_extend.php": answer = ExeManageExtend(user, a_form); break;
+				case "web/manage/exe_change_staff.php": answer = ExeChangeStaff(user, a_form); break;
+				case "web/manage/exe_chk_manage_data.php": answer = ExeChkManageData(user); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
