@@ -88,6 +88,7 @@ namespace GameServer
 			int cost = token_flg == 1 ? Const("cost_training_not_failure") : 0;
 			if (used.Count > TRAINING_MENU_MAX || (int)a_user["heart"] < cost) return Refused();
 			a_user["heart"] = (int)a_user["heart"] - cost;
+			CountChallenge(a_user, "training", 1);
 
 			JsonObject menus = _master.Settings("training")["menu"].AsObject();
 			int rate = 100;

@@ -47,6 +47,7 @@ namespace GameServer
 			int lv = (int)Vip(a_user)["vip_lv"];
 			expedition["lv"] = lv;
 			expedition["state"] = EXPEDITION_ON;
+			CountChallenge(a_user, "expedition", 1);
 			expedition["end_time"] = DateTime.Now.AddSeconds((int)VipLevel(lv)["need_time"]).ToString(TIME_FORMAT);
 			return ExpeditionAnswer(a_user, null, true);
 		}

@@ -82,6 +82,10 @@ namespace GameServer
 				case "web/manage/exe_manage_extend.php": answer = ExeManageExtend(user, a_form); break;
 				case "web/manage/exe_change_staff.php": answer = ExeChangeStaff(user, a_form); break;
 				case "web/manage/exe_chk_manage_data.php": answer = ExeChkManageData(user); break;
+				case "web/challenge/get_challenge.php": answer = GetChallenge(user); break;
+				case "web/challenge/exe_present_challenge.php": answer = ExePresentChallenge(user, a_form); break;
+				case "web/challenge/exe_present_challenge_all.php": answer = ExePresentChallengeAll(user); break;
+				case "web/challenge/exe_after_challenge.php": answer = ExeAfterChallenge(user, a_form); break;
 				default:
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
@@ -312,17 +316,18 @@ namespace GameServer
 
 		/// <summary>
 		/// user_info, read from every answer (GameMgr.UpdateSystemRespons): no present box, unread boards, information,
-		/// challenge tickets, paid plan or rental points here; the friend limit; the skill mixer open or not.
+		/// paid plan here; the rental points, the challenges to claim; the friend limit; the skill mixer open or not.
 		/// </summary>
 		JsonObject UserInfo(JsonObject a_user)
 		{
 			var info = new JsonObject { ["friend_max_num"] = FRIEND_MAX, ["local_flag"] = new JsonObject(), ["is_open_skill_mixer"] = HasMixableSkill(a_user) ? 1 : 0 };
 			foreach (string key in new[] { "present_num", "present_num_general", "present_num_administration", "midoku_scenario_num", "midoku_captaion_scenario_num",
-				"friend_offer_num", "challenge_num", "infomation_num", "vip_lv", "monthly_day", "sale_price" })
+				"friend_offer_num", "infomation_num", "vip_lv", "monthly_day", "sale_price" })
 			{
 				info[key] = 0;
 			}
 			info["rental_point"] = (int)(a_user["rental_point"] ?? 0);
+			info["challenge_num"] = ChallengeClearNum(a_user);
 			return info;
 		}
 

@@ -286,6 +286,9 @@ namespace GameServer
 			JsonObject league = LeagueOf(a_user);
 			if (a_result != RESULT_LOSE) league["first_win"] = 1;
 			string[] man_id = ((string)play["league_man_id"]).Split(':');
+			string kind = man_id[0] == "0" ? "league" : "exhibition";
+			CountChallenge(a_user, kind + "_play", 1);
+			if (a_result == RESULT_WIN) CountChallenge(a_user, kind + "_win", 1);
 			var result_data = new JsonObject
 			{
 				["league_man_id"] = (string)play["league_man_id"],

@@ -55,6 +55,7 @@ namespace GameServer
 			else AddItem(a_user, item_id, -price);
 			JsonObject counts = (a_user["scout_count"] ??= new JsonObject()).AsObject();
 			counts[scout_id.ToString()] = ScoutCount(a_user, scout_id) + 1;
+			CountChallenge(a_user, "scout", 1);
 			a_user["scout_back_set_id"] = (int)set["set_id"];
 
 			JsonArray pool = set["pool"].AsArray();

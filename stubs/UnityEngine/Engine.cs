@@ -185,7 +185,19 @@ namespace UnityEngine
 		internal static void OnComponentAdded(Component a_component)
 		{
 			GameObject go = a_component._game_object;
-			if (go._blank && s_fill_depth == 0 && (s_scene_building == 0 || go._is_asset)) Fill(a_component, 0);
+			if (go._blank && s_fill_depth == 0 && (s_scene_building == 0 || go._is_asset))
+			{
+				// the parts made wake nothing until all are made
+				BeginBuild();
+				try
+				{
+					Fill(a_component, 0);
+				}
+				finally
+				{
+					EndBuild();
+				}
+			}
 			if (a_component is MonoBehaviour && go.IsLive && s_build_depth == 0) Wake(go);
 		}
 

@@ -50,6 +50,13 @@ namespace Challenge {
 			public bool _new_flg;
 		}
 
+		/// <summary>
+		/// 報酬の種類 (reward_expand の type)
+		/// </summary>
+		public static class ICON_TYPE {
+			public const int CHARA_PHOTO = 1;
+		}
+
 		//---------------------------------------------
 		// 初期化
 		//---------------------------------------------
