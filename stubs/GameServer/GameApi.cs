@@ -74,7 +74,13 @@ namespace GameServer
 				case "web/league2/exe_result_league_game.php": answer = ExeResultLeagueGame(user); break;
 				case "web/league2/get_league_result_data.php": answer = GetLeagueResultData(user); break;
 				case "web/league2/exe_result_end_league_game.php": answer = ExeResultEndLeagueGame(user); break;
+				case "web/friend/get_friend_data.php": answer = GetFriendData(user); break;
 				case "web/friend/exe_friend_applicate.php": answer = ExeFriendApplicate(user, a_form); break;
+				case "web/friend/exe_friend_permit.php": answer = ExeFriendPermit(user, a_form); break;
+				case "web/friend/exe_friend_refuse.php": answer = ExeFriendRemove(user, a_form, "friend_requests_received"); break;
+				case "web/friend/exe_friend_release.php": answer = ExeFriendRemove(user, a_form, "friends"); break;
+				case "web/friend/exe_friend_withdraw.php": answer = ExeFriendRemove(user, a_form, "friend_requests"); break;
+				case "web/friend/exe_friend_search.php": answer = ExeFriendSearch(user, a_form); break;
 				case "web/expedition/get_expedition.php": answer = GetExpedition(user); break;
 				case "web/expedition/exe_start_expedition.php": answer = ExeStartExpedition(user, a_form); break;
 				case "web/expedition/exe_change_member.php": answer = ExeChangeMember(user, a_form); break;
@@ -190,7 +196,7 @@ namespace GameServer
 			{
 				["is_mng_msg"] = string.IsNullOrEmpty(mng_msg) ? 0 : 1,
 				["mng_msg"] = mng_msg,
-				["chk_invite"] = 0,
+				["chk_invite"] = IsInviteOpen() ? 1 : 0,
 				["chk_review"] = a_user != null && (int)a_user["go_review"] == 0 && (int)a_user["lv"] >= 10 ? 1 : 0,
 				["chk_tapjoy_view"] = (int)title["chk_tapjoy_view"],
 			};

@@ -1,6 +1,6 @@
 // Stands in for the game's server: the league result job of the game API: the result of the last match with
 // its rewards, income, owner level, players and rental points (league2/get_league_result_data.php), its end
-// (league2/exe_result_end_league_game.php), and a friend request to the rental owner (friend/exe_friend_applicate.php).
+// (league2/exe_result_end_league_game.php); the friend request to the rental owner is the friend job's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,11 +11,6 @@ namespace GameServer
 	sealed partial class GameApi
 	{
 		const int RESULT_PK_LOSE = 4;
-		/// <summary>friend/exe_friend_applicate.php's exe_result (StdFriend): asked, refused, too many requests.</summary>
-		const int FRIEND_OK = 1;
-		const int FRIEND_REFUSED = 0;
-		const int FRIEND_REQUEST_OVER = -10;
-		const int FRIEND_REQUEST_MAX = 10;
 
 		/// <summary>
 		/// Keeps the match's result for the result scene: the rewards of the division (or exhibition) given, the income
@@ -147,21 +142,6 @@ namespace GameServer
 		{
 			a_user["league_state"] = -1;
 			return new JsonObject();
-		}
-
-		/// <summary>
-		/// A friend request to another owner: refused when it is already a friend or asked; too many requests
-		/// answer the request limit (StdFriend's codes).
-		/// </summary>
-		JsonObject ExeFriendApplicate(JsonObject a_user, IDictionary<string, string> a_form)
-		{
-			int target_id = Int(a_form, "target_user_id");
-			JsonArray requests = (a_user["friend_requests"] ??= new JsonArray()).AsArray();
-			int exe_result = FRIEND_OK;
-			if (Owner(target_id) == null || a_user["friends"].AsArray().Any(f => (int)f == target_id) || requests.Any(r => (int)r == target_id)) exe_result = FRIEND_REFUSED;
-			else if (requests.Count >= FRIEND_REQUEST_MAX) exe_result = FRIEND_REQUEST_OVER;
-			else requests.Add(target_id);
-			return new JsonObject { ["exe_result"] = exe_result };
 		}
 
 		/// <summary>Gives "type,id,num|..." rewards: items, gold and hearts.</summary>

@@ -34,7 +34,7 @@ public class SnsManager : SingletonMonoBehaviour< SnsManager >
 	/// <summary>
 	/// 初期化する（破棄するときは後片付けもする）
 	/// </summary>
-	public void Init( MonoBehaviour a_mono_behaviour, bool a_load ){
+	public void Init( MonoBehaviour a_mono_behaviour, bool a_load = false ){
 
 		_confirmSnsDetail.Off();
 

@@ -654,7 +654,7 @@ namespace Friend
 
             Common.Log2("Friend img chara data download!!", 1);
             //ダイアログ表示判定
-            if( StdFriend.getMaxDialogViewType() <= 0 ){
+            if( StdFriend.getMaxDialogViewType() < 0 ){
                 //ダイアログ正常終了
                 StdFriend.setAppDialogViewFlg( false );
             }
@@ -667,7 +667,7 @@ namespace Friend
                 StdFriend.setAppDialogViewType( 0 );
             }
             //ダイアログ枠数エラーの場合のみ停止。
-            if( 0 < StdFriend.getMaxDialogViewType() ){
+            if( 0 <= StdFriend.getMaxDialogViewType() ){
                 StdFriend.setAppDialogViewFlg( true );
             }
             _chk_view_update_flg = true;
@@ -680,6 +680,7 @@ namespace Friend
             int check_num = t_ctrl.getTabIndex();
             if( _mg_tab_type != check_num ){
                 _mg_tab_type = check_num;
+                _chk_view_list_update_flg = true;
                 StdFriend.setFriendTabChangeFlg( false );
                 Common.Log2( "fnc_chkTabState:"+_mg_tab_type, 1 );
             }
