@@ -48,6 +48,10 @@ public class ScrollControlList : MonoBehaviour
 		{
 			_bar.SetList(this);
 		}
+		if (_camera != null)
+		{
+			_camera.SetTarget(this);
+		}
 	}
 
 	/* 行の数・登録 */

@@ -75,6 +75,12 @@ namespace GameServer
 				case "web/league2/get_league_result_data.php": answer = GetLeagueResultData(user); break;
 				case "web/league2/exe_result_end_league_game.php": answer = ExeResultEndLeagueGame(user); break;
 				case "web/friend/get_friend_data.php": answer = GetFriendData(user); break;
+				case "web/ranking_event/chk_ranking_event.php": answer = ChkRankingEvent(); break;
+				case "web/ranking/get_ranking_data.php": answer = GetRankingData(user); break;
+				case "web/ranking/get_user_ranking.php": answer = GetUserRanking(user, a_form, 0); break;
+				case "web/ranking/get_user_ranking_prev.php": answer = GetUserRanking(user, a_form, -1); break;
+				case "web/ranking_winpoint/get_ranking_winpoint_init.php": answer = GetRankingWinpointInit(user, a_form); break;
+				case "web/ranking_team_btl/get_ranking_team_btl.php": answer = GetRankingTeamBtl(user); break;
 				case "web/friend/exe_friend_applicate.php": answer = ExeFriendApplicate(user, a_form); break;
 				case "web/friend/exe_friend_permit.php": answer = ExeFriendPermit(user, a_form); break;
 				case "web/friend/exe_friend_refuse.php": answer = ExeFriendRemove(user, a_form, "friend_requests_received"); break;

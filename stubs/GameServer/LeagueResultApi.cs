@@ -45,6 +45,7 @@ namespace GameServer
 			int rate = is_win ? (int)setting["income"]["win_rate"] : 1;
 			int[] fan = Income(setting, "fan", rate), gold = Income(setting, "gold", rate), chara_exp = Income(setting, "chara_exp", rate);
 			a_user["gp"] = (int)a_user["gp"] + gold.Sum();
+			AddFanPoint(a_user, play["my_man_ids"].AsObject().Select(m => (int)a_user["chara"][m.Value.ToString()]["chara_id"]), fan.Sum());
 
 			int before_lv = (int)a_user["lv"];
 			a_user["exp"] = (int)a_user["exp"] + (int)setting["owner_exp"];

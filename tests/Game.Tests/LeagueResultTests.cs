@@ -70,6 +70,8 @@ namespace Game.Tests
 				Assert.Equal(1, (int)user["league"]["division"]["1:3"]["championship_num"]);
 				Assert.NotNull(user["league"]["division"]["2:1"]);
 				Assert.Equal(-1, (int)user["league_state"]);
+				Assert.All(user["fan_point"][System.DateTime.Now.ToString("yyyy-MM")].AsObject(), a_fan => Assert.True((int)a_fan.Value > 0));
+				Assert.Equal(0, (int)Assert.Single(user["win_point_log"].AsArray())["exhibition_id"]);
 
 				Engine.LoadScene("league2_result");
 				Player.Player.Settle(30000);

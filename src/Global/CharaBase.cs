@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// キャラの立ち絵（キャラと表情）
+/// </summary>
+public class CharaBase : MonoBehaviour
+{
+	private int _chara_id;
+	private StdChara.FACE _face;
+
+	/// <summary>
+	/// キャラと表情を設定して表示する
+	/// </summary>
+	public void Init(int a_chara_id, StdChara.FACE a_face)
+	{
+		_chara_id = a_chara_id;
+		_face = a_face;
+		gameObject.SetActive(true);
+	}
+
+	public int GetChara()
+	{
+		return _chara_id;
+	}
+
+	public StdChara.FACE GetFace()
+	{
+		return _face;
+	}
+}
