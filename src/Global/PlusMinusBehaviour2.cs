@@ -12,7 +12,7 @@ public class PlusMinusBehaviour2 : MonoBehaviour
 	public interface IEventCallback
 	{
 		void OnSetValue(int a_before, int a_after);
-		void OnChgValue(int a_before, int a_after, bool a_is_end);
+		void OnChgValue(int a_after, int a_before, bool a_is_end);
 	}
 
 	[SerializeField]
@@ -83,7 +83,7 @@ public class PlusMinusBehaviour2 : MonoBehaviour
 		int before = _val;
 		Val = _val + a_add;
 		if(before == _val) return;
-		foreach(IEventCallback callback in _callback) callback.OnChgValue(before, _val, a_is_end);
+		foreach(IEventCallback callback in _callback) callback.OnChgValue(_val, before, a_is_end);
 	}
 
 	private void UpdateDisp()

@@ -101,7 +101,7 @@ namespace GameServer
 		{
 			JsonObject state = (a_user["challenge"] ??= new JsonObject { ["count"] = new JsonObject(), ["user"] = new JsonObject() }).AsObject();
 			JsonObject rows = state["user"].AsObject();
-			string day = DailyStart(DateTime.Now, (int)_master.Settings("challenge")["daily_update_time"]).ToString(TIME_FORMAT);
+			string day = DailyStart(Server.Time, (int)_master.Settings("challenge")["daily_update_time"]).ToString(TIME_FORMAT);
 			foreach (JsonObject challenge in OpenChallenges())
 			{
 				string id = challenge["challenge_id"].ToString();
@@ -123,7 +123,7 @@ namespace GameServer
 		/// <summary>The challenges of data/challenge.json in their period.</summary>
 		IEnumerable<JsonObject> OpenChallenges()
 		{
-			DateTime now = DateTime.Now;
+			DateTime now = Server.Time;
 			return _master.Settings("challenge")["challenges"].AsArray().Select(c => c.AsObject())
 				.Where(c => c["start_date"] == null || (Parse((string)c["start_date"]) <= now && now <= Parse((string)c["end_date"])));
 		}

@@ -20,7 +20,7 @@ namespace GameServer
 		JsonObject GetExpedition(JsonObject a_user)
 		{
 			JsonObject expedition = ExpeditionOf(a_user);
-			if ((int)expedition["state"] != EXPEDITION_ON || DateTime.Now < Parse((string)expedition["end_time"])) return ExpeditionAnswer(a_user, null);
+			if ((int)expedition["state"] != EXPEDITION_ON || Server.Time < Parse((string)expedition["end_time"])) return ExpeditionAnswer(a_user, null);
 
 			JsonObject level = VipLevel((int)expedition["lv"]);
 			var members = ExpeditionMembers(a_user).ToList();
@@ -48,7 +48,7 @@ namespace GameServer
 			expedition["lv"] = lv;
 			expedition["state"] = EXPEDITION_ON;
 			CountChallenge(a_user, "expedition", 1);
-			expedition["end_time"] = DateTime.Now.AddSeconds((int)VipLevel(lv)["need_time"]).ToString(TIME_FORMAT);
+			expedition["end_time"] = Server.Time.AddSeconds((int)VipLevel(lv)["need_time"]).ToString(TIME_FORMAT);
 			return ExpeditionAnswer(a_user, null, true);
 		}
 

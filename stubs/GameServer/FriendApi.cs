@@ -161,7 +161,7 @@ namespace GameServer
 		bool IsInviteOpen()
 		{
 			JsonObject invite = _master.Settings("friend")["invite"].AsObject();
-			return Parse((string)invite["start_time"]) <= DateTime.Now && DateTime.Now <= Parse((string)invite["end_time"]);
+			return Parse((string)invite["start_time"]) <= Server.Time && Server.Time <= Parse((string)invite["end_time"]);
 		}
 	}
 }

@@ -81,6 +81,10 @@ namespace GameServer
 				case "web/ranking/get_user_ranking_prev.php": answer = GetUserRanking(user, a_form, -1); break;
 				case "web/ranking_winpoint/get_ranking_winpoint_init.php": answer = GetRankingWinpointInit(user, a_form); break;
 				case "web/ranking_team_btl/get_ranking_team_btl.php": answer = GetRankingTeamBtl(user); break;
+				case "web/ranking_vote/get_vote_data.php": answer = GetVoteData(user); break;
+				case "web/ranking_vote/exe_vote.php": answer = ExeVote(user, a_form); break;
+				case "web/ranking_vote/exe_buy_ticket.php": answer = ExeBuyTicket(user, a_form); break;
+				case "web/ranking_vote/get_top_chara_ranking.php": answer = GetTopCharaRanking(user, a_form); break;
 				case "web/friend/exe_friend_applicate.php": answer = ExeFriendApplicate(user, a_form); break;
 				case "web/friend/exe_friend_permit.php": answer = ExeFriendPermit(user, a_form); break;
 				case "web/friend/exe_friend_refuse.php": answer = ExeFriendRemove(user, a_form, "friend_requests_received"); break;
@@ -161,7 +165,7 @@ namespace GameServer
 				tutorial[tutorial.Count.ToString()] = scene.Key + ":" + scene.Value;
 			}
 			// ログインボーナスのマスタが無いので、次の受け取りは翌日
-			DateTime next_login_bonus = DateTime.Now.Date.AddDays(1);
+			DateTime next_login_bonus = Server.Time.Date.AddDays(1);
 			var answer = new JsonObject
 			{
 				["user_data"] = new JsonObject
@@ -248,7 +252,7 @@ namespace GameServer
 		/// <summary>The owner room: banners in their period, event banners, open exhibitions, events, room background.</summary>
 		JsonObject OwnerRoomFirst(JsonObject a_user)
 		{
-			DateTime now = DateTime.Now;
+			DateTime now = Server.Time;
 			var banner_data = new JsonObject();
 			foreach (var banner in _master.Settings("banner"))
 			{
@@ -298,7 +302,7 @@ namespace GameServer
 		/// <summary>The events of event_data_m open now (the client's event list).</summary>
 		JsonObject OpenEvents()
 		{
-			DateTime now = DateTime.Now;
+			DateTime now = Server.Time;
 			var events = new JsonObject();
 			foreach (var ev in _master.Table("event_data_m"))
 			{
@@ -392,7 +396,7 @@ namespace GameServer
 			int act = (int)a_user["act"];
 			int act_max = (int)a_user["act_max"];
 			int interval = int.Parse(_master.Settings("const_data")["rec_act_time_interval"].ToString());
-			DateTime now = DateTime.Now;
+			DateTime now = Server.Time;
 			if (act >= act_max)
 			{
 				a_user["act_time"] = null;

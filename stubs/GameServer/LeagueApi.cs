@@ -70,7 +70,7 @@ namespace GameServer
 			int now_point = now_data.Where(p => p > 0).Sum();
 			JsonArray owners = _master.Settings("league")["owners"].AsArray();
 			int above = owners.Count(o => (int)o["lv"] > now_point);
-			DateTime now = DateTime.Now;
+			DateTime now = Server.Time;
 			DateTime change = now.Date.AddHours((int)setting["rank_change_hour"]);
 			return new JsonObject
 			{
@@ -391,7 +391,7 @@ namespace GameServer
 		/// <summary>The leagues in their period that the user has a division of.</summary>
 		IEnumerable<int> OpenLeagueIds(JsonObject a_league)
 		{
-			DateTime now = DateTime.Now;
+			DateTime now = Server.Time;
 			return _master.Table("league2_data_m").Select(l => l.Value.AsObject())
 				.Where(l => Parse((string)l["start_time"]) <= now && now <= Parse((string)l["end_time"]))
 				.Select(l => (int)l["league_id"])
@@ -440,7 +440,7 @@ namespace GameServer
 				["captain_chara_id"] = (int)a_owner["captain_chara_id"],
 				["captain_pose"] = 0,
 				["captain_costume"] = 0,
-				["login_time"] = DateTime.Now.AddMinutes(-(int)a_owner["login_minutes_ago"]).ToString(TIME_FORMAT),
+				["login_time"] = Server.Time.AddMinutes(-(int)a_owner["login_minutes_ago"]).ToString(TIME_FORMAT),
 			};
 			if (!a_with_deck) return info;
 			List<JsonObject> charas = OwnerCharas(a_owner);

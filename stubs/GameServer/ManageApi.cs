@@ -38,7 +38,7 @@ namespace GameServer
 				if (building || next == null || (int)build["lv"] <= 0 || (int)a_user["gp"] < (int)next["need_gold"]) return Refused();
 				a_user["gp"] = (int)a_user["gp"] - (int)next["need_gold"];
 				build["build_start_time"] = Server.Now();
-				build["build_end_time"] = DateTime.Now.AddSeconds((int)next["build_time"]).ToString(TIME_FORMAT);
+				build["build_end_time"] = Server.Time.AddSeconds((int)next["build_time"]).ToString(TIME_FORMAT);
 				FinishBuilds(a_user, false);
 			}
 			else if (Int(a_form, "update_type") == MANAGE_CAMPAIGN)
@@ -100,7 +100,7 @@ namespace GameServer
 			for (int type = 0; type < MANAGE_TYPE_NUM; type++)
 			{
 				JsonObject build = manage["build"][type].AsObject();
-				if (build["build_end_time"] == null || (a_all ? type != a_type : DateTime.Now < Parse((string)build["build_end_time"]))) continue;
+				if (build["build_end_time"] == null || (a_all ? type != a_type : Server.Time < Parse((string)build["build_end_time"]))) continue;
 				int lv = (int)build["lv"] + 1;
 				build["lv"] = lv;
 				build["build_start_time"] = null;
@@ -111,8 +111,8 @@ namespace GameServer
 					manage["log"][type].AsArray().Add(new JsonObject
 					{
 						["chara_id"] = (int)CharaOf(a_user, man_id.ToString())["chara_id"],
-						["act_day"] = DateTime.Now.ToString("M/d"),
-						["act_time"] = DateTime.Now.ToString("HH:mm"),
+						["act_day"] = Server.Time.ToString("M/d"),
+						["act_time"] = Server.Time.ToString("HH:mm"),
 						["message_01"] = "設施強化到",
 						["message_02"] = "Lv" + lv,
 						["message_03"] = "了！",
@@ -170,7 +170,7 @@ namespace GameServer
 					["build_user_ary"] = Index(Enumerable.Range(0, MANAGE_TYPE_NUM).Select(type =>
 					{
 						JsonObject build = manage["build"][type].AsObject();
-						int rest = build["build_end_time"] == null ? 0 : Math.Max(0, (int)(Parse((string)build["build_end_time"]) - DateTime.Now).TotalSeconds);
+						int rest = build["build_end_time"] == null ? 0 : Math.Max(0, (int)(Parse((string)build["build_end_time"]) - Server.Time).TotalSeconds);
 						return (JsonNode)new JsonObject
 						{
 							["lv"] = (int)build["lv"],

@@ -14,15 +14,19 @@ namespace GameServer
 		/// <summary>The rows of a win-point ranking page.</summary>
 		const int WINPOINT_PAGE = 20;
 
-		/// <summary>The ranking hub: the month, no event banner, no vote announced, the team battle open or not.</summary>
+		/// <summary>The ranking hub: the month, no event banner, the vote held (voting or its result), the team battle open or not.</summary>
 		JsonObject ChkRankingEvent()
 		{
+			var vote = HeldVote();
 			return new JsonObject
 			{
 				["event_banner_data"] = new JsonObject { ["open"] = new JsonObject(), ["result"] = new JsonObject(), ["teaser"] = new JsonObject() },
-				["this_month"] = DateTime.Now.Month,
-				["is_announce_vote"] = 0,
-				["vote_ranking_data"] = new JsonObject(),
+				["this_month"] = Server.Time.Month,
+				["is_announce_vote"] = vote != null ? 1 : 0,
+				["vote_ranking_data"] = vote == null ? new JsonObject() : new JsonObject
+				{
+					["ranking_id"] = vote.Value.ranking_id, ["is_main"] = 1, ["is_result"] = Server.Time >= vote.Value.result ? 1 : -1,
+				},
 				["event_type"] = 1,
 				["is_open_team_btl"] = OpenTeamBtl() != null,
 			};
@@ -41,7 +45,7 @@ namespace GameServer
 					["get_chara_ranking_prev"] = CharaRankingNode(a_user, -1, false),
 					["get_my_chara_ranking_prev"] = CharaRankingNode(a_user, -1, true),
 				},
-				["this_month"] = DateTime.Now.Month,
+				["this_month"] = Server.Time.Month,
 				["last_update_date"] = new JsonObject { ["month"] = update.Month, ["day"] = update.Day },
 				["update_time"] = (int)_master.Settings("ranking")["update_time"],
 			};
@@ -84,7 +88,7 @@ namespace GameServer
 		/// </summary>
 		JsonObject GetRankingWinpointInit(JsonObject a_user, IDictionary<string, string> a_form)
 		{
-			var events = _master.Settings("ranking")["winpoint_events"].AsArray().Select(e => e.AsObject()).Where(e => Parse((string)e["start_time"]) <= DateTime.Now).ToList();
+			var events = _master.Settings("ranking")["winpoint_events"].AsArray().Select(e => e.AsObject()).Where(e => Parse((string)e["start_time"]) <= Server.Time).ToList();
 			JsonObject ev = events.FirstOrDefault(e => (int)e["ranking_id"] == Int(a_form, "ranking_id")) ?? events.Last();
 			DateTime start = Parse((string)ev["start_time"]), end = Parse((string)ev["end_time"]);
 			var records = ev["records"].AsArray().Select(r => r.DeepClone().AsObject()).ToList();
@@ -145,7 +149,7 @@ namespace GameServer
 		/// <summary>Adds a match's fans to each of the user's characters that played it, in this month's record.</summary>
 		static void AddFanPoint(JsonObject a_user, IEnumerable<int> a_chara_ids, int a_fan)
 		{
-			JsonObject month = ((a_user["fan_point"] ??= new JsonObject()).AsObject()[DateTime.Now.ToString("yyyy-MM")] ??= new JsonObject()).AsObject();
+			JsonObject month = ((a_user["fan_point"] ??= new JsonObject()).AsObject()[Server.Time.ToString("yyyy-MM")] ??= new JsonObject()).AsObject();
 			foreach (int chara_id in a_chara_ids.Distinct()) month[chara_id.ToString()] = (int)(month[chara_id.ToString()] ?? 0) + a_fan;
 		}
 
@@ -154,7 +158,7 @@ namespace GameServer
 		{
 			var fans = _master.Settings("ranking")["owner_fans"].AsArray().Where(o => (int)o["month"] == a_month)
 				.SelectMany(o => o["fans"].AsObject().Select(f => ((int)o["user_id"], (string)Owner((int)o["user_id"])["owner_name"], int.Parse(f.Key), (int)f.Value))).ToList();
-			JsonObject mine = a_user["fan_point"]?[DateTime.Now.AddMonths(a_month).ToString("yyyy-MM")]?.AsObject();
+			JsonObject mine = a_user["fan_point"]?[Server.Time.AddMonths(a_month).ToString("yyyy-MM")]?.AsObject();
 			if (mine != null) fans.AddRange(mine.Select(f => ((int)a_user["user_id"], (string)a_user["owner_name"], int.Parse(f.Key), (int)f.Value)));
 			return fans.Where(f => f.Item4 > 0).ToList();
 		}
@@ -188,22 +192,22 @@ namespace GameServer
 
 		static JsonObject MonthPeriod(int a_month)
 		{
-			DateTime start = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(a_month);
+			DateTime start = new DateTime(Server.Time.Year, Server.Time.Month, 1).AddMonths(a_month);
 			return new JsonObject { ["start_time"] = start.ToString(TIME_FORMAT), ["end_time"] = start.AddMonths(1).AddSeconds(-1).ToString(TIME_FORMAT) };
 		}
 
 		/// <summary>The last daily update of the rankings (data/ranking.json's update_time o'clock).</summary>
 		DateTime LastRankingUpdate()
 		{
-			DateTime update = DateTime.Today.AddHours((int)_master.Settings("ranking")["update_time"]);
-			return DateTime.Now < update ? update.AddDays(-1) : update;
+			DateTime update = Server.Time.Date.AddHours((int)_master.Settings("ranking")["update_time"]);
+			return Server.Time < update ? update.AddDays(-1) : update;
 		}
 
 		/// <summary>The team battle of team_btl_data_m whose entry has started and not ended, or null.</summary>
 		JsonObject OpenTeamBtl()
 		{
 			return _master.Table("team_btl_data_m").Select(t => t.Value.AsObject())
-				.FirstOrDefault(t => Parse((string)t["entry_start_time"]) <= DateTime.Now && DateTime.Now <= Parse((string)t["end_time"]));
+				.FirstOrDefault(t => Parse((string)t["entry_start_time"]) <= Server.Time && Server.Time <= Parse((string)t["end_time"]));
 		}
 	}
 }

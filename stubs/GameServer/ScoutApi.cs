@@ -90,7 +90,7 @@ namespace GameServer
 
 		IEnumerable<JsonObject> OpenScoutSets()
 		{
-			DateTime now = DateTime.Now;
+			DateTime now = Server.Time;
 			return _master.Settings("scout")["sets"].AsArray().Select(a_set => a_set.AsObject())
 				.Where(a_set => now >= Parse((string)a_set["start_time"]) && now <= Parse((string)a_set["end_time"]));
 		}

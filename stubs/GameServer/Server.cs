@@ -50,8 +50,19 @@ namespace GameServer
 		/// <summary>The server's time, as the game API writes it.</summary>
 		public static string Now()
 		{
-			return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			return Time.ToString("yyyy-MM-dd HH:mm:ss");
 		}
+
+		/// <summary>The game's time while an answer is made: the clock moved by the server's ClockOffset.</summary>
+		public static DateTime Time
+		{
+			get { return DateTime.Now + t_clock_offset; }
+		}
+
+		[ThreadStatic] static TimeSpan t_clock_offset;
+
+		/// <summary>How far the game's time is moved from the clock (a test's setting; none by default).</summary>
+		public TimeSpan ClockOffset { get; set; }
 
 		/// <summary>
 		/// Starts the servers on loopback: a_http_port for the domain server, a_https_port for the rest
@@ -138,7 +149,9 @@ namespace GameServer
 				lock (_lock)
 				{
 					_requests.Add(path);
+					t_clock_offset = ClockOffset;
 					answer = _api.Answer(path, form);
+					t_clock_offset = TimeSpan.Zero;
 				}
 				await WriteJson(a_context, answer);
 			}

@@ -44,7 +44,7 @@ namespace GameServer
 				["sale_gold_chara_data"] = new JsonObject(),
 				["user_vip_data"] = VipData(a_user),
 				["vip_base_data"] = Numbered(_master.Settings("shop")["vip_base_data"].AsArray()),
-				["amount_data"] = new JsonObject { ["0"] = new JsonObject { ["amount_date"] = DateTime.Now.ToString("yyyyMM"), ["amount"] = 0 } },
+				["amount_data"] = new JsonObject { ["0"] = new JsonObject { ["amount_date"] = Server.Time.ToString("yyyyMM"), ["amount"] = 0 } },
 			};
 			AddItems(answer, a_user, null);
 			return answer;

@@ -133,7 +133,7 @@ namespace GameServer
 
 		static string Today()
 		{
-			return DateTime.Now.ToString("yyyy-MM-dd");
+			return Server.Time.ToString("yyyy-MM-dd");
 		}
 
 		/// <summary>Whether the user holds a skill item the mixer takes (a passive skill up to level 5): the mixer opens then.</summary>

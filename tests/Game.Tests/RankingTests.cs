@@ -12,12 +12,16 @@ namespace Game.Tests
 		const string ROW = "RankingCharaRow(Clone)@";
 		const string USER = "RankingMonthlyUser/";
 
-		/// <summary>A new user whose characters earned fans this month (白石 みお 100, in its matches), in the rankings.</summary>
+		/// <summary>
+		/// A new user on 10 December 2026 (before the month's vote) whose characters earned fans this month (白石 みお 100,
+		/// in its matches), in the rankings.
+		/// </summary>
 		static PlayerRun WithFans()
 		{
 			var run = new PlayerRun();
+			run.Server.ClockOffset = new DateTime(2026, 12, 10, 12, 0, 0) - DateTime.Now;
 			run.PlayCleanly(BOOT);
-			run.Server.EditUser(a_user => a_user["fan_point"] = new JsonObject { [DateTime.Now.ToString("yyyy-MM")] = new JsonObject { ["3"] = 100 } });
+			run.Server.EditUser(a_user => a_user["fan_point"] = new JsonObject { ["2026-12"] = new JsonObject { ["3"] = 100 } });
 			return run;
 		}
 
@@ -31,13 +35,9 @@ namespace Game.Tests
 					"tap _footer_bar/_button_return", "tap btn_ranking_team_btl", "screen");
 
 				string[] screens = output.Split("scene: ");
-				DateTime now = DateTime.Now;
-				if (now.Day > 2 || (now.Day == 2 && now.Hour >= 5))
-				{
-					Assert.Contains(ROW + "0/_name: 白石 みお", screens[1]);
-					Assert.Contains(ROW + "0/_fan_point: 1,600", screens[1]);
-					Assert.Contains(ROW + "1/_name: 緑川 あおい", screens[1]);
-				}
+				Assert.Contains(ROW + "0/_name: 白石 みお", screens[1]);
+				Assert.Contains(ROW + "0/_fan_point: 1,600", screens[1]);
+				Assert.Contains(ROW + "1/_name: 緑川 あおい", screens[1]);
 				Assert.Contains(USER + "_parent/UserRankingRow(Clone)@2/_name: オーナー", screens[2]);
 				Assert.Contains(USER + "_user_fan_point: 100", screens[2]);
 				Assert.Contains(USER + "_user_ranking_no: 3", screens[2]);
@@ -56,7 +56,7 @@ namespace Game.Tests
 		{
 			using (var run = WithFans())
 			{
-				run.Server.EditUser(a_user => a_user["win_point_log"] = new JsonArray(new JsonObject { ["time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["exhibition_id"] = 0, ["win_point"] = 50 }));
+				run.Server.EditUser(a_user => a_user["win_point_log"] = new JsonArray(new JsonObject { ["time"] = "2026-12-10 11:00:00", ["exhibition_id"] = 0, ["win_point"] = 50 }));
 				string output = run.PlayCleanly("tap Touch to Start", "tap MenuList/ranking", "tap btn_ranking_chara", "tap " + ROW + "2/_button", "screen", "tap _return_btn",
 					"tap " + ROW + "3/_button", "screen", "tap _return_btn", "tap _footer_bar/_button_return", "tap btn_ranking_winpoint", "tap _btn_jump_own", "screen",
 					"tap _btn_jump_top", "screen");
