@@ -7,6 +7,8 @@ public class CharaBase : MonoBehaviour
 {
 	private int _chara_id;
 	private StdChara.FACE _face;
+	private bool _dere;			// 照れ
+	private bool _mouth_anim;	// 口パク
 
 	/// <summary>
 	/// キャラと表情を設定して表示する
@@ -16,6 +18,24 @@ public class CharaBase : MonoBehaviour
 		_chara_id = a_chara_id;
 		_face = a_face;
 		gameObject.SetActive(true);
+	}
+
+	public void SetDere(bool a_dere)
+	{
+		_dere = a_dere;
+	}
+
+	public void SetMouthAnim(bool a_anim)
+	{
+		_mouth_anim = a_anim;
+	}
+
+	/// <summary>
+	/// 立ち絵の本体
+	/// </summary>
+	public GameObject GetBase()
+	{
+		return gameObject;
 	}
 
 	public int GetChara()

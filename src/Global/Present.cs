@@ -31,4 +31,23 @@ public class Present
 			gameObject.SetActive(true);
 		}
 	}
+
+	/// <summary>
+	/// 受け取ったもの1つの行（アイコンと名前×数）
+	/// </summary>
+	public class PresentReceived : MonoBehaviour
+	{
+		[SerializeField] private ObjectIcon _icon;
+		[SerializeField] private TextUnit _text_name;
+
+		/// <summary>
+		/// 受け取ったものを出す（a_is_over：受け取れなかった、a_is_box：プレゼントBOXへ送った）
+		/// </summary>
+		public void Init(GameLib.ObjectData a_data, bool a_is_over, bool a_is_box)
+		{
+			string name = a_data._chara_data != null ? a_data._chara_data._name : a_data._object_name;
+			_icon.SetIcon(ObjectIcon.TYPE.ITEM_ICON, ObjectIcon.SIZE.SIZE_76, a_data._id, 0, 0, ObjectIcon.FRAME.NOT_TOUCH);
+			_text_name.SetText(name + "×" + a_data._num + (a_is_over ? "（無法領取）" : string.Empty) + (a_is_box ? "（已送至禮物箱）" : string.Empty));
+		}
+	}
 }

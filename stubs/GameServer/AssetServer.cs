@@ -1,10 +1,13 @@
 // Stands in for the game's asset server: file_list.txt, the master tables db/*.dat (kept as plain JSON under
-// data/db/ and written in the client's cipher format), the plain files under data/files/, blank files for
+// data/db/ and written in the client's cipher format), the scenarios' info db/adv_info_data.dat (data/adv/info.json,
+// packed as AdvInfoData reads it) and scripts adv/*.txt (data/adv/*.txt, in the cipher format), the plain files
+// under data/files/, blank files for
 // the asset bundles that data/bundles.txt names (all these are in the list, installed at the start), and
 // blank files for the assets that data/assets.txt names (loaded when shown: characters, icons, banners, ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -25,6 +28,12 @@ namespace GameServer
 			{
 				string text = File.ReadAllText(path, Encoding.UTF8);
 				_files["db/" + Path.GetFileNameWithoutExtension(path) + ".dat"] = Encoding.UTF8.GetBytes(Cipher.Encrypt(text, Cipher.MASTER_KEY));
+			}
+			string adv_dir = Path.Combine(a_data_dir, "adv");
+			_files["db/adv_info_data.dat"] = PackAdvInfo(File.ReadAllText(Path.Combine(adv_dir, "info.json"), Encoding.UTF8));
+			foreach (string path in Directory.GetFiles(adv_dir, "*.txt"))
+			{
+				_files["adv/" + Path.GetFileName(path)] = Encoding.UTF8.GetBytes(Cipher.Encrypt(File.ReadAllText(path, Encoding.UTF8), Cipher.ADV_KEY));
 			}
 			string files_dir = Path.Combine(a_data_dir, "files");
 			foreach (string path in Directory.GetFiles(files_dir, "*", SearchOption.AllDirectories))
@@ -53,6 +62,26 @@ namespace GameServer
 			if (a_path == "chara_cache.txt") return new byte[0];
 			if (_blank_assets.Contains(a_path)) return new byte[0];
 			return _files.TryGetValue(a_path, out byte[] bytes) ? bytes : null;
+		}
+
+		/// <summary>
+		/// The scenarios' info as AdvInfoData reads it: the number of parts, each part's size (little endian Int32), the
+		/// names of the groups (an adv_id's first 4 characters) split by " \r\n", then each group's rows as cipher JSON.
+		/// </summary>
+		static byte[] PackAdvInfo(string a_json)
+		{
+			var groups = System.Text.Json.Nodes.JsonNode.Parse(a_json).AsObject().GroupBy(row => ((string)row.Value["adv_id"]).Substring(0, 4)).ToList();
+			var parts = new List<byte[]> { Encoding.UTF8.GetBytes(string.Join(" \r\n", groups.Select(g => g.Key)) + " \r\n") };
+			foreach (var group in groups)
+			{
+				var rows = new System.Text.Json.Nodes.JsonObject();
+				foreach (var row in group) rows[row.Key] = row.Value.DeepClone();
+				parts.Add(Encoding.UTF8.GetBytes(Cipher.Encrypt(rows.ToJsonString(), Cipher.ADV_KEY)));
+			}
+			var packed = new List<byte>(BitConverter.GetBytes(parts.Count));
+			foreach (byte[] part in parts) packed.AddRange(BitConverter.GetBytes(part.Length));
+			foreach (byte[] part in parts) packed.AddRange(part);
+			return packed.ToArray();
 		}
 
 		static string Md5(byte[] a_bytes)

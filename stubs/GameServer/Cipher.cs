@@ -10,6 +10,8 @@ namespace GameServer
 	{
 		/// <summary>The key the client reads the master tables with.</summary>
 		public const string MASTER_KEY = "YOUR_16CHAR_KEY_";
+		/// <summary>The key the client reads the scenarios' info and scripts with (AdvInfoData, AdvManager).</summary>
+		public const string ADV_KEY = "YOUR_ADV_DATA_PASSWORD";
 
 		public static string Encrypt(string a_text, string a_key)
 		{

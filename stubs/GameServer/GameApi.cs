@@ -82,6 +82,8 @@ namespace GameServer
 				case "web/ranking_winpoint/get_ranking_winpoint_init.php": answer = GetRankingWinpointInit(user, a_form); break;
 				case "web/ranking_team_btl/get_ranking_team_btl.php": answer = GetRankingTeamBtl(user); break;
 				case "web/ranking_vote/get_vote_data.php": answer = GetVoteData(user); break;
+				case "web/adv/exe_adv_read.php": answer = ExeAdvRead(user, a_form); break;
+				case "web/namechange/exe_name_change.php": answer = ExeNameChange(user, a_form); break;
 				case "web/ranking_vote/exe_vote.php": answer = ExeVote(user, a_form); break;
 				case "web/ranking_vote/exe_buy_ticket.php": answer = ExeBuyTicket(user, a_form); break;
 				case "web/ranking_vote/get_top_chara_ranking.php": answer = GetTopCharaRanking(user, a_form); break;

@@ -70,8 +70,8 @@ namespace Player
 				case "tap" when words.Length > 1:
 					output = Tap(string.Join(" ", words.Skip(1)));
 					break;
-				case "type" when words.Length > 2:
-					output = Type(words[1], words[2]);
+				case "type" when words.Length > 1:
+					output = Type(words[1], words.Length > 2 ? words[2] : string.Empty);
 					break;
 				case "key" when words.Length > 1 && words[1] == "escape":
 					Engine.PressKey(KeyCode.Escape);

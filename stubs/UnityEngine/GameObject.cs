@@ -1,6 +1,7 @@
 // Stand-in for Unity's GameObject: name, active flags, layer, tag, components and Find.
 // A blank object (a prefab given by Resources.Load or an AssetBundle, and its clones) adds the
-// component that GetComponent<T>() asks for when it has none, as the editor's prefab data would hold it.
+// component that GetComponent<T>() asks for when it has none, as the editor's prefab data would hold it
+// (a Renderer asked for is a SpriteRenderer: the game is 2D).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,15 +72,21 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			foreach (Component c in _components) if (c is T t) return t;
-			if (_blank && IsMakeable(typeof(T))) return (T)(object)AddComponent(typeof(T));
+			if (_blank && IsMakeable(Makeable(typeof(T)))) return (T)(object)AddComponent(Makeable(typeof(T)));
 			return default(T);
 		}
 
 		public Component GetComponent(Type a_type)
 		{
 			foreach (Component c in _components) if (a_type.IsInstanceOfType(c)) return c;
-			if (_blank && IsMakeable(a_type)) return AddComponent(a_type);
+			if (_blank && IsMakeable(Makeable(a_type))) return AddComponent(Makeable(a_type));
 			return null;
+		}
+
+		/// <summary>The component a blank object makes for a_type.</summary>
+		static Type Makeable(Type a_type)
+		{
+			return a_type == typeof(Renderer) ? typeof(SpriteRenderer) : a_type;
 		}
 
 		public Component GetComponent(string a_type_name)

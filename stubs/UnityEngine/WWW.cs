@@ -1,4 +1,5 @@
-// Stand-in for Unity's WWW and WWWForm: real HTTP through System.Net.Http. A request starts when made;
+// Stand-in for Unity's WWW and WWWForm: real HTTP through System.Net.Http, and file:// URLs read from the
+// disk. A request starts when made;
 // isDone waits for its answer, so a run does not depend on the machine's speed. HTTPS is trusted for
 // loopback hosts only (the game server stand-in makes its own certificate).
 using System;
@@ -81,6 +82,11 @@ namespace UnityEngine
 		{
 			try
 			{
+				if (url.StartsWith("file://"))
+				{
+					_bytes = await File.ReadAllBytesAsync(new Uri(url).LocalPath).ConfigureAwait(false);
+					return;
+				}
 				var request = new HttpRequestMessage(a_post_data == null ? HttpMethod.Get : HttpMethod.Post, url);
 				if (a_post_data != null)
 				{
