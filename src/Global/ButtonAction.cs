@@ -172,10 +172,10 @@ public class ButtonAction : MonoBehaviour
 	{
 	}
 
-	// 外れた（押下を取り消す）
+	// 外れた（押下・決定を取り消す：決定後に呼ぶとまた押せる）
 	public virtual void OnMouseExit()
 	{
-		if (_state == State.PRESS)
+		if (_state == State.PRESS || _state == State.DECISION)
 		{
 			SetState(State.NONE);
 		}

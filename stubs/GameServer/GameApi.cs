@@ -83,6 +83,11 @@ namespace GameServer
 				case "web/ranking_team_btl/get_ranking_team_btl.php": answer = GetRankingTeamBtl(user); break;
 				case "web/ranking_vote/get_vote_data.php": answer = GetVoteData(user); break;
 				case "web/adv/exe_adv_read.php": answer = ExeAdvRead(user, a_form); break;
+				case "web/title/exe_title_takeover_check.php": answer = ExeTitleTakeoverCheck(ref user, a_form); break;
+				case "web/title/exe_title_social_takeover.php": answer = ExeTitleSocialTakeover(user, a_form); break;
+				case "web/takeover/exe_takeover.php": answer = ExeTakeover(user, a_form, ""); break;
+				case "web/takeover/exe_takeover_re.php": answer = ExeTakeover(user, a_form, "re_"); break;
+				case "web/takeover/exe_takeover_search.php": answer = ExeTakeoverSearch(user); break;
 				case "web/namechange/exe_name_change.php": answer = ExeNameChange(user, a_form); break;
 				case "web/ranking_vote/exe_vote.php": answer = ExeVote(user, a_form); break;
 				case "web/ranking_vote/exe_buy_ticket.php": answer = ExeBuyTicket(user, a_form); break;
@@ -135,10 +140,11 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>Makes the user (replacing any former one) with its starting characters and deck.</summary>
+		/// <summary>Makes the user (the former one is kept for a takeover) with its starting characters and deck.</summary>
 		JsonObject CreateUser(ref JsonObject a_user)
 		{
-			int user_id = a_user == null ? 1 : (int)a_user["user_id"] + 1;
+			if (a_user != null) _store.Keep(a_user);
+			int user_id = _store.Kept().Select(u => (int)u["user_id"]).DefaultIfEmpty(0).Max() + 1;
 			a_user = UserStore.Create(_master, user_id);
 			JsonObject answer = BootData(a_user);
 			answer["time"] = Server.Now();

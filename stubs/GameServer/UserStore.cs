@@ -1,7 +1,10 @@
-// Stands in for the game's server: the one user's state, kept as JSON in the player's data folder
-// (<data>/server/user.json), and the making of a new user from data/start_user.json.
+// Stands in for the game's server: the current user's state, kept as JSON in the player's data folder
+// (<data>/server/user.json), the users it replaced (<data>/server/users/<user_id>.json, for a takeover), and the
+// making of a new user from data/start_user.json.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -29,8 +32,30 @@ namespace GameServer
 
 		public void Save(JsonObject a_user)
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(_path));
-			File.WriteAllText(_path, a_user.ToJsonString(new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+			Write(_path, a_user);
+		}
+
+		/// <summary>Keeps a user that another replaces as the current one.</summary>
+		public void Keep(JsonObject a_user)
+		{
+			Write(Path.Combine(UsersDir(), a_user["user_id"] + ".json"), a_user);
+		}
+
+		/// <summary>The users kept.</summary>
+		public IEnumerable<JsonObject> Kept()
+		{
+			return Directory.Exists(UsersDir()) ? Directory.GetFiles(UsersDir(), "*.json").Select(path => JsonNode.Parse(File.ReadAllText(path)).AsObject()) : Enumerable.Empty<JsonObject>();
+		}
+
+		string UsersDir()
+		{
+			return Path.Combine(Path.GetDirectoryName(_path), "users");
+		}
+
+		static void Write(string a_path, JsonObject a_user)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(a_path));
+			File.WriteAllText(a_path, a_user.ToJsonString(new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
 		}
 
 		/// <summary>A new user with the starting characters, deck, items and training menus.</summary>
