@@ -88,6 +88,9 @@ namespace GameServer
 				case "web/takeover/exe_takeover.php": answer = ExeTakeover(user, a_form, ""); break;
 				case "web/takeover/exe_takeover_re.php": answer = ExeTakeover(user, a_form, "re_"); break;
 				case "web/takeover/exe_takeover_search.php": answer = ExeTakeoverSearch(user); break;
+				case "web/common/exe_cure.php": answer = ExeCure(user); break;
+				case "web/ownerroom/exe_review.php": answer = ExeReview(user); break;
+				case "web/gamerecord/get_data.php": answer = GetGameRecord(user); break;
 				case "web/namechange/exe_name_change.php": answer = ExeNameChange(user, a_form); break;
 				case "web/ranking_vote/exe_vote.php": answer = ExeVote(user, a_form); break;
 				case "web/ranking_vote/exe_buy_ticket.php": answer = ExeBuyTicket(user, a_form); break;

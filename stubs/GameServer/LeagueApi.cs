@@ -289,7 +289,7 @@ namespace GameServer
 			string kind = man_id[0] == "0" ? "league" : "exhibition";
 			CountChallenge(a_user, kind + "_play", 1);
 			if (a_result == RESULT_WIN) CountChallenge(a_user, kind + "_win", 1);
-			LogWinPoint(a_user, man_id[0] == "0" ? 0 : int.Parse(man_id[1]), win_point);
+			LogWinPoint(a_user, man_id[0] == "0" ? 0 : int.Parse(man_id[1]), win_point, a_result, a_score);
 			var result_data = new JsonObject
 			{
 				["league_man_id"] = (string)play["league_man_id"],

@@ -140,10 +140,16 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>Keeps a match's win points (a_exhibition_id 0: a league division) for the win-point and team-battle rankings.</summary>
-		static void LogWinPoint(JsonObject a_user, int a_exhibition_id, int a_win_point)
+		/// <summary>
+		/// Keeps a match (a_exhibition_id 0: a league division): its win points for the win-point and team-battle rankings,
+		/// its result and score ("mine-theirs") for the game record.
+		/// </summary>
+		static void LogWinPoint(JsonObject a_user, int a_exhibition_id, int a_win_point, int a_result, string a_score)
 		{
-			(a_user["win_point_log"] ??= new JsonArray()).AsArray().Add(new JsonObject { ["time"] = Server.Now(), ["exhibition_id"] = a_exhibition_id, ["win_point"] = a_win_point });
+			(a_user["win_point_log"] ??= new JsonArray()).AsArray().Add(new JsonObject
+			{
+				["time"] = Server.Now(), ["exhibition_id"] = a_exhibition_id, ["win_point"] = a_win_point, ["result"] = a_result, ["score"] = a_score,
+			});
 		}
 
 		/// <summary>Adds a match's fans to each of the user's characters that played it, in this month's record.</summary>
