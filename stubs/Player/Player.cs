@@ -70,6 +70,9 @@ namespace Player
 				case "tap" when words.Length > 1:
 					output = Tap(string.Join(" ", words.Skip(1)));
 					break;
+				case "drag" when words.Length > 2 && float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dx):
+					output = Drag(words[1], dx);
+					break;
 				case "type" when words.Length > 1:
 					output = Type(words[1], words.Length > 2 ? words[2] : string.Empty);
 					break;
@@ -203,6 +206,14 @@ namespace Player
 			GameObject target = Find(a_path, out string error);
 			if (target == null) return error;
 			Engine.Tap(target);
+			return "";
+		}
+
+		static string Drag(string a_path, float a_dx)
+		{
+			GameObject target = Find(a_path, out string error);
+			if (target == null) return error;
+			Engine.Drag(target, a_dx);
 			return "";
 		}
 

@@ -115,6 +115,23 @@ namespace UnityEngine
 			a_target.SendMessage("OnMouseUpAsButton");
 		}
 
+		/// <summary>A touch on a_target moved a_dx screen pixels sideways before it is lifted (Unity's mouse drag messages).</summary>
+		public static void Drag(GameObject a_target, float a_dx)
+		{
+			Vector3 start = Camera.main != null ? Camera.main.WorldToScreenPoint(a_target.transform.position) : Vector3.zero;
+			Input.s_mouse_position = start;
+			Input.s_button = true;
+			Input.s_button_down_frame = Time.frameCount + 1;
+			a_target.SendMessage("OnMouseDown");
+			RunFrame();
+			Input.s_mouse_position = start + new Vector3(a_dx, 0f, 0f);
+			a_target.SendMessage("OnMouseDrag");
+			RunFrame();
+			Input.s_button = false;
+			Input.s_button_up_frame = Time.frameCount + 1;
+			a_target.SendMessage("OnMouseUp");
+		}
+
 		/// <summary>A key pressed for the next frame (the phone's back key is Escape).</summary>
 		public static void PressKey(KeyCode a_key)
 		{

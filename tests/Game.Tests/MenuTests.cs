@@ -62,6 +62,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J33_TheBgmVolumeAndTheMutedSeStayAfterLeavingAndARestart()
+		{
+			using (var run = new PlayerRun())
+			{
+				run.PlayCleanly(BOOT);
+				string output = run.PlayCleanly("tap Touch to Start", "tap MenuList/setting", "screen", "drag Bgm/control -40", "tap Se/sound_on", "tap _button_return",
+					"tap MenuList/setting", "screen");
+				string restarted = run.PlayCleanly("tap Touch to Start", "tap MenuList/setting", "screen");
+
+				string[] screens = output.Split("scene: ");
+				Assert.Contains("Bgm/control/_volume_level_text: 10", screens[1]);
+				foreach (string screen in new[] { screens[2], restarted })
+				{
+					Assert.Contains("Bgm/control/_volume_level_text: 8", screen);
+					Assert.Contains("Se/control/_volume_level_text: 0", screen);
+					Assert.Contains("Se/sound_off [tap]", screen);
+					Assert.Contains("Voice/control/_volume_level_text: 10", screen);
+				}
+			}
+		}
+
+		[Fact]
+		public void TheLightModeChosenAtTheTitleIsKeptAndForcesTheDownloadAgain()
+		{
+			using (var run = new PlayerRun())
+			{
+				run.PlayCleanly(BOOT);
+				string list_no = File.ReadAllText(Path.Combine(run.Data, "persistent", "fileListNo"));
+				string output = run.PlayCleanly("tap btn_keiryou", "tap _drowBtnOn", "tap _btnOk", "tap _confirmChanged/_btnOk", "screen");
+
+				Assert.StartsWith("downloading", output.Split("scene: ").Last());
+				Assert.NotEqual(list_no, File.ReadAllText(Path.Combine(run.Data, "persistent", "fileListNo")));
+				Assert.Contains("\"league_light_draw_mode\":true", File.ReadAllText(Path.Combine(run.Data, "persistent", "user_data.dat")));
+			}
+		}
+
+		[Fact]
 		public void J35_TheOtherMenuOpensTheContactPageTheTermsAndTheReviewWhichIsAskedNoMore()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
