@@ -91,6 +91,8 @@ namespace GameServer
 				case "web/common/exe_cure.php": answer = ExeCure(user); break;
 				case "web/ownerroom/exe_review.php": answer = ExeReview(user); break;
 				case "web/gamerecord/get_data.php": answer = GetGameRecord(user); break;
+				case "web/information/get_info_list.php": answer = GetInfoList(); break;
+				case "web/information/get_info_detail.php": answer = GetInfoDetail(a_form); break;
 				case "web/namechange/exe_name_change.php": answer = ExeNameChange(user, a_form); break;
 				case "web/ranking_vote/exe_vote.php": answer = ExeVote(user, a_form); break;
 				case "web/ranking_vote/exe_buy_ticket.php": answer = ExeBuyTicket(user, a_form); break;

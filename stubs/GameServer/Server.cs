@@ -145,15 +145,23 @@ namespace GameServer
 			}
 			else if (path.StartsWith("web/") && path.EndsWith(".php"))
 			{
-				JsonObject answer;
+				JsonObject answer = null;
+				string page;
 				lock (_lock)
 				{
 					_requests.Add(path);
 					t_clock_offset = ClockOffset;
-					answer = _api.Answer(path, form);
+					page = _api.Page(path);
+					if (page == null) answer = _api.Answer(path, form);
 					t_clock_offset = TimeSpan.Zero;
 				}
-				await WriteJson(a_context, answer);
+				if (page == null)
+				{
+					await WriteJson(a_context, answer);
+					return;
+				}
+				a_context.Response.ContentType = "text/html; charset=utf-8";
+				await a_context.Response.Body.WriteAsync(Encoding.UTF8.GetBytes(page));
 			}
 			else
 			{

@@ -99,6 +99,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J34_TheNoticesShowNewestFirstWithTheirLinesAndABannerOrLineThatNamesASceneOpensIt()
+		{
+			using (var run = new PlayerRun())
+			{
+				run.PlayCleanly(BOOT);
+				string output = run.PlayCleanly("tap Touch to Start", "tap MenuList/information", "screen", "tap _list[1]", "screen", "tap _button_return",
+					"tap _button_list", "tap dialoglistinfobutton(Clone)@0", "screen", "tap _go_list_btn", "tap dialoglistinfobutton(Clone)@1", "tap dialogdetailtext(Clone)/_detail_banner_s", "screen");
+				string banner = run.PlayCleanly("tap Touch to Start", "tap MenuList/information", "tap infobanner(Clone)@0", "screen");
+
+				string[] screens = output.Split("scene: ");
+				Assert.Matches("_list\\[0\\]/_category_name: メンテナンスのお知らせ\n.*\n.*_list\\[1\\]/_category_name: スカウト開催中\n.*\n.*_list\\[2\\]/_category_name: ようこそ！", screens[1]);
+				Assert.DoesNotContain("終了したお知らせ", screens[1]);
+				Assert.Contains("dialogdetailtext(Clone)/_detail_text: 新しい選手をスカウトしよう！", screens[2]);
+				Assert.Contains("dialogdetailtext(Clone)/_detail_text_no_button: サッカー部へようこそ！", screens[3]);
+				Assert.StartsWith("scout", screens[4]);
+				Assert.StartsWith("scout", banner.Split("scene: ")[1]);
+			}
+		}
+
+		[Fact]
 		public void J35_TheOtherMenuOpensTheContactPageTheTermsAndTheReviewWhichIsAskedNoMore()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
