@@ -411,6 +411,13 @@ public static class Common
 		if(a_json == null) {
 			return ret;
 		}
+		// 配列は添字をキーにする（チュートリアルの手順など）
+		if(a_json.IsArray) {
+			for(int i = 0; i < a_json.Count; ++i) {
+				ret[i.ToString()] = JsonData2Object(a_json[i]);
+			}
+			return ret;
+		}
 		foreach(string key in a_json.Keys) {
 			ret[key] = JsonData2Object(a_json[key]);
 		}

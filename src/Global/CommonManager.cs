@@ -38,6 +38,7 @@ public class CommonManager : MonoBehaviour
 
 	private STATE _state = STATE.WAIT_STARTUP;
 	private bool _is_end_request;
+	private bool _is_scene_tutorial;
 	// シーン名の%以降 (例 "%0%1")
 	private string _param_all_str = "";
 	private string[] _param_ary = new string[0];
@@ -84,6 +85,7 @@ public class CommonManager : MonoBehaviour
 		switch (_state) {
 		case STATE.WAIT_STARTUP:
 			if (GameMgr.GetInstance().IsStartupGame()) {
+				Singleton<SceneTutorialManager>.GetInstance().ShowSceneTutorial();
 				InitScene();
 				_state = STATE.WAIT_START;
 			}
@@ -108,6 +110,7 @@ public class CommonManager : MonoBehaviour
 			}
 			break;
 		case STATE.UPDATE:
+			UpdateSceneTutorial();
 			UpdateBefore();
 			UpdateAfter();
 			UpdateTapJoy();
@@ -125,6 +128,28 @@ public class CommonManager : MonoBehaviour
 			}
 			break;
 		}
+	}
+
+	/// <summary>
+	/// シーンのチュートリアル（読み込み終えたら始め、終わったら EndSceneTutorial を呼ぶ。1シーンに1回）
+	/// </summary>
+	private void UpdateSceneTutorial()
+	{
+		SceneTutorialManager tutorial = Singleton<SceneTutorialManager>.GetInstance();
+		if (!_is_scene_tutorial) {
+			if (!tutorial.IsSceneHaveTutorial || !tutorial.GetUpdateFlg() || !tutorial.IsTutorialFileLoadEnd()) {
+				return;
+			}
+			_is_scene_tutorial = true;
+			tutorial.StartSceneTutorial();
+		} else if (!tutorial.isTutorialObject || !tutorial.UpdateSceneTutorial()) {
+			return;
+		}
+		if (tutorial.isTutorialObject) {
+			return;
+		}
+		tutorial.SetUpdateFlg(false);
+		EndSceneTutorial(tutorial.GetUpdateSceneName(), tutorial.GetUpdateSceneNum());
 	}
 
 	/// <summary>
