@@ -113,6 +113,8 @@ namespace GameServer
 				case "web/challenge/exe_present_challenge_all.php": answer = ExePresentChallengeAll(user); break;
 				case "web/challenge/exe_after_challenge.php": answer = ExeAfterChallenge(user, a_form); break;
 				default:
+					answer = DebugAnswer(a_path, ref user, a_form);
+					if (answer != null) break;
 					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
 					return new JsonObject { ["res_code"] = 0 };
 			}
@@ -342,7 +344,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// user_info, read from every answer (GameMgr.UpdateSystemRespons): no present box, unread boards, information,
+		/// user_info, read from every answer (GameMgr.UpdateSystemRespons): the presents (general, from the management); no unread boards, information,
 		/// paid plan here; the rental points, the challenges to claim; the friend limit; the skill mixer open or not.
 		/// </summary>
 		JsonObject UserInfo(JsonObject a_user)
@@ -353,6 +355,10 @@ namespace GameServer
 			{
 				info[key] = 0;
 			}
+			var presents = (a_user["presents"]?.AsArray() ?? new JsonArray()).Select(p => (int)p["present_type"]).ToList();
+			info["present_num"] = presents.Count;
+			info["present_num_general"] = presents.Count(t => t == 0);
+			info["present_num_administration"] = presents.Count(t => t == 1);
 			info["rental_point"] = (int)(a_user["rental_point"] ?? 0);
 			info["challenge_num"] = ChallengeClearNum(a_user);
 			return info;

@@ -19,11 +19,17 @@ namespace GameServer
 			JsonObject found = new[] { current }.Where(u => u != null).Concat(_store.Kept().Where(u => current == null || (int)u["user_id"] != (int)current["user_id"]))
 				.FirstOrDefault(u => u["takeover"] is JsonObject t && (string)t["id"] == id && (string)t["pass"] == pass && Parse((string)t["limit"]) >= Server.Time);
 			if (found == null) return new JsonObject();
-			if (current != null && (int)current["user_id"] != (int)found["user_id"]) _store.Keep(current);
-			a_user = found;
+			return new JsonObject { ["get_take_over_user_data"] = MakeCurrent(ref a_user, found) };
+		}
+
+		/// <summary>a_found becomes the current user (the current one is kept); its user data as the client keeps it.</summary>
+		JsonObject MakeCurrent(ref JsonObject a_user, JsonObject a_found)
+		{
+			if (a_user != null && (int)a_user["user_id"] != (int)a_found["user_id"]) _store.Keep(a_user);
+			a_user = a_found;
 			var data = new JsonObject();
-			foreach (string key in new[] { "user_id", "uuid", "sv", "iv", "opening_step", "takeover_key", "owner_name", "lv", "team_name", "go_review" }) data[key] = found[key].DeepClone();
-			return new JsonObject { ["get_take_over_user_data"] = data };
+			foreach (string key in new[] { "user_id", "uuid", "sv", "iv", "opening_step", "takeover_key", "owner_name", "lv", "team_name", "go_review" }) data[key] = a_found[key].DeepClone();
+			return data;
 		}
 
 		/// <summary>No user is linked to a social account (the sign-in stand-ins never sign in): nothing found.</summary>

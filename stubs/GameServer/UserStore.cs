@@ -1,6 +1,6 @@
 // Stands in for the game's server: the current user's state, kept as JSON in the player's data folder
-// (<data>/server/user.json), the users it replaced (<data>/server/users/<user_id>.json, for a takeover), and the
-// making of a new user from data/start_user.json.
+// (<data>/server/user.json), the users it replaced (<data>/server/users/<user_id>.json, for a takeover), the
+// client's crash reports (<data>/server/reports/), and the making of a new user from data/start_user.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +33,20 @@ namespace GameServer
 		public void Save(JsonObject a_user)
 		{
 			Write(_path, a_user);
+		}
+
+		/// <summary>Deletes the current user (it is not kept).</summary>
+		public void Delete()
+		{
+			File.Delete(_path);
+		}
+
+		/// <summary>Keeps a crash report of the client (<data>/server/reports/<received time>_<n>.json).</summary>
+		public void KeepReport(JsonObject a_report)
+		{
+			string dir = Path.Combine(Path.GetDirectoryName(_path), "reports");
+			string name = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + (Directory.Exists(dir) ? Directory.GetFiles(dir).Length : 0);
+			Write(Path.Combine(dir, name + ".json"), a_report);
 		}
 
 		/// <summary>Keeps a user that another replaces as the current one.</summary>

@@ -21,6 +21,8 @@ namespace Player
 					Console.Write(player.Run(line));
 				}
 			}
+			// the app ends with its threads (a master data load that failed waits forever)
+			Environment.Exit(0);
 			return 0;
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering, 2D physics and animation components. Nothing is drawn: art is a blank
 // placeholder, the camera maps world and screen orthographically, colliders are boxes that touches and
-// rays find, and an Animator's state plays for half a second from its start (the component's making or Play).
+// rays find, and an Animator's state plays for half a second from its start (the component's making or Play);
+// a cursor moves to where it is sent.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -122,6 +123,27 @@ namespace UnityEngine
 		float _alpha = 1f;
 		public float GetAlpha() { return _alpha; }
 		public void SetAlpha(float a_alpha) { _alpha = a_alpha; }
+	}
+
+	/// <summary>A cursor on the screen: MoveTo takes it to a point in a_time seconds, in a straight line (the easing is not drawn).</summary>
+	public class Cursor : MonoBehaviour
+	{
+		public void MoveTo(Vector2 a_position, float a_time, System.Enum a_ease)
+		{
+			StopAllCoroutines();
+			StartCoroutine(Move(new Vector3(a_position.x, a_position.y, transform.position.z), a_time));
+		}
+
+		System.Collections.IEnumerator Move(Vector3 a_to, float a_time)
+		{
+			Vector3 from = transform.position;
+			for (float t = 0f; t < a_time; t += Time.deltaTime)
+			{
+				transform.position = Vector3.Lerp(from, a_to, t / a_time);
+				yield return null;
+			}
+			transform.position = a_to;
+		}
 	}
 
 	public class Camera : Behaviour

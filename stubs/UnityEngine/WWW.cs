@@ -1,7 +1,7 @@
 // Stand-in for Unity's WWW and WWWForm: real HTTP through System.Net.Http, and file:// URLs read from the
 // disk. A request starts when made;
 // isDone waits for its answer, so a run does not depend on the machine's speed. HTTPS is trusted for
-// loopback hosts only (the game server stand-in makes its own certificate).
+// loopback hosts only (the game server stand-in makes its own certificate), by .NET's own web client too.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +47,13 @@ namespace UnityEngine
 			ServerCertificateCustomValidationCallback = (a_request, a_cert, a_chain, a_errors) =>
 				a_errors == SslPolicyErrors.None || IsLoopback(a_request.RequestUri.Host),
 		}) { Timeout = TimeSpan.FromSeconds(30) };
+
+		static WWW()
+		{
+			// the platform's web client (WebClient, which the crash report posts with) trusts the same hosts
+			ServicePointManager.ServerCertificateValidationCallback = (a_sender, a_cert, a_chain, a_errors) =>
+				a_errors == SslPolicyErrors.None || (a_sender is HttpWebRequest request && IsLoopback(request.RequestUri.Host));
+		}
 
 		/// <summary>Requests whose answer the game has not read yet (one answered but unread for 60 frames is let go).</summary>
 		static readonly List<WWW> s_unread = new List<WWW>();
