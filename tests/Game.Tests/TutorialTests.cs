@@ -9,6 +9,18 @@ namespace Game.Tests
 		const string NAVI = "TutorialNormalPlane(Clone)/tutorial_nav(Clone)/tutorial_nav_left(Clone)/_msg: ";
 
 		[Fact]
+		public void J32_WithoutTheSkipTheCautionScreenGoesOnToTheOpeningTutorialsFirstScene()
+		{
+			using (var run = new PlayerRun())
+			{
+				string output = run.PlayCleanly("tap Touch to Start", "tap _ok_btn", "tap _end_btn", "tap _btnGotoNext", "screen");
+
+				Assert.StartsWith("league2_select", output.Split("scene: ")[1]);
+				Assert.Equal(0, (int)run.Server.ReadUser()["opening_step"]);
+			}
+		}
+
+		[Fact]
 		public void J32_ASceneOverlayShowsItsStepsOneTapEachAndOnceItEndedNotAgain()
 		{
 			using (var run = new PlayerRun())

@@ -94,6 +94,7 @@ namespace Caution
                 {
                     // オープニングチュートリアル
                     string scene_name = Singleton<OpeningTutorial>.GetInstance().GetSceneName();
+                    SingletonMonoBehaviour2<FadeManager>.Instance.LoadLevel(scene_name, 0.2f, -0.2f);
                 }
                 else
                 {
