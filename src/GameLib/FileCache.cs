@@ -48,7 +48,8 @@ namespace GameLib
 		public void reset()
 		{
 			_date_list.Clear();
-			File.Delete(GetPath(LIST_FILE_NAME));
+			// 一度も書いていなければフォルダも無い
+			if (File.Exists(GetPath(LIST_FILE_NAME))) File.Delete(GetPath(LIST_FILE_NAME));
 		}
 
 		/// <summary>

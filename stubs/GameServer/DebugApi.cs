@@ -1,8 +1,10 @@
 // Stands in for the game's server: the debug API (web/test/*.php) that the debug scene's tools call: the leagues
 // unlocked, a division's games and the division reached changed by hand, the user's parameters set, the user found
-// by ID or deleted, presents made and deleted; and the crash report (common/local_exception.php), decrypted and kept.
+// by ID or deleted, presents made and deleted, items added, the scouts' counts forgotten, the rental points set, the
+// tutorials' progress kept, the rankings recomputed; and the crash report (common/local_exception.php), decrypted and kept.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -40,6 +42,14 @@ namespace GameServer
 				case "web/test/debug_present_delete.php":
 					a_user["presents"] = new JsonArray();
 					return new JsonObject();
+				case "web/test/debug_item_add.php": return DebugItemAdd(a_user, a_form);
+				case "web/test/debug_first_scout.php":
+					a_user.Remove("scout_count");
+					return GetGacha(a_user);
+				case "web/test/debug_rental_point.php": return DebugRentalPoint(a_user, a_form);
+				case "web/test/debug_scene_tutorial.php": return DebugSceneTutorial(a_user, a_form);
+				case "web/test/debug_update_ranking.php": return DebugUpdateRanking(a_user, a_form);
+				case "web/test/debug_vote_ranking_update.php": return GetTopCharaRanking(a_user, a_form);
 				case "web/common/local_exception.php":
 					JsonObject report = JsonNode.Parse(Cipher.Decrypt(Field(a_form, "req_data"), REPORT_KEY)).AsObject();
 					report["received"] = Server.Now();
@@ -137,6 +147,51 @@ namespace GameServer
 			present["message"] = Field(a_form, "message");
 			(a_user["presents"] ??= new JsonArray()).AsArray().Add(present);
 			return new JsonObject();
+		}
+
+		/// <summary>dbg_param "item_id,num": num more of an item of item_data_m (the hearts are set by user_param_change.php).</summary>
+		JsonObject DebugItemAdd(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			int[] value = (Field(a_form, "dbg_param") ?? "").Split(',').Select(v => int.TryParse(v, out int n) ? n : 0).ToArray();
+			if (value.Length != 2 || value[1] <= 0 || value[0] == HEART_ITEM_ID || _master.Find("item_data_m", "item_id", value[0]) == null) return Refused();
+			AddItem(a_user, value[0], value[1]);
+			var answer = new JsonObject();
+			AddItems(answer, a_user, new[] { value[0] });
+			return answer;
+		}
+
+		/// <summary>
+		/// The rental points' rewards (data/league.json), each a day of the tool's list; with reward_index and rental_point,
+		/// the user's points become those of the day before reward_index and rental_point more, the rewards reached given.
+		/// </summary>
+		JsonObject DebugRentalPoint(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			var rewards = RentalRewards();
+			int index = Int(a_form, "reward_index"), point = Int(a_form, "rental_point");
+			if (index >= 0 && index < rewards.Count && point >= 0) SetRentalPoint(a_user, (index == 0 ? 0 : (int)rewards[index - 1]["point"]) + point);
+			return new JsonObject
+			{
+				["ret_debug_rental_point_data"] = new JsonObject { ["reward"] = Index(rewards.Select(r => (JsonNode)new JsonObject { ["reward_list"] = (string)r["reward"] })) },
+			};
+		}
+
+		/// <summary>The tutorials' progress: each scene of scene_id_ary at its number of num_ary, or none (a reset) without them; the boot's tutorial_data.</summary>
+		JsonObject DebugSceneTutorial(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			var tutorial = new JsonObject();
+			string[] scenes = (Field(a_form, "scene_id_ary") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
+			string[] nums = (Field(a_form, "num_ary") ?? "").Split(',');
+			for (int i = 0; i < scenes.Length && i < nums.Length; i++) tutorial[scenes[i]] = int.Parse(nums[i]);
+			a_user["tutorial"] = tutorial;
+			return new JsonObject();
+		}
+
+		/// <summary>The character rankings (all owners', the user's own) of update_date's month (yyyyMMdd) recomputed.</summary>
+		JsonObject DebugUpdateRanking(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			if (!DateTime.TryParseExact(Field(a_form, "update_date"), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date)) return Refused();
+			int month = (date.Year - Server.Time.Year) * 12 + date.Month - Server.Time.Month;
+			return new JsonObject { ["get_chara_ranking"] = CharaRankingNode(a_user, month, false), ["get_my_chara_ranking"] = CharaRankingNode(a_user, month, true) };
 		}
 	}
 }

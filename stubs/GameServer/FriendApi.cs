@@ -144,7 +144,7 @@ namespace GameServer
 		JsonObject FriendRentalData(JsonObject a_user)
 		{
 			int point = (int)(a_user["rental_point"] ?? 0);
-			var rewards = _master.Settings("league")["rental_reward"].AsArray().Select(r => r.AsObject()).ToList();
+			var rewards = RentalRewards();
 			int next = Math.Max(0, rewards.FindIndex(r => (int)r["point"] > point));
 			var data = new JsonObject { ["rental_point"] = point, ["rental_point_max"] = (int)rewards[next]["point"], ["rental_reward_get_flg"] = point >= (int)rewards.Last()["point"] ? 1 : 0 };
 			foreach (var (prefix, reward) in new[] { ("rental_", rewards[next]), ("rental_next_", rewards[Math.Min(next + 1, rewards.Count - 1)]) })

@@ -67,10 +67,8 @@ namespace GameServer
 
 			int point_before = (int)(a_user["rental_point"] ?? 0);
 			int point_after = point_before + (rental_user_id != 0 ? (int)setting["rental_point_add"] : 0);
-			a_user["rental_point"] = point_after;
-			var rental_rewards = setting["rental_reward"].AsArray().Select(r => r.AsObject()).ToList();
-			var reached = rental_rewards.Where(r => (int)r["point"] > point_before && (int)r["point"] <= point_after).ToList();
-			foreach (JsonObject reward in reached) GiveReward(a_user, (string)reward["reward"]);
+			var reached = SetRentalPoint(a_user, point_after);
+			var rental_rewards = RentalRewards();
 			JsonObject next = rental_rewards.FirstOrDefault(r => (int)r["point"] > point_after) ?? rental_rewards.Last();
 
 			var keep = new JsonObject
@@ -143,6 +141,22 @@ namespace GameServer
 		{
 			a_user["league_state"] = -1;
 			return new JsonObject();
+		}
+
+		/// <summary>The rental points' rewards (data/league.json), fewest points first.</summary>
+		List<JsonObject> RentalRewards()
+		{
+			return _master.Settings("league")["rental_reward"].AsArray().Select(r => r.AsObject()).ToList();
+		}
+
+		/// <summary>The user's rental points become a_point: the rewards whose points lie past the former ones up to a_point are given (and returned).</summary>
+		List<JsonObject> SetRentalPoint(JsonObject a_user, int a_point)
+		{
+			int point_before = (int)(a_user["rental_point"] ?? 0);
+			a_user["rental_point"] = a_point;
+			var reached = RentalRewards().Where(r => (int)r["point"] > point_before && (int)r["point"] <= a_point).ToList();
+			foreach (JsonObject reward in reached) GiveReward(a_user, (string)reward["reward"]);
+			return reached;
 		}
 
 		/// <summary>Gives "type,id,num|..." rewards: items, gold and hearts.</summary>

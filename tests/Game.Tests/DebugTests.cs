@@ -43,6 +43,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J37_TheDebugToolsAddItemsSetGoldTheRentalPointsWithTheRewardsReachedAndTheTutorialsProgress()
+		{
+			using (var run = new PlayerRun())
+			{
+				run.PlayCleanly(BOOT);
+				JsonObject before = run.Server.ReadUser();
+				string output = run.PlayCleanly("tap Touch to Start", "tap DebugMenuManager", "tap _button_debug", "tap page_data#0", "screen",
+					"type DebugInputTwoParam#2 5", "type DebugInputTwoParam#4 3", "tap DebugInputTwoParam#5", "tap DebugInputOneParam2#2",
+					"type DebugRentalPoint#3 15", "tap DebugRentalPoint#6", "tap DebugRentalPoint#10", "tap DebugSceneTutorial@0#1");
+				JsonObject user = run.Server.ReadUser();
+
+				Assert.Contains("page_data/DebugRentalPoint#6 [button]: 2日目:スカウトボール", output);
+				Assert.Equal((int)before["items"]["5"] + 3, (int)user["items"]["5"]);
+				Assert.Equal(1000, (int)user["gp"]);
+				// 2日目（20Pt）から15Pt：1日目の報酬（ハート5）に届く
+				Assert.Equal(35, (int)user["rental_point"]);
+				Assert.Equal((int)before["heart"] + 5, (int)user["heart"]);
+				Assert.Equal(31, user["tutorial"].AsObject().Count(t => (int)t.Value == 100));
+			}
+		}
+
+		[Fact]
 		public void J38_AMasterTableThatFailsToLoadIsReportedToTheServerWithItsSceneAndStack()
 		{
 			using (var run = new PlayerRun())
