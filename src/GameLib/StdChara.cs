@@ -72,10 +72,10 @@ namespace GameLib {
 		};
 
 		/// <summary>
-		/// ポジション
+		/// ポジション（0:FW～3:GK、ベンチはNONE）
 		/// </summary>
 		public enum POSITION {
-			NONE = 0,
+			NONE = -1,
 			FW,
 			MF,
 			DF,
@@ -704,6 +704,10 @@ namespace GameLib {
 			/// </summary>
 			public void SetLeagueManId(int a_league_man_id) {
 				_league_man_id = a_league_man_id;
+			}
+
+			public int GetLeagueManId() {
+				return _league_man_id;
 			}
 
 			/// <summary>

@@ -1,6 +1,7 @@
 // Stands in for the game's asset server: file_list.txt, the master tables db/*.dat (kept as plain JSON under
-// data/db/ and written in the client's cipher format), the scenarios' info db/adv_info_data.dat (data/adv/info.json,
-// packed as AdvInfoData reads it) and scripts adv/*.txt (data/adv/*.txt, in the cipher format), the plain files
+// data/db/ and written in the client's cipher format), the match's demo lists and command data league_dat/*.dat
+// (data/league_dat/*.json, in the cipher format; the commentators' command data is one file for every pair of
+// commentators), the scenarios' info db/adv_info_data.dat (data/adv/info.json, packed as AdvInfoData reads it) and scripts adv/*.txt (data/adv/*.txt, in the cipher format), the plain files
 // under data/files/, blank files for
 // the asset bundles that data/bundles.txt names (all these are in the list, installed at the start), and
 // blank files for the assets that data/assets.txt names (loaded when shown: characters, icons, banners, ...).
@@ -28,6 +29,11 @@ namespace GameServer
 			{
 				string text = File.ReadAllText(path, Encoding.UTF8);
 				_files["db/" + Path.GetFileNameWithoutExtension(path) + ".dat"] = Encoding.UTF8.GetBytes(Cipher.Encrypt(text, Cipher.MASTER_KEY));
+			}
+			foreach (string path in Directory.GetFiles(Path.Combine(a_data_dir, "league_dat"), "*.json"))
+			{
+				string text = File.ReadAllText(path, Encoding.UTF8);
+				_files["league_dat/" + Path.GetFileNameWithoutExtension(path) + ".dat"] = Encoding.UTF8.GetBytes(Cipher.Encrypt(text, Cipher.LEAGUE_KEY));
 			}
 			string adv_dir = Path.Combine(a_data_dir, "adv");
 			_files["db/adv_info_data.dat"] = PackAdvInfo(File.ReadAllText(Path.Combine(adv_dir, "info.json"), Encoding.UTF8));
@@ -61,6 +67,8 @@ namespace GameServer
 			// キャラキャッシュの更新日時の一覧（更新なし）
 			if (a_path == "chara_cache.txt") return new byte[0];
 			if (_blank_assets.Contains(a_path)) return new byte[0];
+			// 実況キャラの組（league_cmd_data_1_左_右_種類）のコマンドデータ：キャラの声は無いので、どの組も同じデータ
+			if (System.Text.RegularExpressions.Regex.IsMatch(a_path, @"^league_dat/league_cmd_data_1_\d+_\d+_\d+\.dat$")) a_path = "league_dat/league_cmd_data_1.dat";
 			return _files.TryGetValue(a_path, out byte[] bytes) ? bytes : null;
 		}
 

@@ -12,6 +12,8 @@ namespace GameServer
 		public const string MASTER_KEY = "YOUR_16CHAR_KEY_";
 		/// <summary>The key the client reads the scenarios' info and scripts with (AdvInfoData, AdvManager).</summary>
 		public const string ADV_KEY = "YOUR_ADV_DATA_PASSWORD";
+		/// <summary>The key the client reads the match's demo data with (league_dat/*.dat).</summary>
+		public const string LEAGUE_KEY = "YOUR_DECRYPT_KEY";
 
 		public static string Encrypt(string a_text, string a_key)
 		{

@@ -1,7 +1,8 @@
 // Stands in for the game's server: the league select job of the game API (web/league2/*.php): the leagues and
 // exhibitions open to the user with their divisions and play records, the rental and the opponents (the other
 // owners of data/league.json), the match set-up with the stamina it costs, the reset of a division, the
-// friend-match registrations, and the result of a match skipped with a ticket.
+// friend-match registrations; the match: its set-up again (the second half, or the half after a quit), the first
+// half's record kept, the opening tutorial's match, and the result of a match played or skipped with a ticket.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,12 +20,16 @@ namespace GameServer
 		const int LEAGUE_TYPE_EXHIBITION = 1;
 		/// <summary>play_mode of a ticket skip (SubWnd_DivisionConfirm.ExeSkipSub).</summary>
 		const int PLAY_MODE_SKIP = 2;
+		/// <summary>play_mode of a match played by hand (LEAGUE_PLAY_MODE.MANUAL).</summary>
+		const int PLAY_MODE_MANUAL = 0;
 		/// <summary>League2DivisionPlayDataI's results.</summary>
 		const int RESULT_WIN = 1;
 		const int RESULT_LOSE = 2;
 		const int RESULT_PK = 3;
 		/// <summary>league_state: the first half is on (GameMgr.LEAGUE_STATE.START_1R); the result is not seen yet.</summary>
 		const int LEAGUE_STATE_START = 1;
+		/// <summary>league_state: the second half is on (a state of 1 to 4 is a match in play, GameMgr.IsLeagueState_PlayGame).</summary>
+		const int LEAGUE_STATE_START_2R = 2;
 		const int LEAGUE_STATE_RESULT = 5;
 
 		/// <summary>The leagues open to the user (get_league_data.php) or the exhibitions (get_exhibition_data.php).</summary>
@@ -184,51 +189,116 @@ namespace GameServer
 			a_user["act"] = (int)a_user["act"] - use_act;
 
 			JsonObject deck = a_form.ContainsKey("deck_data_json") ? JsonNode.Parse(Field(a_form, "deck_data_json")).AsObject() : a_user["deck"]["1"].AsObject();
-			List<JsonObject> my_charas = deck["member_list"].AsObject().Concat(deck["bench_list"].AsObject()).Select(m => a_user["chara"][m.Value.ToString()].AsObject()).ToList();
-			JsonObject rental_owner = deck.ContainsKey("rental_user_id") ? Owner((int)deck["rental_user_id"]) : null;
-			JsonObject rental = rental_owner == null ? null : OwnerCharas(rental_owner).First(c => (int)c["man_id"] == (int)deck["rental_man_id"]);
 			JsonObject target = division != null ? DivisionOpponent(division) : Owner(Int(a_form, "target_id"));
 			if (target == null) return Refused();
-
-			int key_id = (int)(league["next_key_id"] ?? 1);
-			league["next_key_id"] = key_id + 1;
-			int seed = Draw(a_user, int.MaxValue);
 			string league_man_id = is_exhibition ? string.Format("{0}:{1}:0:0", LEAGUE_TYPE_EXHIBITION, exhibition_id) : string.Format("0:{0}:{1}:0", (int)division["league_id"], (int)division["division_id"]);
 			if (division != null) division["play_flg"] = 1;
+			StartLeaguePlay(a_user, league_man_id, play_mode, deck, target, Int(a_form, "captain_man_id"));
+			return LeagueGameAnswer(a_user);
+		}
+
+		/// <summary>
+		/// The opening tutorial's match: deck 1 against the tutorial's opponent in the tutorial's division
+		/// (data/league.json), played by hand; it costs no stamina.
+		/// </summary>
+		JsonObject ExeStartLeagueTutorial(JsonObject a_user)
+		{
+			JsonObject tutorial = _master.Settings("league")["tutorial"].AsObject();
+			JsonObject division = LeagueOf(a_user)["division"][(int)tutorial["league_id"] + ":" + (int)tutorial["division_id"]]?.AsObject();
+			if (division == null) return Refused();
+			division["play_flg"] = 1;
+			JsonObject captain = a_user["chara"].AsObject().Select(c => c.Value.AsObject()).FirstOrDefault(c => (int)c["captain"] == 1);
+			StartLeaguePlay(a_user, string.Format("0:{0}:{1}:0", (int)division["league_id"], (int)division["division_id"]), PLAY_MODE_MANUAL,
+				a_user["deck"]["1"].AsObject(), Owner((int)tutorial["target_id"]), captain == null ? -1 : (int)captain["man_id"]);
+			return LeagueGameAnswer(a_user);
+		}
+
+		/// <summary>The match in play again (the match scene loaded without a submit): its second half after the first, the same half after a quit.</summary>
+		JsonObject ExeStartLeagueContinue(JsonObject a_user)
+		{
+			if (a_user["league_play"] == null) return Refused();
+			return LeagueGameAnswer(a_user);
+		}
+
+		/// <summary>
+		/// The first half is over: its record (play_data_str, which the second half starts from) is kept, the second half
+		/// plays with the next seed of the match's random, and the league is in its second half.
+		/// </summary>
+		JsonObject ExeEndFirstHalf(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			JsonObject play = a_user["league_play"]?.AsObject();
+			if (play == null) return Refused();
+			play["half"] = 2;
+			play["play_data_str"] = Field(a_form, "play_data_str") ?? "";
+			play["rand_seed"] = new Random((int)play["rand_seed"]).Next();
+			a_user["league_state"] = LEAGUE_STATE_START_2R;
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// Keeps the match now in play, in its first half: the deck's members (in deck order) and bench, the rental, the
+		/// opponent, a new key and the seed of the match's random, drawn with the user's seeded random (a submit fixes the match).
+		/// </summary>
+		void StartLeaguePlay(JsonObject a_user, string a_league_man_id, int a_play_mode, JsonObject a_deck, JsonObject a_target, int a_captain_man_id)
+		{
+			JsonObject league = LeagueOf(a_user);
+			int key_id = (int)(league["next_key_id"] ?? 1);
+			league["next_key_id"] = key_id + 1;
+			JsonObject rental_owner = a_deck.ContainsKey("rental_user_id") ? Owner((int)a_deck["rental_user_id"]) : null;
 			a_user["league_play"] = new JsonObject
 			{
-				["league_man_id"] = league_man_id,
+				["league_man_id"] = a_league_man_id,
 				["league_key_id"] = key_id,
-				["play_mode"] = play_mode,
-				["target_id"] = (int)target["user_id"],
-				["my_man_ids"] = Index(my_charas.Select(c => (JsonNode)(int)c["man_id"])),
+				["play_mode"] = a_play_mode,
+				["target_id"] = (int)a_target["user_id"],
+				["my_man_ids"] = Index(a_deck["member_list"].AsObject().Concat(a_deck["bench_list"].AsObject()).Select(m => (JsonNode)(int)a_user["chara"][m.Value.ToString()]["man_id"])),
 				["rental_user_id"] = rental_owner == null ? 0 : (int)rental_owner["user_id"],
-				["rental_man_id"] = rental == null ? 0 : (int)rental["man_id"],
+				["rental_man_id"] = rental_owner == null ? 0 : (int)a_deck["rental_man_id"],
+				["formation_id"] = (int)a_deck["formation_id"],
+				["captain_man_id"] = a_captain_man_id,
+				["half"] = 1,
+				["play_data_str"] = "",
+				["rand_seed"] = Draw(a_user, int.MaxValue),
 			};
-			if (rental != null) my_charas.Add(rental);
 			a_user["league_state"] = LEAGUE_STATE_START;
+		}
+
+		/// <summary>
+		/// The match in play as the match scene reads it: its half with the first half's record, both teams' characters in
+		/// deck order (the eleven starters, the GK last of them, then the bench; the rental after the bench), the
+		/// commentators (the two captains) with their lines, the play mode, the AI and stamina settings, its key and seed.
+		/// </summary>
+		JsonObject LeagueGameAnswer(JsonObject a_user)
+		{
+			JsonObject play = a_user["league_play"].AsObject();
 			JsonObject setting = _master.Settings("league");
-			var target_info = OwnerInfo(target, true);
+			List<JsonObject> my_charas = play["my_man_ids"].AsObject().Select(m => a_user["chara"][m.Value.ToString()].AsObject()).ToList();
+			int rental_user_id = (int)play["rental_user_id"];
+			if (rental_user_id != 0) my_charas.Add(OwnerCharas(Owner(rental_user_id)).First(c => (int)c["man_id"] == (int)play["rental_man_id"]));
+			JsonObject target = Owner((int)play["target_id"]);
+			string league_man_id = (string)play["league_man_id"];
+			string[] man_id = league_man_id.Split(':');
+			int play_mode = (int)play["play_mode"];
+			int cmt_left = (int)(my_charas.FirstOrDefault(c => (int)c["man_id"] == (int)play["captain_man_id"]) ?? my_charas[0])["chara_id"];
+			int cmt_right = (int)target["captain_chara_id"];
+			JsonObject comment = setting["game_comment"].AsObject();
 			var answer = new JsonObject
 			{
 				["start_adv_id"] = "-1",
 				["league_game_data"] = new JsonObject
 				{
-					["league_man_id"] = league_man_id,
 					["play_mode"] = play_mode,
-					["formation_id_1p"] = (int)deck["formation_id"],
+					["formation_id_1p"] = (int)play["formation_id"],
 					["formation_id_2p"] = (int)target["formation_id"],
-					["captain_man_id"] = Int(a_form, "captain_man_id"),
-					["cheer_flag"] = Int(a_form, "cheer_flag"),
-					["half"] = 1,
-					["play_data_str"] = "",
+					["half"] = (int)play["half"],
+					["play_data_str"] = (string)play["play_data_str"],
 				},
 				["my_deck_chara_data_ex_meta_ary"] = Index(my_charas.Select(c => c.DeepClone())),
-				["tgt_deck_chara_data_ex_meta_ary"] = target_info["chara_data_ary"].DeepClone(),
+				["tgt_deck_chara_data_ex_meta_ary"] = Index(OwnerCharas(target)),
 				["league_info_data"] = new JsonObject
 				{
-					["cmt_left_chara_id"] = (int)my_charas[0]["chara_id"],
-					["cmt_right_chara_id"] = (int)target["captain_chara_id"],
+					["cmt_left_chara_id"] = cmt_left,
+					["cmt_right_chara_id"] = cmt_right,
 					["cmt_type"] = 1,
 					["league_bg_id"] = 1,
 				},
@@ -238,17 +308,18 @@ namespace GameServer
 				["league_ai_skill_use_per"] = (int)setting["league_ai_skill_use_per"],
 				["stamina_rate_1p"] = (int)setting["stamina_rate"],
 				["stamina_rate_2p"] = (int)setting["stamina_rate"],
-				["league_union_data"] = new JsonObject(),
-				["league_key_id"] = key_id,
-				["league_rand_seed"] = seed,
+				["league_union_data"] = new JsonObject { ["league_type"] = int.Parse(man_id[0]), ["league_id"] = int.Parse(man_id[1]) },
+				["league_key_id"] = (int)play["league_key_id"],
+				["league_rand_seed"] = (int)play["rand_seed"],
 				["is_action_point"] = 0,
 				["action_point_rate"] = (int)setting["action_point_rate"],
 				["bgm_name"] = (string)setting["bgm_name"],
-				["game_comment_data"] = new JsonObject(),
+				["game_comment_data"] = new JsonObject { [cmt_right.ToString()] = comment["right"].DeepClone(), [cmt_left.ToString()] = comment["left"].DeepClone() },
 			};
+			int exhibition_id = man_id[0] == "0" ? 0 : int.Parse(man_id[1]);
 			if (_master.Find("team_btl_data_m", "exhibition_id", exhibition_id) != null)
 			{
-				answer["team_btl_data_i"] = league["team_btl"][exhibition_id.ToString()]?.DeepClone()
+				answer["team_btl_data_i"] = LeagueOf(a_user)["team_btl"][exhibition_id.ToString()]?.DeepClone()
 					?? new JsonObject { ["exhibition_id"] = exhibition_id, ["entry_flg"] = 1, ["select_team_id"] = 1, ["use_act_rank"] = 0 };
 				answer["team_btl_data_w"] = new JsonObject { ["exhibition_id"] = exhibition_id, ["team_point_rate"] = (string)setting["team_point_rate"] };
 			}
@@ -256,13 +327,24 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The result of the match in play, decided here for a ticket skip: the stronger team (the sum of its starters'
-		/// stats) wins more often, drawn with the user's seeded random; a close draw goes to a PK shoot-out.
+		/// The result of the match in play. A played match posts its result (1 win, 2 lose, 3 and 4 a PK shoot-out won and
+		/// lost), its score (own-other) with its key, the PK kicks and each player's fans, which give the PK score and the
+		/// MVP of a win (the user's player with the most fans). A ticket skip posts nothing and the result is decided here:
+		/// the stronger team (the sum of its starters' stats) wins more often, drawn with the user's seeded random; a close
+		/// draw goes to a PK shoot-out.
 		/// </summary>
-		JsonObject ExeResultLeagueGame(JsonObject a_user)
+		JsonObject ExeResultLeagueGame(JsonObject a_user, IDictionary<string, string> a_form)
 		{
 			JsonObject play = a_user["league_play"]?.AsObject();
 			if (play == null) return Refused();
+			if (a_form.ContainsKey("result"))
+			{
+				if (Int(a_form, "league_key_id") != (int)play["league_key_id"]) return Refused();
+				int played = Int(a_form, "result");
+				play["pk_score"] = PkScore(Field(a_form, "pk_result"), played);
+				play["mvp_man_id"] = MostFanManId(play, Field(a_form, "fan"));
+				return new JsonObject { ["league_result_data"] = RecordLeagueGame(a_user, played, Field(a_form, "score")), ["end_adv_id"] = "-1" };
+			}
 			JsonObject target = Owner((int)play["target_id"]);
 			int my_power = play["my_man_ids"].AsObject().Take(11).Sum(m => Power(a_user["chara"][m.Value.ToString()].AsObject()));
 			int target_power = OwnerCharas(target).Take(11).Sum(Power);
@@ -275,6 +357,22 @@ namespace GameServer
 			return new JsonObject { ["league_result_data"] = RecordLeagueGame(a_user, result, score), ["end_adv_id"] = "-1" };
 		}
 
+		/// <summary>A PK shoot-out's score (own-other) from its kicks ("o,x,..|x,o,..": each side's kicks, o a goal); "0-0" without one.</summary>
+		static string PkScore(string a_pk_result, int a_result)
+		{
+			if (string.IsNullOrEmpty(a_pk_result)) return "0-0";
+			int[] goals = a_pk_result.Split('|').Select(side => side.Split(',').Count(kick => kick == "o")).OrderBy(g => g).ToArray();
+			return a_result == RESULT_PK ? goals[1] + "-" + goals[0] : goals[0] + "-" + goals[1];
+		}
+
+		/// <summary>The user's player with the most fans in the match ("|man_id,fan|..." of those who played); 0 when none.</summary>
+		static int MostFanManId(JsonObject a_play, string a_fan)
+		{
+			var mine = a_play["my_man_ids"].AsObject().Select(m => (int)m.Value).ToHashSet();
+			return (a_fan ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries).Select(one => one.Split(',').Select(int.Parse).ToArray())
+				.Where(one => mine.Contains(one[0])).OrderByDescending(one => one[1]).Select(one => one[0]).FirstOrDefault();
+		}
+
 		/// <summary>
 		/// Ends the match in play with a_result: a division records the game and its win points (after its last game
 		/// its round starts again); the result waits to be seen.
@@ -284,7 +382,7 @@ namespace GameServer
 			JsonObject play = a_user["league_play"].AsObject();
 			int win_point = (int)_master.Settings("league")["win_point"][a_result.ToString()];
 			JsonObject league = LeagueOf(a_user);
-			if (a_result != RESULT_LOSE) league["first_win"] = 1;
+			if (a_result == RESULT_WIN || a_result == RESULT_PK) league["first_win"] = 1;
 			string[] man_id = ((string)play["league_man_id"]).Split(':');
 			string kind = man_id[0] == "0" ? "league" : "exhibition";
 			CountChallenge(a_user, kind + "_play", 1);

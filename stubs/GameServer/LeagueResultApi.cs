@@ -14,7 +14,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Keeps the match's result for the result scene: the rewards of the division (or exhibition) given, the income
-		/// (fan, gold, player exp; a win earns more), the owner's exp and level, the players and the MVP, the rental points.
+		/// (fan, gold, player exp; a win earns more), the owner's exp and level, the players and the MVP (of a played win
+		/// the player with the most fans, else drawn from the winners), the PK score (of a played shoot-out), the rental points.
 		/// </summary>
 		void KeepLeagueResult(JsonObject a_user, JsonObject a_result_data, bool a_championship)
 		{
@@ -63,7 +64,7 @@ namespace GameServer
 			if (rental_user_id != 0) nodes.Add(CharaNode(OwnerCharas(Owner(rental_user_id)).First(c => (int)c["man_id"] == (int)play["rental_man_id"]), true));
 			nodes.AddRange(OwnerCharas(target).Take(11).Select(c => CharaNode(c, false)));
 			var mvp_from = nodes.Where(n => (int)n["is_my"] == (is_win ? 1 : 0)).ToList();
-			string mvp = (string)mvp_from[Draw(a_user, mvp_from.Count)]["global_man_id"];
+			string mvp = is_win && (int)(play["mvp_man_id"] ?? 0) > 0 ? (int)a_user["user_id"] + ":" + (int)play["mvp_man_id"] : (string)mvp_from[Draw(a_user, mvp_from.Count)]["global_man_id"];
 
 			int point_before = (int)(a_user["rental_point"] ?? 0);
 			int point_after = point_before + (rental_user_id != 0 ? (int)setting["rental_point_add"] : 0);
@@ -78,7 +79,7 @@ namespace GameServer
 					["league_man_id"] = (string)play["league_man_id"],
 					["result"] = result,
 					["score"] = (string)a_result_data["score"],
-					["pk_score"] = result == RESULT_PK ? "5-4" : result == RESULT_PK_LOSE ? "4-5" : "0-0",
+					["pk_score"] = (string)play["pk_score"] ?? (result == RESULT_PK ? "5-4" : result == RESULT_PK_LOSE ? "4-5" : "0-0"),
 					["play_mode"] = play_mode,
 					["is_use_game_skip_ticket"] = play_mode == PLAY_MODE_SKIP ? 1 : 0,
 					["is_win_championship"] = a_championship ? 1 : 0,

@@ -73,6 +73,9 @@ namespace Player
 				case "drag" when words.Length > 2 && float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dx):
 					output = Drag(words[1], dx);
 					break;
+				case "drag" when words.Length > 2:
+					output = Drag(words[1], 0f, words[2]);
+					break;
 				case "type" when words.Length > 1:
 					output = Type(words[1], words.Length > 2 ? words[2] : string.Empty);
 					break;
@@ -209,11 +212,13 @@ namespace Player
 			return "";
 		}
 
-		static string Drag(string a_path, float a_dx)
+		static string Drag(string a_path, float a_dx, string a_onto = null)
 		{
 			GameObject target = Find(a_path, out string error);
 			if (target == null) return error;
-			Engine.Drag(target, a_dx);
+			GameObject onto = a_onto == null ? null : Find(a_onto, out error);
+			if (a_onto != null && onto == null) return error;
+			Engine.Drag(target, a_dx, onto);
 			return "";
 		}
 

@@ -116,7 +116,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A touch on a_target moved a_dx screen pixels sideways before it is lifted (Unity's mouse drag messages).</summary>
-		public static void Drag(GameObject a_target, float a_dx)
+		public static void Drag(GameObject a_target, float a_dx, GameObject a_onto = null)
 		{
 			Vector3 start = Camera.main != null ? Camera.main.WorldToScreenPoint(a_target.transform.position) : Vector3.zero;
 			Input.s_mouse_position = start;
@@ -126,6 +126,7 @@ namespace UnityEngine
 			RunFrame();
 			Input.s_mouse_position = start + new Vector3(a_dx, 0f, 0f);
 			a_target.SendMessage("OnMouseDrag");
+			if (a_onto != null) a_onto.SendMessage("OnMouseEnter");
 			RunFrame();
 			Input.s_button = false;
 			Input.s_button_up_frame = Time.frameCount + 1;
