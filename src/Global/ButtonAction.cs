@@ -103,11 +103,16 @@ public class ButtonAction : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 決定時に呼ぶ関数を設定
+	/// 決定時に呼ぶ関数を設定（決定後なら押せる状態に戻す）
 	/// </summary>
 	public virtual void SetActionFunction(DelegateFunc a_func)
 	{
 		_action_func = a_func;
+		// 新しい処理を待つボタンはまた押せる
+		if (_state == State.DECISION)
+		{
+			ResetState();
+		}
 	}
 
 	/// <summary>

@@ -38,9 +38,9 @@ public class OpeningTutorial : Singleton<OpeningTutorial>
 	{
 		switch ((OpeningTutorialStep)UserData.GetOpeningStep()) {
 		case OpeningTutorialStep.Start:
-			return "league2_select";
+			return LeagueGame2.LeagueGame2.GetSceneName();
 		case OpeningTutorialStep.GameResult:
-			return "treatment";
+			return "tutorial_chara";
 		case OpeningTutorialStep.Training:
 			return "login_bonus";
 		default:

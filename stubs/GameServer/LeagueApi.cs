@@ -199,7 +199,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The opening tutorial's match: deck 1 against the tutorial's opponent in the tutorial's division
-		/// (data/league.json), played by hand; it costs no stamina.
+		/// (data/league.json), played by hand; it costs no stamina, and its result moves the opening tutorial on.
 		/// </summary>
 		JsonObject ExeStartLeagueTutorial(JsonObject a_user)
 		{
@@ -210,6 +210,7 @@ namespace GameServer
 			JsonObject captain = a_user["chara"].AsObject().Select(c => c.Value.AsObject()).FirstOrDefault(c => (int)c["captain"] == 1);
 			StartLeaguePlay(a_user, string.Format("0:{0}:{1}:0", (int)division["league_id"], (int)division["division_id"]), PLAY_MODE_MANUAL,
 				a_user["deck"]["1"].AsObject(), Owner((int)tutorial["target_id"]), captain == null ? -1 : (int)captain["man_id"]);
+			a_user["league_play"]["is_tutorial"] = 1;
 			return LeagueGameAnswer(a_user);
 		}
 
@@ -343,6 +344,8 @@ namespace GameServer
 				int played = Int(a_form, "result");
 				play["pk_score"] = PkScore(Field(a_form, "pk_result"), played);
 				play["mvp_man_id"] = MostFanManId(play, Field(a_form, "fan"));
+				// the opening tutorial goes on from its match to its result (OpeningTutorialStep.GameResult)
+				if (play.ContainsKey("is_tutorial") && (int)a_user["opening_step"] == 0) a_user["opening_step"] = 1;
 				return new JsonObject { ["league_result_data"] = RecordLeagueGame(a_user, played, Field(a_form, "score")), ["end_adv_id"] = "-1" };
 			}
 			JsonObject target = Owner((int)play["target_id"]);

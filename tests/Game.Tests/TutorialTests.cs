@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace Game.Tests
@@ -9,14 +10,34 @@ namespace Game.Tests
 		const string NAVI = "TutorialNormalPlane(Clone)/tutorial_nav(Clone)/tutorial_nav_left(Clone)/_msg: ";
 
 		[Fact]
-		public void J32_WithoutTheSkipTheCautionScreenGoesOnToTheOpeningTutorialsFirstScene()
+		public void J32_WithoutTheSkipTheOpeningTutorialPlaysItsMatchByHandShowsItsResultStepsAndGoesOnToTheCharaTutorial()
 		{
 			using (var run = new PlayerRun())
 			{
-				string output = run.PlayCleanly("tap Touch to Start", "tap _ok_btn", "tap _end_btn", "tap _btnGotoNext", "screen");
+				var commands = new List<string> { "tap Touch to Start", "tap _ok_btn", "tap _end_btn", "tap _btnGotoNext", "wait 100", "screen" };
+				for (int i = 0; i < 200; i++)
+				{
+					commands.AddRange(new[] { "tap left/Normal/ActionButton_shoot", "tap left/ShootSelect/ActionButton_shoot", "tap left/Offense/ActionButton_dribble",
+						"tap left/Keeper/ActionButton_catch", "tap left/Deffense3/ActionButton_dribble", "tap left/Pass/PassButton1" });
+				}
+				commands.Add("screen");
+				for (int i = 0; i < 12; i++)
+				{
+					commands.AddRange(new[] { "tap SDChara/Mask", "tap btn_next" });
+				}
+				commands.Add("screen");
+				string[] screens = run.Play(commands.ToArray()).Split("scene: ");
+				int step = (int)run.Server.ReadUser()["opening_step"];
+				string again = run.PlayCleanly("tap Touch to Start", "tap _btnGotoNext", "screen");
 
-				Assert.StartsWith("league2_select", output.Split("scene: ")[1]);
-				Assert.Equal(0, (int)run.Server.ReadUser()["opening_step"]);
+				Assert.StartsWith("league_game", screens[1]);
+				Assert.Contains("left/Normal/ActionButton_shoot [tap]", screens[1]);
+				Assert.Contains("web/league2/exe_start_league_tutorial.php", run.Server.Requests);
+				Assert.StartsWith("league2_result", screens[2]);
+				Assert.Contains("fukidashi_tutorial/text_tsugumi1: 比賽已結束", screens[2]);
+				Assert.StartsWith("treatment", screens[3]);
+				Assert.Equal(1, step);
+				Assert.StartsWith("tutorial_chara", again.Split("scene: ")[1]);
 			}
 		}
 
