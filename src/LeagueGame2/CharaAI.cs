@@ -257,6 +257,10 @@ namespace LeagueGame2 {
 		/// </summary>
 		public CmdNode GetSelectCmdNode(List<CmdNode> a_nodes, bool a_is_skill_ok) {
 			CmdNode select_node = tmp_GetSelectCmdNode(a_nodes);
+			// 相手のAIはレベル（league_ai_lv）が低いほど迷う
+			if (_chara.IsEnemy() && _league.IsPercentTrue(50 - _league.GetAiLv() * 10)) {
+				select_node = null;
+			}
 			if (select_node != null && a_is_skill_ok && _league.IsPercentTrue(_league.GetAiSkillUsePer())) {
 				foreach (CmdNode node in a_nodes) {
 					if (node.IsSkill() && tmp_IsSameCmd(node, select_node)) {

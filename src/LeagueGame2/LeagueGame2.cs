@@ -464,7 +464,7 @@ namespace LeagueGame2 {
 		}
 
 		/// <summary>
-		/// AIがスキルを使う確率（1Pのセミオートは必殺技ボタン次第）
+		/// AIがスキルを使う確率（1Pのセミオートは必殺技ボタンが有効なとき）
 		/// </summary>
 		public int GetAiSkillUsePer() {
 			return _ai_skill_use_per;
@@ -945,8 +945,7 @@ namespace LeagueGame2 {
 		/// </summary>
 		private IEnumerator tmp_WaitCmdSelect(Chara a_chara) {
 			if (IsInputAutoSelect(a_chara)) {
-				bool is_skill_ok = IsEnableSPAction(a_chara.IsEnemy()) && (a_chara.IsEnemy() == false || IsPercentTrue(_ai_skill_use_per));
-				_cmd_ui_mgr.ExeAutoSelect(a_chara, is_skill_ok);
+				_cmd_ui_mgr.ExeAutoSelect(a_chara, IsEnableSPAction(a_chara.IsEnemy()));
 			} else {
 				while (_cmd_ui_mgr.IsEnd() == false) {
 					yield return null;

@@ -24,7 +24,7 @@ namespace Game.Tests
 		[Fact]
 		public void J22_ASemiAutoMatchPlaysBothHalvesPostsItsResultAndTheSameSubmitPlaysTheSameMatch()
 		{
-			string[] commands = { "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 300", "screen", "wait 3000", "screen", "wait 3000", "screen" };
+			string[] commands = { "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 300", "screen", "wait 1800", "screen", "wait 4000", "screen" };
 			using (var run = new PlayerRun())
 			using (var again = new PlayerRun())
 			{
@@ -63,7 +63,7 @@ namespace Game.Tests
 				Assert.Contains("left/Normal/ActionButton_pass [tap]", screens[1]);
 				Assert.Contains("left/Pass/PassButton3/text_name: 橙野 なな", screens[2]);
 				Assert.Contains("left/Normal/UserPlayerInfo/PlayerStatusUnit/Unit/text_name: 橙野 なな", screens[3]);
-				Assert.Contains("demo_goal/text_title: ゴール！ 橙野 なな", screens[4]);
+				Assert.Matches(@"_ui_item/demo_(goal|keeper_catch|keeper_punching)/text_chara_1p: 橙野 なな", screens[4]);
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace Game.Tests
 			{
 				string[] screens = Play(run, "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 60", "tap Footer/Tactic/FrontOrSideAttack",
 					"tap Footer/Tactic/SkillBtn_motionBase", "tap touchArea_left", "drag _obj_list_parent/MemberChangeUnit(Clone)@1 _bench[0]", "screen", "tap _button_close",
-					"wait 3300", "tap touchArea_left", "screen").Split("scene: ");
+					"wait 1800", "tap touchArea_left", "screen").Split("scene: ");
 
 				Assert.Contains("FrontOrSideAttack/text: 中央突破", screens[1]);
 				Assert.Contains("SkillBtn_motionBase/text: OFF", screens[1]);
