@@ -139,6 +139,11 @@ public class HttpRequest2 {
 				form.AddField("user_id", UserData.GetUserId().ToString());
 			}
 			form.AddField("sv", UserData.GetSv());
+			// オープニングチュートリアルの進行段階が変わったら次の通信で送る
+			if(UserData.IsOpeningStepUpdate) {
+				form.AddField("opening_step", UserData.GetOpeningStep().ToString());
+				UserData.IsOpeningStepUpdate = false;
+			}
 		}
 		if(_is_item_update_flg) {
 			form.AddField("is_item_update", "1");

@@ -40,7 +40,7 @@ public class OpeningTutorial : Singleton<OpeningTutorial>
 		case OpeningTutorialStep.Start:
 			return "league2_select";
 		case OpeningTutorialStep.GameResult:
-			return "treatment";
+			return "tutorial_chara";
 		case OpeningTutorialStep.Training:
 			return "login_bonus";
 		default:

@@ -1,5 +1,5 @@
 // Stands in for the game's server: the characters job of the game API (web/chara/*.php): the chara screen,
-// favourite and rental, special training, skill equip/remove/sale, presents and costume affection.
+// favourite and rental, special training, skill equip/remove/sale, presents and costume affection, the chara tutorial's data.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -65,6 +65,19 @@ namespace GameServer
 		{
 			if (a_user == null) return Refused();
 			return new JsonObject { ["training_data"] = TrainingData(a_user) };
+		}
+
+		/// <summary>
+		/// The chara tutorial's data: the chara asked (the user's, or one at level 1 from its master row when the user has
+		/// none of it) and the menu's contents (data/training.json), whose rise the client takes off to show the stats before.
+		/// </summary>
+		JsonObject GetTutorial(JsonObject a_user, IDictionary<string, string> a_form)
+		{
+			int chara_id = Int(a_form, "chara_id");
+			JsonNode menu = _master.Settings("training")["menu"][Int(a_form, "menu").ToString()];
+			if (a_user == null || menu == null || _master.Find("chara_data_m", "chara_id", chara_id) == null) return Refused();
+			JsonObject chara = CharaById(a_user, chara_id) ?? UserStore.NewChara(_master, (int)a_user["user_id"], -1, new JsonObject { ["chara_id"] = chara_id, ["pose"] = 0, ["costume"] = 0 });
+			return new JsonObject { ["chara_data"] = chara.DeepClone(), ["training_menu"] = menu.DeepClone() };
 		}
 
 		/// <summary>

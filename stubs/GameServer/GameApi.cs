@@ -49,6 +49,7 @@ namespace GameServer
 				case "web/chara/exe_chara_rental.php": answer = ExeCharaRental(user, a_form); break;
 				case "web/chara/get_chara_training.php": answer = GetCharaTraining(user); break;
 				case "web/chara/exe_chara_training.php": answer = ExeCharaTraining(user, a_form); break;
+				case "web/chara/get_tutorial.php": answer = GetTutorial(user, a_form); break;
 				case "web/chara/exe_chara_skill_equip.php": answer = ExeCharaSkillEquip(user, a_form); break;
 				case "web/chara/exe_chara_skill_remove.php": answer = ExeCharaSkillRemove(user, a_form); break;
 				case "web/chara/exe_chara_skill_buy.php": answer = ExeCharaSkillBuy(user, a_form); break;
@@ -130,6 +131,8 @@ namespace GameServer
 				AddUserStatus(answer, user);
 				answer["user_info"] = UserInfo(user);
 				if (Field(a_form, "is_item_update") == "1") AddItems(answer, user, null);
+				// オープニングチュートリアルの進行段階（クライアントが変えた次の通信に付く）
+				if (Field(a_form, "opening_step") != null) user["opening_step"] = Int(a_form, "opening_step");
 				_store.Save(user);
 			}
 			return answer;
