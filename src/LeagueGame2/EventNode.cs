@@ -111,6 +111,17 @@ namespace LeagueGame2 {
 		}
 
 		/// <summary>
+		/// スキルの演出を作って再生待ちに加える（タイトルはスキル名、使ったキャラが1P側）
+		/// </summary>
+		protected LeagueDemoPlayer CreateAddSkillDemo(Chara a_chara, SkillDataActive a_skill_data) {
+			LeagueDemoPlayer demo_player = CreateAddDemo(a_skill_data.GetDemoName(0), _league.IsDemoRev(a_chara));
+			demo_player.SetSkill(a_chara, a_skill_data, _league.GetSPPoint(a_chara.IsEnemy()));
+			demo_player.SetDemoTitle(a_skill_data._skill_name);
+			demo_player.SetDemo_1P(a_chara);
+			return demo_player;
+		}
+
+		/// <summary>
 		/// 再生待ちの演出（再生した分はループが消す）
 		/// </summary>
 		public List<LeagueDemoPlayer> GetDemoList() {

@@ -106,12 +106,7 @@ namespace LeagueGame2 {
 
 			// 守備スキル演出
 			if (_cut_node != null && _cut_node.IsCmdType(CMD_TYPE.SKILL)) {
-				SkillDataActive skill_data = _cut_node.GetSkillData();
-				LeagueDemoPlayer skill_demo = this.CreateAddDemo(skill_data.GetDemoName(0), _league.IsDemoRev(_cut_chara));
-				skill_demo.SetSkill(_cut_chara, skill_data, _league.GetSPPoint(_cut_chara.IsEnemy()));
-				skill_demo.SetDemoTitle(skill_data._skill_name);
-				skill_demo.SetDemo_1P(_cut_chara);
-				skill_demo.SetFateChara(_cut_chara, _pass_chara);
+				this.CreateAddSkillDemo(_cut_chara, _cut_node.GetSkillData()).SetFateChara(_cut_chara, _pass_chara);
 			}
 
 			LeagueDemoPlayer demo_player = this.CreateAddDemo(_is_cut ? "pass_cut_success" : "pass_cut_fail", _league.IsDemoRev(_pass_chara));

@@ -70,18 +70,16 @@ namespace LeagueGame2 {
 		/// 演出結果時処理
 		/// </summary>
 		public override void OnPlayResultDemo() {
-			LeagueDemoPlayer demo_player;
 			if (_pass_node.IsCmdType(CMD_TYPE.SKILL)) {
 				SkillDataActive skill_data = _pass_node.GetSkillData();
 				this._title = skill_data._skill_name;
-				demo_player = this.CreateAddDemo(skill_data.GetDemoName(0), _league.IsDemoRev(_from_chara));
-				demo_player.SetSkill(_from_chara, skill_data, _league.GetSPPoint(_from_chara.IsEnemy()));
+				this.CreateAddSkillDemo(_from_chara, skill_data);
 			} else {
 				this._title = string.Format("{0}から{1}へパス", _from_chara.GetName(), _to_chara.GetName());
-				demo_player = this.CreateAddDemo(_is_hi_pass ? "pass_hi" : "pass_low", _league.IsDemoRev(_from_chara));
+				LeagueDemoPlayer demo_player = this.CreateAddDemo(_is_hi_pass ? "pass_hi" : "pass_low", _league.IsDemoRev(_from_chara));
+				demo_player.SetDemoTitle(this._title);
+				demo_player.SetDemo_1P(_from_chara);
 			}
-			demo_player.SetDemoTitle(this._title);
-			demo_player.SetDemo_1P(_from_chara);
 		}
 	}
 }

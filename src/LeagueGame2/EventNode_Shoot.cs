@@ -43,14 +43,13 @@ namespace LeagueGame2 {
 			if (_shoot_node.IsCmdType(CMD_TYPE.SKILL)) {
 				SkillDataActive skill_data = _shoot_node.GetSkillData();
 				this._title = skill_data._skill_name;
-				demo_player = this.CreateAddDemo(skill_data.GetDemoName(0), _league.IsDemoRev(_shoot_chara));
-				demo_player.SetSkill(_shoot_chara, skill_data, _league.GetSPPoint(_shoot_chara.IsEnemy()));
+				demo_player = this.CreateAddSkillDemo(_shoot_chara, skill_data);
 			} else {
 				this._title = string.Format("{0}の{1}", _shoot_chara.GetName(), _shoot_node.GetText());
 				demo_player = this.CreateAddDemo("shoot", _league.IsDemoRev(_shoot_chara));
+				demo_player.SetDemoTitle(this._title);
+				demo_player.SetDemo_1P(_shoot_chara);
 			}
-			demo_player.SetDemoTitle(this._title);
-			demo_player.SetDemo_1P(_shoot_chara);
 			demo_player.SetDemo_2P(_keeper_chara);
 		}
 
@@ -148,12 +147,7 @@ namespace LeagueGame2 {
 		public override void OnPlayResultDemo() {
 			// キーパースキル演出
 			if (_keeper_node.IsCmdType(CMD_TYPE.SKILL)) {
-				SkillDataActive skill_data = _keeper_node.GetSkillData();
-				LeagueDemoPlayer skill_demo = this.CreateAddDemo(skill_data.GetDemoName(0), _league.IsDemoRev(_keeper_chara));
-				skill_demo.SetSkill(_keeper_chara, skill_data, _league.GetSPPoint(_keeper_chara.IsEnemy()));
-				skill_demo.SetDemoTitle(skill_data._skill_name);
-				skill_demo.SetDemo_1P(_keeper_chara);
-				skill_demo.SetFateChara(_keeper_chara, _shoot_chara);
+				this.CreateAddSkillDemo(_keeper_chara, _keeper_node.GetSkillData()).SetFateChara(_keeper_chara, _shoot_chara);
 			}
 
 			LeagueDemoPlayer demo_player;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 using GameLib;
 
@@ -106,7 +107,6 @@ namespace LeagueGame2 {
 		private float _stamina_rate_2p = 1.0f;
 		private float _game_speed_rate = 1.0f;
 		private int _team_strategy;
-		private int[] _team_strategy_ary = new int[2];
 		private bool _is_enable_sp_action = true;
 		private bool _is_tutorial_mode;
 		private bool _is_second_half;
@@ -126,7 +126,6 @@ namespace LeagueGame2 {
 		private int _turn_phase_no;
 		private float _move_cnt;
 		private bool _is_first_move;
-		private Chara _ball_chara;
 		private Chara _kick_off_req_chara;		// ゴール後にキックオフするチームのキャラ
 
 		/// <summary>
@@ -258,28 +257,24 @@ namespace LeagueGame2 {
 		/// パスの線上にいてパスカットできる相手（近い順に2人まで）
 		/// </summary>
 		public Chara[] GetCreatePassCutCharaAry(Chara a_from, Chara a_to, bool a_is_hi_pass, Chara[] a_exclusion_ary) {
+			// ハイパスは受け手の近くでしか競れない
+			if (a_is_hi_pass) {
+				return tmp_GetNearTargetList(a_from, (Chara a_chara) => tmp_GetLength(a_chara._pos, a_to._pos), ENCOUNT_LENGTH, a_exclusion_ary).ToArray();
+			}
+			return tmp_GetNearTargetList(a_from, (Chara a_chara) => tmp_GetLineLength(a_from._pos, a_to._pos, a_chara._pos), ENCOUNT_LENGTH * 1.5f, a_exclusion_ary).ToArray();
+		}
+
+		/// <summary>
+		/// a_chara の相手で動けるキーパー以外のうち、a_length が a_max_length 以内の選手（近い順に2人まで）
+		/// </summary>
+		private List<Chara> tmp_GetNearTargetList(Chara a_chara, System.Func<Chara, float> a_length, float a_max_length, params Chara[] a_exclusion_ary) {
 			List<Chara> list = new List<Chara>();
-			List<float> length_list = new List<float>();
-			foreach (Chara chara in GetTargetTeamAry(a_from)) {
-				if (chara.IsAction() == false || System.Array.IndexOf(a_exclusion_ary, chara) >= 0 || chara.IsKeeper()) {
-					continue;
+			foreach (Chara chara in GetTargetTeamAry(a_chara)) {
+				if (chara.IsAction() && chara.IsKeeper() == false && System.Array.IndexOf(a_exclusion_ary, chara) < 0 && a_length(chara) <= a_max_length) {
+					list.Add(chara);
 				}
-				// ハイパスは受け手の近くでしか競れない
-				float length = a_is_hi_pass ? tmp_GetLength(chara._pos, a_to._pos) : tmp_GetLineLength(a_from._pos, a_to._pos, chara._pos);
-				if (length > (a_is_hi_pass ? ENCOUNT_LENGTH : ENCOUNT_LENGTH * 1.5f)) {
-					continue;
-				}
-				int idx = 0;
-				while (idx < length_list.Count && length_list[idx] <= length) {
-					idx++;
-				}
-				list.Insert(idx, chara);
-				length_list.Insert(idx, length);
 			}
-			if (list.Count > TeamAI.TEAM_DEFENCE_NUM) {
-				list.RemoveRange(TeamAI.TEAM_DEFENCE_NUM, list.Count - TeamAI.TEAM_DEFENCE_NUM);
-			}
-			return list.ToArray();
+			return list.OrderBy(a_length).Take(TeamAI.TEAM_DEFENCE_NUM).ToList();
 		}
 
 		private float tmp_GetLineLength(Vector2 a_from, Vector2 a_to, Vector2 a_pos) {
@@ -324,11 +319,10 @@ namespace LeagueGame2 {
 		#region ボールとゴール
 
 		public Chara GetBallChara() {
-			return _ball_chara;
+			return _ball._parent;
 		}
 
 		public void SetBallChara(Chara a_chara) {
-			_ball_chara = a_chara;
 			_ball.SetParent(a_chara);
 		}
 
@@ -494,8 +488,11 @@ namespace LeagueGame2 {
 			Common.GetFindGameObj_formPath(_sp_action_btn, "text").GetComponent<TextUnit>().SetText(a_enable ? "ON" : "OFF");
 		}
 
+		/// <summary>
+		/// チームの作戦（相手チームに作戦ボタンはなく、通常）
+		/// </summary>
 		public int GetTeamStrategy(int a_team_id) {
-			return _team_strategy_ary[a_team_id];
+			return a_team_id == 0 ? _team_strategy : 0;
 		}
 
 		/// <summary>
@@ -509,7 +506,6 @@ namespace LeagueGame2 {
 		/// 作戦を設定してフィールドマップの矢印を出す
 		/// </summary>
 		public void SetTeamStrategy(int a_strategy, int a_team_id, bool a_is_init) {
-			_team_strategy_ary[a_team_id] = a_strategy;
 			if (a_team_id != 0) {
 				return;
 			}
@@ -607,7 +603,7 @@ namespace LeagueGame2 {
 				bench_chara.SetPlayGame(_is_second_half ? Chara.PLAY_GAME_FLAG._2P_PLAY : Chara.PLAY_GAME_FLAG._1P_PLAY);
 				_player_ary[field_idx] = bench_chara;
 				_chara_list[_chara_list.IndexOf(field_chara)] = bench_chara;
-				if (_ball_chara == field_chara) {
+				if (GetBallChara() == field_chara) {
 					SetBallChara(bench_chara);
 				}
 				if (_is_second_half == false) {
@@ -777,10 +773,10 @@ namespace LeagueGame2 {
 		private IEnumerator Update_GameProc_tutorial2() {
 			Chara prev_ball_chara = null;
 			while (_turn_cnt < HALF_TURN_NUM) {
-				if (_ball_chara != null && _ball_chara != prev_ball_chara && _ball_chara.IsEnemy() == false) {
+				if (GetBallChara() != null && GetBallChara() != prev_ball_chara && GetBallChara().IsEnemy() == false) {
 					PlayCommentary("tutorial");
 				}
-				prev_ball_chara = _ball_chara;
+				prev_ball_chara = GetBallChara();
 				yield return null;
 			}
 		}
@@ -800,7 +796,7 @@ namespace LeagueGame2 {
 		private IEnumerator Update_GameProc_DemoFatePlayer() {
 			yield return StartCoroutine(tmp_KickOff(_player_ary[10]));
 			while (true) {
-				PushEvent(new EventNode_DlibbleBtl(), 0, _ball_chara, GetTargetTeamAry(_ball_chara)[1]);
+				PushEvent(new EventNode_DlibbleBtl(), 0, GetBallChara(), GetTargetTeamAry(GetBallChara())[1]);
 				yield return StartCoroutine(tmp_ExeEventList());
 			}
 		}
@@ -834,7 +830,6 @@ namespace LeagueGame2 {
 			SetBallChara(a_kicker);
 			_is_first_move = true;
 			_kick_off_req_chara = null;
-			UpdateCharaBoundingPos();
 			tmp_UpdateFieldMap();
 			PlayCommentary("kick_off");
 			yield return StartCoroutine(tmp_PlayDemoWait("kick_off", IsDemoRev(a_kicker)));
@@ -857,21 +852,20 @@ namespace LeagueGame2 {
 					tmp_UpdateMove();
 					_move_cnt += 1.0f;
 				}
-				defence_list = tmp_GetEncountCharaList(_ball_chara);
+				defence_list = tmp_GetEncountCharaList(GetBallChara());
 				if (defence_list.Count > 0) {
 					break;
 				}
 				yield return null;
 			}
 			_is_first_move = false;
-			UpdateCharaBoundingPos();
 
 			// コマンド（前のターンのコマンドは消す）
 			_turn_phase_no = 2;
 			foreach (Chara chara in _chara_list) {
 				ResetCmdNode(chara);
 			}
-			Chara ball_chara = _ball_chara;
+			Chara ball_chara = GetBallChara();
 			if (ball_chara.IsKeeper()) {
 				// キーパーはAIが蹴る
 				ball_chara.GetCharaAI().Update_Event();
@@ -899,8 +893,8 @@ namespace LeagueGame2 {
 			// イベント
 			_turn_phase_no = 3;
 			yield return StartCoroutine(tmp_ExeEventList());
-			if (_ball_chara.IsAction() == false) {
-				_ball_chara.SetStopCnt(0);
+			if (GetBallChara().IsAction() == false) {
+				GetBallChara().SetStopCnt(0);
 			}
 			SetTurnCnt(_turn_cnt + 1);
 			Update_ScoreBoard();
@@ -927,17 +921,7 @@ namespace LeagueGame2 {
 		/// ボール保持者に接触した守備側（近い順に2人まで）
 		/// </summary>
 		private List<Chara> tmp_GetEncountCharaList(Chara a_ball_chara) {
-			List<Chara> list = new List<Chara>();
-			foreach (Chara chara in GetTargetTeamAry(a_ball_chara)) {
-				if (chara.IsAction() && chara.IsKeeper() == false && tmp_GetLength(chara._pos, a_ball_chara._pos) <= ENCOUNT_LENGTH) {
-					list.Add(chara);
-				}
-			}
-			list.Sort((Chara a, Chara b) => tmp_GetLength(a._pos, a_ball_chara._pos).CompareTo(tmp_GetLength(b._pos, a_ball_chara._pos)));
-			if (list.Count > TeamAI.TEAM_DEFENCE_NUM) {
-				list.RemoveRange(TeamAI.TEAM_DEFENCE_NUM, list.Count - TeamAI.TEAM_DEFENCE_NUM);
-			}
-			return list;
+			return tmp_GetNearTargetList(a_ball_chara, (Chara a_chara) => tmp_GetLength(a_chara._pos, a_ball_chara._pos), ENCOUNT_LENGTH);
 		}
 
 		/// <summary>
@@ -1017,7 +1001,7 @@ namespace LeagueGame2 {
 				}
 				node.OnPlayEnd();
 				// ボールを持つチームの行動が続けばコンボ
-				_action_point_obj.AddActionCombo(_ball_chara);
+				_action_point_obj.AddActionCombo(GetBallChara());
 				if (_kick_off_req_chara != null) {
 					_event_list.Clear();
 				}
