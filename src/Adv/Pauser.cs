@@ -8,17 +8,17 @@ namespace Adv
 	/// </summary>
 	public class Pauser : MonoBehaviour
 	{
-		private static List<Pauser> s_targets = new List<Pauser>();
+		private static List<Pauser> _targets = new List<Pauser>();
 		private List<Behaviour> _paused = new List<Behaviour>();
 
 		void Awake()
 		{
-			s_targets.Add(this);
+			_targets.Add(this);
 		}
 
 		void OnDestroy()
 		{
-			s_targets.Remove(this);
+			_targets.Remove(this);
 		}
 
 		/// <summary>
@@ -26,7 +26,7 @@ namespace Adv
 		/// </summary>
 		public static void Pause(string a_tag, bool a_children, bool a_colliders)
 		{
-			foreach (Pauser target in s_targets.ToArray())
+			foreach (Pauser target in _targets.ToArray())
 			{
 				if (target == null || !target.CompareTag(a_tag))
 				{
@@ -53,7 +53,7 @@ namespace Adv
 		/// </summary>
 		public static void Resume(string a_tag)
 		{
-			foreach (Pauser target in s_targets.ToArray())
+			foreach (Pauser target in _targets.ToArray())
 			{
 				if (target == null || !target.CompareTag(a_tag))
 				{

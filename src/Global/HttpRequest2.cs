@@ -22,8 +22,8 @@ public class HttpRequest2 {
 	private const int RES_CODE_MAINTE = 2;		// メンテナンス中
 	private const int DEFAULT_TIME_OUT = 30;
 
-	private static int s_sync_no = 0;			// システムリセットで進める（古い通信は捨てる）
-	private static bool s_error_wait = false;	// エラーパネル表示中
+	private static int _sync_no = 0;			// システムリセットで進める（古い通信は捨てる）
+	private static bool _error_wait = false;	// エラーパネル表示中
 
 	private MonoBehaviour _mono_behaviour;
 	private string _url;
@@ -88,8 +88,8 @@ public class HttpRequest2 {
 	/// システムリセット：通信中のリクエストを捨てる
 	/// </summary>
 	public static void SystemSyncFlagReset() {
-		s_sync_no++;
-		s_error_wait = false;
+		_sync_no++;
+		_error_wait = false;
 	}
 
 	public void Startup() {
@@ -158,7 +158,7 @@ public class HttpRequest2 {
 	}
 
 	private IEnumerator tmp_connection_coroutine() {
-		int sync_no = s_sync_no;
+		int sync_no = _sync_no;
 		GameMgr game_mgr = GameMgr.GetInstance();
 		for(; ; ) {
 			if(_is_loading_panel) {
@@ -176,7 +176,7 @@ public class HttpRequest2 {
 				}
 				yield return null;
 			}
-			if(sync_no != s_sync_no) {
+			if(sync_no != _sync_no) {
 				www.Dispose();
 				yield break;
 			}
@@ -242,28 +242,28 @@ public class HttpRequest2 {
 				tmp_call_error();
 				yield break;
 			}
-			if(s_error_wait) {
+			if(_error_wait) {
 				// 他の通信がエラーパネルを出している：その結果を待ってリトライ
-				while(s_error_wait) {
+				while(_error_wait) {
 					yield return null;
-					if(sync_no != s_sync_no) {
+					if(sync_no != _sync_no) {
 						yield break;
 					}
 				}
 				continue;
 			}
 			bool is_retry = false;
-			s_error_wait = true;
+			_error_wait = true;
 			game_mgr.StartErrorPanel(delegate {
 				is_retry = true;
 			}, tmp_call_error);
 			while(!is_retry) {
 				yield return null;
-				if(sync_no != s_sync_no) {
+				if(sync_no != _sync_no) {
 					yield break;
 				}
 			}
-			s_error_wait = false;
+			_error_wait = false;
 		}
 	}
 }

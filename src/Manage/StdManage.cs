@@ -134,51 +134,51 @@ namespace Manage
 		private const int TYPE_NUM = 3;
 
 		// 画面の状態
-		private static int s_scene_type;
-		private static int s_manage_type;
-		private static bool s_dialog_view_flg;
-		private static bool s_manage_extend_flg;
-		private static int s_dialog_manage_type;
-		private static bool s_update_data_flg;
-		private static int s_deck_change_man_id;
-		private static bool s_staff_list_create_flg;
-		private static StdChara.SORT s_staff_sort_type;
-		private static List<ManageDeckCharaData> s_staff_sort_list;
-		private static ManageChangeStaffReferenceData s_change_reference;
+		private static int _scene_type;
+		private static int _manage_type;
+		private static bool _dialog_view_flg;
+		private static bool _manage_extend_flg;
+		private static int _dialog_manage_type;
+		private static bool _update_data_flg;
+		private static int _deck_change_man_id;
+		private static bool _staff_list_create_flg;
+		private static StdChara.SORT _staff_sort_type;
+		private static List<ManageDeckCharaData> _staff_sort_list;
+		private static ManageChangeStaffReferenceData _change_reference;
 
 		// サーバーのデータ
-		private static List<ManageBuildUserData> s_user_data_list;
-		private static List<List<ManageBaseBuildData>> s_master_list;
-		private static List<ManageDeckUserData> s_deck_list;
-		private static List<List<ManageCharaActLogData>> s_act_log_list;
-		private static List<ManageBaseBuildData>[] s_build_data_list;
+		private static List<ManageBuildUserData> _user_data_list;
+		private static List<List<ManageBaseBuildData>> _master_list;
+		private static List<ManageDeckUserData> _deck_list;
+		private static List<List<ManageCharaActLogData>> _act_log_list;
+		private static List<ManageBaseBuildData>[] _build_data_list;
 
 		public static void initManageAppData()
 		{
-			s_scene_type = (int)SceneType.SELECT;
-			s_manage_type = (int)ManageType.COMPANY;
-			s_dialog_view_flg = false;
-			s_manage_extend_flg = false;
-			s_dialog_manage_type = (int)getDialogUpdateType.none;
-			s_update_data_flg = false;
-			s_deck_change_man_id = 1;
-			s_staff_list_create_flg = false;
-			s_staff_sort_type = StdChara.SORT.GET_TIME_DESC;
-			s_staff_sort_list = new List<ManageDeckCharaData>();
-			s_change_reference = new ManageChangeStaffReferenceData();
+			_scene_type = (int)SceneType.SELECT;
+			_manage_type = (int)ManageType.COMPANY;
+			_dialog_view_flg = false;
+			_manage_extend_flg = false;
+			_dialog_manage_type = (int)getDialogUpdateType.none;
+			_update_data_flg = false;
+			_deck_change_man_id = 1;
+			_staff_list_create_flg = false;
+			_staff_sort_type = StdChara.SORT.GET_TIME_DESC;
+			_staff_sort_list = new List<ManageDeckCharaData>();
+			_change_reference = new ManageChangeStaffReferenceData();
 		}
 
 		public static void initManageDBData()
 		{
-			s_user_data_list = new List<ManageBuildUserData>();
-			s_master_list = new List<List<ManageBaseBuildData>>();
-			s_deck_list = new List<ManageDeckUserData>();
-			s_act_log_list = new List<List<ManageCharaActLogData>>();
-			s_build_data_list = new List<ManageBaseBuildData>[2];
+			_user_data_list = new List<ManageBuildUserData>();
+			_master_list = new List<List<ManageBaseBuildData>>();
+			_deck_list = new List<ManageDeckUserData>();
+			_act_log_list = new List<List<ManageCharaActLogData>>();
+			_build_data_list = new List<ManageBaseBuildData>[2];
 			for (int next = 0; next < 2; next++) {
-				s_build_data_list[next] = new List<ManageBaseBuildData>();
+				_build_data_list[next] = new List<ManageBaseBuildData>();
 				for (int i = 0; i < TYPE_NUM; i++) {
-					s_build_data_list[next].Add(new ManageBaseBuildData());
+					_build_data_list[next].Add(new ManageBaseBuildData());
 				}
 			}
 		}
@@ -189,7 +189,7 @@ namespace Manage
 		public static void setManageDBData(Dictionary<string, object> a_result_data)
 		{
 			Dictionary<string, object> data = (Dictionary<string, object>)a_result_data["manage_data"];
-			s_master_list = new List<List<ManageBaseBuildData>>();
+			_master_list = new List<List<ManageBaseBuildData>>();
 			foreach (object type_list in ((Dictionary<string, object>)data["build_master_ary"]).Values) {
 				List<ManageBaseBuildData> list = new List<ManageBaseBuildData>();
 				foreach (Dictionary<string, object> row in ((Dictionary<string, object>)type_list).Values) {
@@ -202,7 +202,7 @@ namespace Manage
 						_speed_use_num = int.Parse(row["speed_use_num"].ToString()),
 					});
 				}
-				s_master_list.Add(list);
+				_master_list.Add(list);
 			}
 			setManageStaffDBData(a_result_data);
 		}
@@ -214,18 +214,18 @@ namespace Manage
 		/// </summary>
 		public static void cheakManageDBData(Dictionary<string, object> a_result_data)
 		{
-			List<ManageBuildUserData> user_list = s_user_data_list;
-			List<ManageDeckUserData> deck_list = s_deck_list;
+			List<ManageBuildUserData> user_list = _user_data_list;
+			List<ManageDeckUserData> deck_list = _deck_list;
 			setManageStaffDBData(a_result_data);
 			for (int i = 0; i < user_list.Count; i++) {
-				user_list[i]._lv = s_user_data_list[i]._lv;
-				user_list[i]._staff_num = s_user_data_list[i]._staff_num;
-				user_list[i]._rest_time = s_user_data_list[i]._rest_time;
-				user_list[i]._build_start_time = s_user_data_list[i]._build_start_time;
-				user_list[i]._build_end_time = s_user_data_list[i]._build_end_time;
+				user_list[i]._lv = _user_data_list[i]._lv;
+				user_list[i]._staff_num = _user_data_list[i]._staff_num;
+				user_list[i]._rest_time = _user_data_list[i]._rest_time;
+				user_list[i]._build_start_time = _user_data_list[i]._build_start_time;
+				user_list[i]._build_end_time = _user_data_list[i]._build_end_time;
 			}
-			s_user_data_list = user_list;
-			foreach (ManageDeckUserData deck in s_deck_list) {
+			_user_data_list = user_list;
+			foreach (ManageDeckUserData deck in _deck_list) {
 				ManageDeckUserData local = deck_list.Find(one => one._type == deck._type && one._man_id == deck._man_id);
 				if (local != null) {
 					deck._chara_id = local._chara_id;
@@ -240,9 +240,9 @@ namespace Manage
 		public static void setManageStaffDBData(Dictionary<string, object> a_result_data)
 		{
 			Dictionary<string, object> data = (Dictionary<string, object>)a_result_data["manage_data"];
-			s_user_data_list = new List<ManageBuildUserData>();
-			s_deck_list = new List<ManageDeckUserData>();
-			s_act_log_list = new List<List<ManageCharaActLogData>>();
+			_user_data_list = new List<ManageBuildUserData>();
+			_deck_list = new List<ManageDeckUserData>();
+			_act_log_list = new List<List<ManageCharaActLogData>>();
 			int type = 0;
 			foreach (Dictionary<string, object> build in ((Dictionary<string, object>)data["build_user_ary"]).Values) {
 				ManageBuildUserData user_data = new ManageBuildUserData {
@@ -252,10 +252,10 @@ namespace Manage
 					_build_start_time = build["build_start_time"] == null ? null : build["build_start_time"].ToString(),
 					_build_end_time = build["build_end_time"] == null ? null : build["build_end_time"].ToString(),
 				};
-				s_user_data_list.Add(user_data);
+				_user_data_list.Add(user_data);
 				int slot = 0;
 				foreach (object man_id in ((Dictionary<string, object>)build["staff_man_id_ary"]).Values) {
-					s_deck_list.Add(new ManageDeckUserData { _type = type, _man_id = ++slot, _chara_id = int.Parse(man_id.ToString()) });
+					_deck_list.Add(new ManageDeckUserData { _type = type, _man_id = ++slot, _chara_id = int.Parse(man_id.ToString()) });
 				}
 				List<ManageCharaActLogData> log_list = new List<ManageCharaActLogData>();
 				string prev_day = null;
@@ -272,52 +272,52 @@ namespace Manage
 					});
 					prev_day = day;
 				}
-				s_act_log_list.Add(log_list);
+				_act_log_list.Add(log_list);
 				type++;
 			}
 			UpdateBuildData();
 		}
 
-		public static int getAppSceneType() { return s_scene_type; }
-		public static void setAppSceneType(int a_type) { s_scene_type = a_type; }
-		public static int getAppManageType() { return s_manage_type; }
-		public static void setAppManageType(int a_type) { s_manage_type = a_type; }
-		public static bool getAppDialogViewFlg() { return s_dialog_view_flg; }
-		public static void setAppDialogViewFlg(bool a_flg) { s_dialog_view_flg = a_flg; }
-		public static bool getAppManageExtendFlg() { return s_manage_extend_flg; }
-		public static void setAppManageExtendFlg(bool a_flg) { s_manage_extend_flg = a_flg; }
-		public static int getDialogManageType() { return s_dialog_manage_type; }
-		public static void setDialogManageType(getDialogUpdateType a_type) { s_dialog_manage_type = (int)a_type; }
-		public static bool getManageUpdateDataFlg() { return s_update_data_flg; }
-		public static void setManageUpdateDataFlg(bool a_flg, UpdateType a_type) { s_update_data_flg = a_flg; }
-		public static int getManageDeckChangeManId() { return s_deck_change_man_id; }
-		public static void setManageDeckChangeManId(int a_man_id) { s_deck_change_man_id = a_man_id; }
-		public static bool getManageStaffListCreateFlg() { return s_staff_list_create_flg; }
-		public static void setManageStaffListCreateFlg(bool a_flg) { s_staff_list_create_flg = a_flg; }
-		public static StdChara.SORT getManageStaffSortCharaType() { return s_staff_sort_type; }
-		public static void SetManageStaffSortCharaType(StdChara.SORT a_sort) { s_staff_sort_type = a_sort; }
-		public static void setManageStaffSortData(StdChara.SORT a_sort, List<ManageDeckCharaData> a_list) { s_staff_sort_type = a_sort; s_staff_sort_list = a_list; }
-		public static List<ManageDeckCharaData> getManageStaffSortCharaDatalist() { return s_staff_sort_list; }
+		public static int getAppSceneType() { return _scene_type; }
+		public static void setAppSceneType(int a_type) { _scene_type = a_type; }
+		public static int getAppManageType() { return _manage_type; }
+		public static void setAppManageType(int a_type) { _manage_type = a_type; }
+		public static bool getAppDialogViewFlg() { return _dialog_view_flg; }
+		public static void setAppDialogViewFlg(bool a_flg) { _dialog_view_flg = a_flg; }
+		public static bool getAppManageExtendFlg() { return _manage_extend_flg; }
+		public static void setAppManageExtendFlg(bool a_flg) { _manage_extend_flg = a_flg; }
+		public static int getDialogManageType() { return _dialog_manage_type; }
+		public static void setDialogManageType(getDialogUpdateType a_type) { _dialog_manage_type = (int)a_type; }
+		public static bool getManageUpdateDataFlg() { return _update_data_flg; }
+		public static void setManageUpdateDataFlg(bool a_flg, UpdateType a_type) { _update_data_flg = a_flg; }
+		public static int getManageDeckChangeManId() { return _deck_change_man_id; }
+		public static void setManageDeckChangeManId(int a_man_id) { _deck_change_man_id = a_man_id; }
+		public static bool getManageStaffListCreateFlg() { return _staff_list_create_flg; }
+		public static void setManageStaffListCreateFlg(bool a_flg) { _staff_list_create_flg = a_flg; }
+		public static StdChara.SORT getManageStaffSortCharaType() { return _staff_sort_type; }
+		public static void SetManageStaffSortCharaType(StdChara.SORT a_sort) { _staff_sort_type = a_sort; }
+		public static void setManageStaffSortData(StdChara.SORT a_sort, List<ManageDeckCharaData> a_list) { _staff_sort_type = a_sort; _staff_sort_list = a_list; }
+		public static List<ManageDeckCharaData> getManageStaffSortCharaDatalist() { return _staff_sort_list; }
 
-		public static List<ManageBuildUserData> getManageUserDataList() { return s_user_data_list; }
-		public static List<ManageBaseBuildData> getManageBuildMasterDataList(int a_type) { return s_master_list[a_type]; }
-		public static List<ManageCharaActLogData> getCharaActLogDataList(int a_type) { return s_act_log_list[a_type]; }
-		public static List<ManageDeckUserData> getAllStaffDeckData() { return s_deck_list; }
+		public static List<ManageBuildUserData> getManageUserDataList() { return _user_data_list; }
+		public static List<ManageBaseBuildData> getManageBuildMasterDataList(int a_type) { return _master_list[a_type]; }
+		public static List<ManageCharaActLogData> getCharaActLogDataList(int a_type) { return _act_log_list[a_type]; }
+		public static List<ManageDeckUserData> getAllStaffDeckData() { return _deck_list; }
 
 		/// <summary>
 		/// 各施設の今のLv（a_next 0）か次のLv（a_next 1、最大なら今のまま）のデータ（施設が変わると同じものが書き換わる）
 		/// </summary>
 		public static List<ManageBaseBuildData> getManageBuildDataList(int a_next)
 		{
-			return s_build_data_list[a_next];
+			return _build_data_list[a_next];
 		}
 		private static void UpdateBuildData()
 		{
 			for (int next = 0; next < 2; next++) {
 				for (int i = 0; i < TYPE_NUM; i++) {
-					int lv = System.Math.Min(System.Math.Max(s_user_data_list[i]._lv, 1) + next, getManageBuildMaxLvData(i));
-					ManageBaseBuildData row = s_master_list[i].Find(data => data._lv == lv);
-					ManageBaseBuildData data_one = s_build_data_list[next][i];
+					int lv = System.Math.Min(System.Math.Max(_user_data_list[i]._lv, 1) + next, getManageBuildMaxLvData(i));
+					ManageBaseBuildData row = _master_list[i].Find(data => data._lv == lv);
+					ManageBaseBuildData data_one = _build_data_list[next][i];
 					data_one._lv = row._lv;
 					data_one._need_gold = row._need_gold;
 					data_one._build_time = row._build_time;
@@ -329,7 +329,7 @@ namespace Manage
 		}
 		public static int getManageBuildMaxLvData(int a_type)
 		{
-			return s_master_list[a_type][s_master_list[a_type].Count - 1]._lv;
+			return _master_list[a_type][_master_list[a_type].Count - 1]._lv;
 		}
 
 		/// <summary>
@@ -349,14 +349,14 @@ namespace Manage
 			if (a_type < 0) {
 				return list;
 			}
-			foreach (ManageDeckUserData deck in s_deck_list.FindAll(deck => deck._type == a_type)) {
+			foreach (ManageDeckUserData deck in _deck_list.FindAll(deck => deck._type == a_type)) {
 				list.Add(getChangeStaffData(deck._chara_id));
 			}
 			return list;
 		}
 		public static ManageDeckUserData getChangeStaffDeckData(int a_type, int a_man_id)
 		{
-			return s_deck_list.Find(deck => deck._type == a_type && deck._man_id == a_man_id) ?? new ManageDeckUserData { _type = a_type, _man_id = a_man_id, _chara_id = -1 };
+			return _deck_list.Find(deck => deck._type == a_type && deck._man_id == a_man_id) ?? new ManageDeckUserData { _type = a_type, _man_id = a_man_id, _chara_id = -1 };
 		}
 		/// <summary>
 		/// キャラ（管理ID）をスタッフに置けるキャラのデータにする（いなければ管理ID -1）
@@ -367,7 +367,7 @@ namespace Manage
 			if (chara_data == null) {
 				return new ManageDeckCharaData();
 			}
-			ManageDeckUserData deck = s_deck_list.Find(one => one._chara_id == a_chara_man_id);
+			ManageDeckUserData deck = _deck_list.Find(one => one._chara_id == a_chara_man_id);
 			return new ManageDeckCharaData {
 				_man_id = a_chara_man_id,
 				_chara_data = chara_data,
@@ -377,16 +377,16 @@ namespace Manage
 		}
 		public static void setChangeStaffReferenceData(ManageDeckUserData a_deck, int a_list_chara_man_id)
 		{
-			s_change_reference = new ManageChangeStaffReferenceData { _deck_man_id = a_deck._man_id, _list_chara_man_id = a_list_chara_man_id };
+			_change_reference = new ManageChangeStaffReferenceData { _deck_man_id = a_deck._man_id, _list_chara_man_id = a_list_chara_man_id };
 		}
-		public static ManageChangeStaffReferenceData getChangeStaffDeckReferenceData() { return s_change_reference; }
+		public static ManageChangeStaffReferenceData getChangeStaffDeckReferenceData() { return _change_reference; }
 
 		/// <summary>
 		/// 枠にキャラを置く（同じキャラならその枠を空ける）
 		/// </summary>
 		public static void UpdateStaffDeckData(int a_type, int a_deck_man_id, int a_chara_man_id)
 		{
-			ManageDeckUserData deck = s_deck_list.Find(one => one._type == a_type && one._man_id == a_deck_man_id);
+			ManageDeckUserData deck = _deck_list.Find(one => one._type == a_type && one._man_id == a_deck_man_id);
 			if (deck != null) {
 				deck._chara_id = deck._chara_id == a_chara_man_id ? -1 : a_chara_man_id;
 			}
@@ -396,8 +396,8 @@ namespace Manage
 		/// </summary>
 		public static void UpdateStaffDeckCharaData()
 		{
-			foreach (ManageDeckCharaData chara in s_staff_sort_list) {
-				ManageDeckUserData deck = s_deck_list.Find(one => one._chara_id == chara._man_id);
+			foreach (ManageDeckCharaData chara in _staff_sort_list) {
+				ManageDeckUserData deck = _deck_list.Find(one => one._chara_id == chara._man_id);
 				chara._equip_deck_type = deck != null ? deck._type : (int)StdDeck.TYPE.NONE;
 			}
 		}
