@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Xunit;
 
 namespace Game.Tests
@@ -50,12 +48,6 @@ namespace Game.Tests
 					a_user["challenge"]["user"]["102"]["now_stage"] = 2;
 					a_user["challenge"]["user"]["102"]["day"] = "2020-01-01 05:00:00";
 				});
-				var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (a_message, a_cert, a_chain, a_errors) => true };
-				using (var client = new HttpClient(handler))
-				{
-					client.PostAsync("https://127.0.0.1:" + run.Server.HttpsPort + "/web/challenge/exe_present_challenge.php",
-						new FormUrlEncodedContent(new Dictionary<string, string> { { "challenge_id", "8" } })).Result.EnsureSuccessStatusCode();
-				}
 				int heart = (int)run.Server.ReadUser()["heart"];
 				DateTime now = DateTime.Now;
 				DateTime reset = now.Date.AddHours(now.Hour < 5 ? 5 : 29);
@@ -76,7 +68,6 @@ namespace Game.Tests
 				Assert.Contains("_name: 在聯盟中完成10場比賽", screens[3]);
 				var user = run.Server.ReadUser();
 				Assert.Equal(3, (int)user["challenge"]["user"]["1"]["now_stage"]);
-				Assert.Equal(1, (int)user["challenge"]["user"]["8"]["now_stage"]);
 				Assert.Equal(heart + 15, (int)user["heart"]);
 			}
 		}

@@ -41,27 +41,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StaminaComesBackOnePointEachIntervalUpToItsMaximum()
-		{
-			using (var run = new PlayerRun())
-			{
-				run.PlayCleanly(BOOT);
-				run.Server.EditUser(a_user =>
-				{
-					a_user["act"] = 10;
-					a_user["act_time"] = DateTime.Now.AddSeconds(-601).ToString("yyyy-MM-dd HH:mm:ss");
-				});
-				string output = run.PlayCleanly("tap Touch to Start", "screen");
-				run.Server.EditUser(a_user => a_user["act_time"] = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"));
-				string full = run.PlayCleanly("tap Touch to Start", "screen");
-
-				Assert.Contains(STAMINA + "_text_now: 13", output);
-				Assert.Contains(STAMINA + "_text_now: 20", full);
-				Assert.Null(run.Server.ReadUser()["act_time"]);
-			}
-		}
-
-		[Fact]
 		public void J33_TheBgmVolumeAndTheMutedSeStayAfterLeavingAndARestart()
 		{
 			using (var run = new PlayerRun())

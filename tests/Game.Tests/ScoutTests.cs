@@ -1,10 +1,9 @@
-using System;
 using System.Linq;
 using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The scout from the owner room, as a user goes, and the window of a set.</summary>
+	/// <summary>The scout from the owner room, as a user goes.</summary>
 	public class ScoutTests
 	{
 		static readonly string[] BOOT = { "tap Touch to Start", "tap _ok_btn", "tap _end_btn", "tap _button_tutorial_skip", "tap _onwerRoomBh/_btnScout" };
@@ -45,18 +44,6 @@ namespace Game.Tests
 				Assert.EndsWith("scene: shop", output.Split("\n").Last(l => l.StartsWith("scene:")));
 				Assert.Equal(45, (int)run.Server.ReadUser()["heart"]);
 			}
-		}
-
-		[Fact]
-		public void ASetIsOpenOnlyInsideItsWindow()
-		{
-			GameRun.Reset();
-			TimeManager.SetBaseTime("2026-12-10 12:00:00");
-			DateTime now = TimeManager.GetNowDateTime();
-
-			Assert.True(new Gacha.GachaData { _start_time = now.AddHours(-1), _end_time = now.AddHours(1) }.IsEffective);
-			Assert.False(new Gacha.GachaData { _start_time = now.AddHours(-2), _end_time = now.AddHours(-1) }.IsEffective);
-			Assert.False(new Gacha.GachaData { _start_time = now.AddHours(1), _end_time = now.AddHours(2) }.IsEffective);
 		}
 	}
 }

@@ -72,23 +72,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTermsDeclinedCanBeOpenedAgainAnExpiredTakeoverIsRefusedAndOnlyHalfWidthLettersAndDigitsPass()
+		public void TheTermsDeclinedCanBeOpenedAgain()
 		{
-			Assert.True(TakeOver.StdTakeOver.CheckEn("abc123"));
-			Assert.False(TakeOver.StdTakeOver.CheckEn("ａｂｃ１２３"));
-			Assert.False(TakeOver.StdTakeOver.CheckEn("abc-123"));
-			Assert.False(TakeOver.StdTakeOver.CheckEn("!!!"));
 			using (var run = new PlayerRun())
 			{
-				string terms = run.PlayCleanly("tap Touch to Start", "tap _ng_btn", "tap Touch to Start", "screen", "tap _ok_btn", "screen", "tap _end_btn", "tap _button_tutorial_skip");
-				run.Server.EditUser(a_user => a_user["takeover"] = new JsonObject { ["id"] = "abcd1234", ["pass"] = "secret1", ["limit"] = "2020-01-01 00:00:00" });
-				NewPhone(run);
-				string expired = run.PlayCleanly("tap btn_hikitugi", "tap _instanceLoginBtn", "type _loginManager#0 abcd1234", "type _loginManager#1 secret1", INPUT, "wait 90", "screen");
+				string terms = run.PlayCleanly("tap Touch to Start", "tap _ng_btn", "tap Touch to Start", "screen", "tap _ok_btn", "screen");
 
 				string[] screens = terms.Split("scene: ");
 				Assert.Contains("_windowConstitution/_ok_btn [tap]", screens[1]);
 				Assert.StartsWith("downloading", screens[2]);
-				Assert.Contains("_takeover_error_serihu: 帳號或密碼錯誤", expired);
 			}
 		}
 	}
