@@ -106,7 +106,7 @@ namespace GameLib {
 		public static void setSelectMemberNo(int a_no) { s_select_member_no = a_no; }
 		public static StdChara.SORT getUserPosCharaSortType() { return s_user_pos_chara_sort_type; }
 		public static void setUserPosCharaSortType(StdChara.SORT a_sort) { s_user_pos_chara_sort_type = a_sort; }
-		public static List<StdChara.CharaDataEx> getUserPosCharaData() { return s_user_pos_chara_list; }
+		public static List<StdChara.CharaDataEx> getUserPosCharaData() { return s_user_pos_chara_list.ConvertAll(a_chara => GameMgr.GetInstance().GetCharaData(a_chara._man_id)); }
 		public static void setUserPosCharaData(List<StdChara.CharaDataEx> a_list) { s_user_pos_chara_list = a_list; }
 
 		/// <summary>

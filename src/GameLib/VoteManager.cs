@@ -77,6 +77,10 @@ namespace GameLib {
 			});
 			UpdateView();
 			if (int.Parse(_vote_data["is_vote"].ToString()) == 0) {
+				// 期間外は投票するキャラも、絞込みも、投票券との交換も無し
+				_parent.SetActive(false);
+				_button_narrow.gameObject.SetActive(false);
+				_button_change.gameObject.SetActive(false);
 				_confirm_error.SetText("人氣投票", "現在不是投票期間。");
 				_confirm_error.On();
 			}
