@@ -7,6 +7,12 @@ public class TabControl : MonoBehaviour
 {
 	private int _tab_index = 0;
 
+	/// <summary>
+	/// タブごとに切り替えるページ（インスペクタで設定）
+	/// </summary>
+	[SerializeField]
+	private GameObject[] _page_list = new GameObject[0];
+
 	void Start()
 	{
 		// ボタンの無い子の"Tab1"～は、押すとそのタブにする
@@ -49,6 +55,10 @@ public class TabControl : MonoBehaviour
 			Transform off = tab.Find("Off");
 			if (on != null) on.gameObject.SetActive(select);
 			if (off != null) off.gameObject.SetActive(!select);
+		}
+		for (int i = 0; i < _page_list.Length; i++)
+		{
+			_page_list[i].SetActive(i == a_index);
 		}
 	}
 }
