@@ -77,7 +77,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A game of the division played by hand (result 1: a win, 4: a win on penalties, 0: a loss), as a match ends; or
+		/// A game of the division played by hand (result 1: a win, 4: a loss on penalties, worth a point, 0: a loss), as a match ends; or
 		/// with division_last_play the division brought to its last game, its points just short of the promote line
 		/// (a win promotes), under the demote line, or on it.
 		/// </summary>
@@ -97,7 +97,7 @@ namespace GameServer
 					: last_play == LAST_PLAY_DEMOTE ? (int)division_m["demote_point"] - 1 : (int)division_m["demote_point"];
 				return DebugLeagueData(a_user);
 			}
-			int result = Int(a_form, "result") switch { 1 => RESULT_WIN, 4 => RESULT_PK, _ => RESULT_LOSE };
+			int result = Int(a_form, "result") switch { 1 => RESULT_WIN, 4 => RESULT_PK_LOSE, _ => RESULT_LOSE };
 			int point = (int)win_point[result.ToString()];
 			league["play_data"].AsArray().Add(new JsonObject { ["league_id"] = (int)division["league_id"], ["division_id"] = (int)division["division_id"], ["result"] = result, ["win_point_get"] = point });
 			division["division_cnt"] = (int)division["division_cnt"] + 1;
@@ -162,17 +162,19 @@ namespace GameServer
 
 		/// <summary>
 		/// The rental points' rewards (data/league.json), each a day of the tool's list; with reward_index and rental_point,
-		/// the user's points become those of the day before reward_index and rental_point more, the rewards reached given.
+		/// the user's points become those of the day before reward_index and rental_point more, the rewards reached given (the items and hearts answered).
 		/// </summary>
 		JsonObject DebugRentalPoint(JsonObject a_user, IDictionary<string, string> a_form)
 		{
 			var rewards = RentalRewards();
 			int index = Int(a_form, "reward_index"), point = Int(a_form, "rental_point");
 			if (index >= 0 && index < rewards.Count && point >= 0) SetRentalPoint(a_user, (index == 0 ? 0 : (int)rewards[index - 1]["point"]) + point);
-			return new JsonObject
+			var answer = new JsonObject
 			{
 				["ret_debug_rental_point_data"] = new JsonObject { ["reward"] = Index(rewards.Select(r => (JsonNode)new JsonObject { ["reward_list"] = (string)r["reward"] })) },
 			};
+			AddItems(answer, a_user, null);
+			return answer;
 		}
 
 		/// <summary>The tutorials' progress: each scene of scene_id_ary at its number of num_ary, or none (a reset) without them; the boot's tutorial_data.</summary>

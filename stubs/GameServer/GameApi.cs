@@ -95,7 +95,7 @@ namespace GameServer
 				case "web/common/exe_cure.php": answer = ExeCure(user); break;
 				case "web/ownerroom/exe_review.php": answer = ExeReview(user); break;
 				case "web/gamerecord/get_data.php": answer = GetGameRecord(user); break;
-				case "web/information/get_info_list.php": answer = GetInfoList(); break;
+				case "web/information/get_info_list.php": answer = GetInfoList(user); break;
 				case "web/information/get_info_detail.php": answer = GetInfoDetail(a_form); break;
 				case "web/namechange/exe_name_change.php": answer = ExeNameChange(user, a_form); break;
 				case "web/ranking_vote/exe_vote.php": answer = ExeVote(user, a_form); break;
@@ -270,7 +270,7 @@ namespace GameServer
 			return new JsonObject();
 		}
 
-		/// <summary>The owner room: banners in their period, event banners, open exhibitions, events, room background.</summary>
+		/// <summary>The owner room: banners in their period, event banners, open exhibitions, events, room background, the facilities' builds.</summary>
 		JsonObject OwnerRoomFirst(JsonObject a_user)
 		{
 			DateTime now = Server.Time;
@@ -310,7 +310,7 @@ namespace GameServer
 			{
 				exhibition_data[exhibition_data.Count.ToString()] = (int)exhibition.Value["exhibition_id"];
 			}
-			return new JsonObject
+			var answer = new JsonObject
 			{
 				["banner_data"] = banner_data,
 				["event_banner_data"] = event_banner_data,
@@ -318,6 +318,8 @@ namespace GameServer
 				["event_data"] = new JsonObject { ["event"] = OpenEvents() },
 				["bg"] = a_user == null ? 1 : (int)a_user["room_bg"],
 			};
+			if (a_user != null) AddManageNotice(answer, a_user);
+			return answer;
 		}
 
 		/// <summary>The events of event_data_m open now (the client's event list).</summary>
@@ -352,8 +354,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// user_info, read from every answer (GameMgr.UpdateSystemRespons): the presents (general, from the management); no unread boards, information,
-		/// paid plan here; the rental points, the challenges to claim; the friend limit; the skill mixer open or not.
+		/// user_info, read from every answer (GameMgr.UpdateSystemRespons): the presents (general, from the management); the scenarios opened and
+		/// not read, the friend requests received, the notices not listed yet, the VIP level; no paid plan here; the rental points, the challenges to
+		/// claim; the friend limit; the skill mixer open or not.
 		/// </summary>
 		JsonObject UserInfo(JsonObject a_user)
 		{
@@ -367,6 +370,10 @@ namespace GameServer
 			info["present_num"] = presents.Count;
 			info["present_num_general"] = presents.Count(t => t == 0);
 			info["present_num_administration"] = presents.Count(t => t == 1);
+			info["midoku_scenario_num"] = a_user["scenario"].AsObject().Count(s => (int)s.Value["read_flg"] == 0);
+			info["friend_offer_num"] = FriendsOf(a_user, "friend_requests_received").Count;
+			info["infomation_num"] = Notices().Count(n => !(a_user["info_seen"]?.AsArray() ?? new JsonArray()).Any(id => (int)id == (int)n["id"]));
+			info["vip_lv"] = (int)Vip(a_user)["vip_lv"];
 			info["rental_point"] = (int)(a_user["rental_point"] ?? 0);
 			info["challenge_num"] = ChallengeClearNum(a_user);
 			return info;

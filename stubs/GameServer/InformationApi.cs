@@ -19,9 +19,10 @@ namespace GameServer
 				.Where(n => Parse((string)n["start_time"]) <= now && now <= Parse((string)n["end_time"])).ToArray();
 		}
 
-		/// <summary>The notices' ids and titles, and the banners with their image and transition.</summary>
-		JsonObject GetInfoList()
+		/// <summary>The notices' ids and titles (now seen by the user), and the banners with their image and transition.</summary>
+		JsonObject GetInfoList(JsonObject a_user)
 		{
+			if (a_user != null) a_user["info_seen"] = new JsonArray(Notices().Select(n => n["id"].DeepClone()).ToArray());
 			return new JsonObject
 			{
 				["info_list_data"] = Index(Notices().Select(n => (JsonNode)new JsonObject { ["id"] = (int)n["id"], ["title"] = (string)n["title"] })),

@@ -187,6 +187,7 @@ namespace GameServer
 				AddItem(a_user, GAME_SKIP_TICKET_ITEM_ID, -1);
 			}
 			a_user["act"] = (int)a_user["act"] - use_act;
+			RecoverAct(a_user);
 
 			JsonObject deck = a_form.ContainsKey("deck_data_json") ? JsonNode.Parse(Field(a_form, "deck_data_json")).AsObject() : a_user["deck"]["1"].AsObject();
 			JsonObject target = division != null ? DivisionOpponent(division) : Owner(Int(a_form, "target_id"));

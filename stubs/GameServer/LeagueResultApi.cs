@@ -71,6 +71,9 @@ namespace GameServer
 			var reached = SetRentalPoint(a_user, point_after);
 			var rental_rewards = RentalRewards();
 			JsonObject next = rental_rewards.FirstOrDefault(r => (int)r["point"] > point_after) ?? rental_rewards.Last();
+			// その日の初勝利（この試合まで、今日の試合に勝ちが一つ）と、勝ち点イベントの期間のリーグ戦で得た勝ち点
+			int day_win = a_user["win_point_log"].AsArray().Count(w => Parse((string)w["time"]).Date == Server.Time.Date && ((int)w["result"] == RESULT_WIN || (int)w["result"] == RESULT_PK));
+			bool is_event = man_id[0] == "0" && _master.Settings("ranking")["winpoint_events"].AsArray().Any(e => Parse((string)e["start_time"]) <= Server.Time && Server.Time <= Parse((string)e["end_time"]));
 
 			var keep = new JsonObject
 			{
@@ -83,8 +86,8 @@ namespace GameServer
 					["play_mode"] = play_mode,
 					["is_use_game_skip_ticket"] = play_mode == PLAY_MODE_SKIP ? 1 : 0,
 					["is_win_championship"] = a_championship ? 1 : 0,
-					["is_day_first_win"] = 0,
-					["event_win"] = 0,
+					["is_day_first_win"] = is_win && day_win == 1 ? 1 : 0,
+					["event_win"] = is_event ? (int)a_result_data["win_point_get"] : 0,
 					["reward_fan"] = string.Join("|", fan),
 					["reward_gold"] = string.Join("|", gold),
 					["reward_chara_exp"] = string.Join("|", chara_exp),
@@ -100,7 +103,7 @@ namespace GameServer
 						["before_friend_num"] = FriendMax(before_lv), ["after_friend_num"] = FriendMax((int)a_user["lv"]),
 					},
 				},
-				["my_user_info_data"] = UserOwnerInfo(a_user),
+				["my_user_info_data"] = UserOwnerInfo(a_user, (int)play["captain_man_id"]),
 				["target_user_info_data"] = OwnerInfo(target, false),
 				["rental_point_data"] = new JsonObject
 				{
@@ -192,10 +195,10 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>The user as League2UserInfoData reads it.</summary>
-		JsonObject UserOwnerInfo(JsonObject a_user)
+		/// <summary>The user as League2UserInfoData reads it, with the match's captain (a_captain_man_id; none: the user's captain).</summary>
+		JsonObject UserOwnerInfo(JsonObject a_user, int a_captain_man_id)
 		{
-			JsonObject captain = a_user["chara"].AsObject().Select(c => c.Value.AsObject()).FirstOrDefault(c => (int)c["captain"] == 1) ?? a_user["chara"]["1"].AsObject();
+			JsonObject captain = a_user["chara"][a_captain_man_id.ToString()]?.AsObject() ?? a_user["chara"].AsObject().Select(c => c.Value.AsObject()).FirstOrDefault(c => (int)c["captain"] == 1) ?? a_user["chara"]["1"].AsObject();
 			return new JsonObject
 			{
 				["user_id"] = (int)a_user["user_id"], ["owner_type"] = 0, ["owner_name"] = (string)a_user["owner_name"], ["team_name"] = (string)a_user["team_name"],

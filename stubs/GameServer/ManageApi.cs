@@ -157,7 +157,7 @@ namespace GameServer
 
 		/// <summary>
 		/// manage_data as StdManage reads it (a build whose time has passed shows as no longer building until it is
-		/// checked), with the owner room's notice keys (the facilities' levels and builds).
+		/// checked), with the owner room's notice keys.
 		/// </summary>
 		JsonObject ManageAnswer(JsonObject a_user)
 		{
@@ -170,7 +170,7 @@ namespace GameServer
 					["build_user_ary"] = Index(Enumerable.Range(0, MANAGE_TYPE_NUM).Select(type =>
 					{
 						JsonObject build = manage["build"][type].AsObject();
-						int rest = build["build_end_time"] == null ? 0 : Math.Max(0, (int)(Parse((string)build["build_end_time"]) - Server.Time).TotalSeconds);
+						int rest = BuildRestTime(build);
 						return (JsonNode)new JsonObject
 						{
 							["lv"] = (int)build["lv"],
@@ -183,19 +183,35 @@ namespace GameServer
 						};
 					})),
 				},
-				["req_update_notice_info"] = 1,
-				["expedition_end_time"] = (a_user["expedition"]?["end_time"])?.DeepClone(),
-				["rental_reward_read_flg"] = 1,
-				["rental_reward_data"] = null,
 			};
+			AddManageNotice(answer, a_user);
+			return answer;
+		}
+
+		/// <summary>
+		/// The owner room's notice keys (GameMgr.UpdateSystemRespons, req_update_notice_info): the facilities' levels, their builds'
+		/// start and time left, the expedition's end; no rental reward to read.
+		/// </summary>
+		void AddManageNotice(JsonObject a_answer, JsonObject a_user)
+		{
+			JsonObject manage = ManageOf(a_user);
+			a_answer["req_update_notice_info"] = 1;
+			a_answer["expedition_end_time"] = (a_user["expedition"]?["end_time"])?.DeepClone();
+			a_answer["rental_reward_read_flg"] = 1;
+			a_answer["rental_reward_data"] = null;
 			for (int type = 0; type < MANAGE_TYPE_NUM; type++)
 			{
 				JsonObject build = manage["build"][type].AsObject();
-				answer["manage_" + MANAGE_NAME[type] + "_lv"] = (int)build["lv"];
-				answer["manage_" + MANAGE_NAME[type] + "_start_time"] = build["build_start_time"]?.DeepClone();
-				answer["manage_" + MANAGE_NAME[type] + "_rest_time"] = answer["manage_data"]["build_user_ary"][type.ToString()]["rest_time"].DeepClone();
+				a_answer["manage_" + MANAGE_NAME[type] + "_lv"] = (int)build["lv"];
+				a_answer["manage_" + MANAGE_NAME[type] + "_start_time"] = build["build_start_time"]?.DeepClone();
+				a_answer["manage_" + MANAGE_NAME[type] + "_rest_time"] = BuildRestTime(build);
 			}
-			return answer;
+		}
+
+		/// <summary>The seconds left of a facility's build (0: none, or ended).</summary>
+		static int BuildRestTime(JsonObject a_build)
+		{
+			return a_build["build_end_time"] == null ? 0 : Math.Max(0, (int)(Parse((string)a_build["build_end_time"]) - Server.Time).TotalSeconds);
 		}
 	}
 }
