@@ -98,7 +98,8 @@ namespace UnityEngine
 		public Transform Find(string a_path)
 		{
 			Transform t = this;
-			foreach (string part in a_path.Split('/'))
+			// an empty part (a trailing "/") is skipped, as in Unity
+			foreach (string part in a_path.Split('/', StringSplitOptions.RemoveEmptyEntries))
 			{
 				Transform next = t._children.Find(c => c.name == part);
 				if (next == null)

@@ -1,4 +1,7 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -23,6 +26,25 @@ namespace Game.Tests
 				Assert.DoesNotContain("error in the game", output);
 				Assert.Contains("web/user/create_user.php", run.Server.Requests);
 				Assert.Equal(3, (int)run.Server.ReadUser()["opening_step"]);
+			}
+		}
+
+		[Fact]
+		public void TheOwnerRoomCountsTheFriendRequestsAndTheScenariosNotReadAndShowsTheVipLevel()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+			using (var player = new Player.Player(data, true))
+			{
+				foreach (string command in FIRST_START.Take(4)) player.Run(command);
+				player.Server.EditUser(a_user => a_user["scenario"]["10000"] = new JsonObject { ["adv_id"] = "10000", ["select_state"] = 0, ["read_flg"] = 0 });
+			}
+			using (var player = new Player.Player(data, true))
+			{
+				string output = player.Run("tap Touch to Start") + player.Run("screen");
+
+				Assert.Contains("_friendNoticeIcon/_num_text: 2", output);
+				Assert.Contains("_scenarioNoticeIcon/_num_text: 1", output);
+				Assert.NotNull(GameObject.Find("_ownerVipLv/1"));
 			}
 		}
 

@@ -80,5 +80,29 @@ namespace Game.Tests
 				Assert.Single(player.Server.ReadUser()["friend_requests"].AsArray());
 			}
 		}
+
+		[Fact]
+		public void TheDaysFirstWinShowsItsBonusAndASecondWinThatDayDoesNot()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+			using (var player = new Player.Player(data, true))
+			{
+				foreach (string command in BOOT) player.Run(command);
+				player.Server.EditUser(a_user => { foreach (var chara in a_user["chara"].AsObject()) chara.Value["training_shoot"] = 10000; });
+				PlayMatch(player, 2);
+				player.Run("wait 90");
+				bool first = GameObject.Find("initial_bounus/motion_base/TextSet/doubleEvent") != null;
+				foreach (string command in new[] { "tap Scene/btn_next", "tap CharaConfirmSet/btn_next", "tap RewardConfirmSet/btn_next", "wait 90", "tap btn_go_league" }) player.Run(command);
+				Engine.LoadScene("ownerroom");
+				Player.Player.Settle(30000);
+				PlayMatch(player, 2);
+				player.Run("wait 90");
+
+				Assert.True(first);
+				Assert.Null(GameObject.Find("initial_bounus/motion_base/TextSet/doubleEvent"));
+				Assert.NotNull(GameObject.Find("initial_bounus/motion_base/TextSet/singleEvent"));
+				Assert.Equal(2, player.Server.ReadUser()["win_point_log"].AsArray().Count(a_log => (int)a_log["result"] == 1 || (int)a_log["result"] == 3));
+			}
+		}
 	}
 }
