@@ -8,7 +8,7 @@ using GameLib;
 namespace LeagueGame2 {
 	/// <summary>
 	/// 試合画面（残りの部分）
-	/// 前半と後半は別々にシーンを読み込む。前半の終わりに exe_end_first_half.php で途中経過を送り、後半は exe_start_league_continue.php から始まる
+	/// 前半と後半は別々にシーンを読み込む。前半の終わりに exe_end_first_half.php で途中経過を送り、ハーフタイムの編成の後、後半は exe_start_league_continue.php から始まる
 	/// 1ターン = 移動（選手が動く）→ コマンド選択（ボール保持者と、接触した守備側）→ イベント（パス、ドリブル勝負、シュート…）
 	/// </summary>
 	public partial class LeagueGame2 : CommonManager {
@@ -720,6 +720,14 @@ namespace LeagueGame2 {
 			// 前半の交代
 			SortedDictionary<int, MemberChange.ChangeData> change_log = new SortedDictionary<int, MemberChange.ChangeData>(MemberChange.GetChangeLog(chara_dict));
 			_member_change_reserve = new List<MemberChange.ChangeData>(change_log.Values);
+			// ハーフタイムの交代（後半のキックオフで行う）
+			if (a_dict.ContainsKey("member_change")) {
+				foreach (object meta_obj in ((IDictionary<string, object>)a_dict["member_change"]).Values) {
+					MemberChange.ChangeData data = new MemberChange.ChangeData();
+					data.SetData_fromMetaObj((Dictionary<string, object>)meta_obj);
+					_member_change_reserve.Add(data);
+				}
+			}
 			_is_save_data = true;
 		}
 
@@ -816,7 +824,8 @@ namespace LeagueGame2 {
 		/// キックオフ（全員フォーメーションの位置へ）
 		/// </summary>
 		private IEnumerator tmp_KickOff(Chara a_kicker) {
-			// 予約した交代はキックオフの前に行う
+			PlayCommentary("kick_off");
+			// 予約した交代はキックオフの前に行う（その実況を出す）
 			if (IsMemberChangeData()) {
 				ExeMemberChange();
 				a_kicker = GetMyTeamAry(a_kicker)[10];
@@ -831,7 +840,6 @@ namespace LeagueGame2 {
 			_is_first_move = true;
 			_kick_off_req_chara = null;
 			tmp_UpdateFieldMap();
-			PlayCommentary("kick_off");
 			yield return StartCoroutine(tmp_PlayDemoWait("kick_off", IsDemoRev(a_kicker)));
 		}
 
@@ -1024,7 +1032,7 @@ namespace LeagueGame2 {
 		}
 
 		/// <summary>
-		/// 半分の終わり（前半は途中経過を送って後半へ、後半は同点ならPK戦、結果を送ってリザルトへ）
+		/// 半分の終わり（前半は途中経過を送ってハーフタイムの編成から後半へ、後半は同点ならPK戦、結果を送ってリザルトへ）
 		/// </summary>
 		private IEnumerator tmp_EndHalf() {
 			PlayCommentary("half_end");
@@ -1034,7 +1042,7 @@ namespace LeagueGame2 {
 				if (IsMemberChangeData()) {
 					ExeMemberChange();
 				}
-				FadeManager.GetInstance().LoadLevel(GetSceneName(), 0.0f, 0.0f);
+				FadeManager.GetInstance().LoadLevel(_is_halftime_skip ? GetSceneName() : "league_game_halftime", 0.0f, 0.0f);
 				yield break;
 			}
 			if (_score_1p == _score_2p) {

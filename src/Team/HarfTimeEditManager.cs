@@ -8,7 +8,7 @@ namespace Team
 	/// <summary>
 	/// ハーフタイム編成のマネージャ
 	/// 試合のデッキ（1番）のスタメンをベンチと交代する（3回まで）。リセット・元に戻す/やり直すができる
-	/// ショップへ行って戻っても交代はそのまま
+	/// ショップへ行って戻っても交代はそのまま。交代は後半の開始で送り、後半のキックオフで行う（試合のメンバー交代の回数に入る）
 	/// </summary>
 	public class HarfTimeEditManager : CommonManager
 	{
@@ -64,6 +64,30 @@ namespace Team
 			HideRightDetail();
 
 			_btn_reset.SetActionFunction(() => _undo_redo.Exe(new UndoRedoCommand.HarfTimeResetDeck(this, _deck_data, _bench_data, _change_cnt, _change_flg_list)));
+		}
+
+		/// <summary>
+		/// 後半の開始（exe_start_league_continue.php）で送る交代：フィールドの番号（試合ではデッキの並びの逆）ごとに、ベンチの何番目と代わるかの予約。送ったら消す
+		/// </summary>
+		public static Dictionary<string, object> PopChangeQuery()
+		{
+			Dictionary<string, object> query = new Dictionary<string, object>();
+			if (_deck_data == null)
+			{
+				return query;
+			}
+			Dictionary<string, object> change = new Dictionary<string, object>();
+			for (int i = 0; i < _deck_data.Count; ++i)
+			{
+				LeagueGame2.MemberChange.ChangeData data = new LeagueGame2.MemberChange.ChangeData { _state = LeagueGame2.MemberChange.STATE.RESERVE, _index = _start_bench_data.IndexOf(_deck_data[i]), _field_index = _deck_data.Count - 1 - i };
+				if (data._index != -1)
+				{
+					change[data._field_index.ToString()] = data.CreateMetaObj();
+				}
+			}
+			query.Add("member_change", Common.ConvertObjectToJsonStr(change));
+			_deck_data = null;
+			return query;
 		}
 
 		#region 取得

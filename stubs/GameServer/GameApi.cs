@@ -72,7 +72,7 @@ namespace GameServer
 				case "web/league2/exe_matching_exhibition_game.php": answer = ExeMatchingExhibitionGame(user, a_form); break;
 				case "web/league2/exe_start_league.php": answer = ExeStartLeague(user, a_form); break;
 				case "web/league2/exe_start_league_exhibition_team_btl.php": answer = ExeStartLeague(user, a_form); break;
-				case "web/league2/exe_start_league_continue.php": answer = ExeStartLeagueContinue(user); break;
+				case "web/league2/exe_start_league_continue.php": answer = ExeStartLeagueContinue(user, a_form); break;
 				case "web/league2/exe_start_league_tutorial.php": answer = ExeStartLeagueTutorial(user); break;
 				case "web/league2/exe_end_first_half.php": answer = ExeEndFirstHalf(user, a_form); break;
 				case "web/league2/exe_result_league_game.php": answer = ExeResultLeagueGame(user, a_form); break;

@@ -214,10 +214,20 @@ namespace GameServer
 			return LeagueGameAnswer(a_user);
 		}
 
-		/// <summary>The match in play again (the match scene loaded without a submit): its second half after the first, the same half after a quit.</summary>
-		JsonObject ExeStartLeagueContinue(JsonObject a_user)
+		/// <summary>
+		/// The match in play again (the match scene loaded without a submit): its second half after the first, the same half after a quit.
+		/// The halftime's substitutes (member_change, each a bench place for a field place) join the first half's record that the second half starts from.
+		/// </summary>
+		JsonObject ExeStartLeagueContinue(JsonObject a_user, IDictionary<string, string> a_form)
 		{
-			if (a_user["league_play"] == null) return Refused();
+			JsonObject play = a_user["league_play"]?.AsObject();
+			if (play == null) return Refused();
+			if (a_form.ContainsKey("member_change") && (int)play["half"] == 2)
+			{
+				JsonObject play_data = JsonNode.Parse((string)play["play_data_str"]).AsObject();
+				play_data["member_change"] = JsonNode.Parse(Field(a_form, "member_change"));
+				play["play_data_str"] = play_data.ToJsonString();
+			}
 			return LeagueGameAnswer(a_user);
 		}
 

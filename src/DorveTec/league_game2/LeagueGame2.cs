@@ -456,7 +456,7 @@ namespace LeagueGame2
 					_exe_start_league_res = League2Select.Main_League2Select.GetSubmitRespons();
 					League2Select.Main_League2Select.ClearSubmitRespons();
 				} else {
-					_http_loader.AddRequest("exe_start_league", Common.GetWebServerURL("web/league2/exe_start_league_continue.php"), null, HttpRequest2.SIMPLE_MODE.NONE, true);
+					_http_loader.AddRequest("exe_start_league", Common.GetWebServerURL("web/league2/exe_start_league_continue.php"), Team.HarfTimeEditManager.PopChangeQuery(), HttpRequest2.SIMPLE_MODE.NONE, true);
 					is_http_req = true;
 				}
 
