@@ -1,8 +1,8 @@
 // Stands in for the game's server: the league select job of the game API (web/league2/*.php): the leagues and
 // exhibitions open to the user with their divisions and play records, the rental and the opponents (the other
 // owners of data/league.json), the match set-up with the stamina it costs, the reset of a division, the
-// friend-match registrations; the match: its set-up again (the second half, or the half after a quit), the first
-// half's record kept, the opening tutorial's match, and the result of a match played or skipped with a ticket.
+// friend-match registrations; the match: its set-up again (the second half with the halftime's substitutes, or the half
+// after a quit), the first half's record kept, the opening tutorial's match, and the result of a match played or skipped with a ticket.
 using System;
 using System.Collections.Generic;
 using System.Linq;

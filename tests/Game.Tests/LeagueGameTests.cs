@@ -24,7 +24,7 @@ namespace Game.Tests
 		[Fact]
 		public void J22_ASemiAutoMatchPlaysBothHalvesPostsItsResultAndTheSameSubmitPlaysTheSameMatch()
 		{
-			string[] commands = { "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 300", "screen", "wait 1800", "screen", "wait 4000", "screen" };
+			string[] commands = { "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 300", "screen", "wait 1800", "tap _button_next", "wait 300", "screen", "wait 4000", "screen" };
 			using (var run = new PlayerRun())
 			using (var again = new PlayerRun())
 			{
@@ -74,7 +74,7 @@ namespace Game.Tests
 			{
 				string[] screens = Play(run, "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 60", "tap Footer/Tactic/FrontOrSideAttack",
 					"tap Footer/Tactic/SkillBtn_motionBase", "tap touchArea_left", "drag _obj_list_parent/MemberChangeUnit(Clone)@1 _bench[0]", "screen", "tap _button_close",
-					"wait 1800", "tap touchArea_left", "screen").Split("scene: ");
+					"wait 1800", "tap _button_next", "wait 60", "tap touchArea_left", "screen").Split("scene: ");
 
 				Assert.Contains("FrontOrSideAttack/text: 中央突破", screens[1]);
 				Assert.Contains("SkillBtn_motionBase/text: OFF", screens[1]);
@@ -84,6 +84,31 @@ namespace Game.Tests
 				Assert.Contains("_bench[0]/_obj_field/MemberChangeUnit(Clone)/_text_name: ⑩灰原 かえで", screens[2]);
 				var play_data = JsonNode.Parse((string)run.Server.ReadUser()["league_play"]["play_data_str"]);
 				Assert.Contains(play_data["chara"].AsObject(), a_chara => (int)a_chara.Value["exchange_order"] == 0 && (int)a_chara.Value["exchange_bench"] == 0);
+			}
+		}
+
+		[Fact]
+		public void J22_TheFirstHalfGoesToTheHalftimeEditWhoseSubstituteKeptThroughTheShopComesOnInTheSecondHalf()
+		{
+			using (var run = new PlayerRun())
+			{
+				string[] screens = Play(run, "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 2100", "screen", "tap HarfTimeCharaUnit(Clone)@3",
+					"tap bench1/_btn_change", "tap _button_shop", "tap _button_return", "tap HarfTimeCharaUnit(Clone)@3", "screen", "tap _button_next", "screen",
+					"tap touchArea_left", "screen").Split("scene: ");
+
+				Assert.StartsWith("league_game_halftime", screens[1]);
+				Assert.Contains("_text_change_cnt: 3", screens[1]);
+				Assert.StartsWith("league_game_halftime", screens[2]);
+				Assert.Contains("bench1/_preset_name/_text_name: 青木 すず", screens[2]);
+				Assert.Contains("_text_change_cnt: 2", screens[2]);
+				Assert.StartsWith("league_game\n", screens[3]);
+				Assert.Equal(45, Minute(screens[3]));
+				Assert.Contains("text_comment: 青木 すず→赤井 ひなた", screens[3]);
+				Assert.Contains("_text_left: 剩下 2回", screens[4]);
+				Assert.Contains("_bench[0]/_obj_bench/MemberChangeUnit(Clone)/_text_name: 　赤井 ひなた", screens[4]);
+				Assert.Contains("_bench[0]/_obj_field/MemberChangeUnit(Clone)/_text_name: ④青木 すず", screens[4]);
+				var change = JsonNode.Parse((string)run.Server.ReadUser()["league_play"]["play_data_str"])["member_change"]["7"];
+				Assert.Equal(0, (int)change["index"]);
 			}
 		}
 	}
