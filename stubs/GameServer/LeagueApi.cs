@@ -1,8 +1,8 @@
 // Stands in for the game's server: the league select job of the game API (web/league2/*.php): the leagues and
 // exhibitions open to the user with their divisions and play records, the rental and the opponents (the other
 // owners of data/league.json), the match set-up with the stamina it costs, the reset of a division, the
-// friend-match registrations; the match: its set-up again (the second half, or the half after a quit), the first
-// half's record kept, the opening tutorial's match, and the result of a match played or skipped with a ticket.
+// friend-match registrations; the match: its set-up again (the second half with the halftime's substitutes, or the half
+// after a quit), the first half's record kept, the opening tutorial's match, and the result of a match played or skipped with a ticket.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -215,10 +215,20 @@ namespace GameServer
 			return LeagueGameAnswer(a_user);
 		}
 
-		/// <summary>The match in play again (the match scene loaded without a submit): its second half after the first, the same half after a quit.</summary>
-		JsonObject ExeStartLeagueContinue(JsonObject a_user)
+		/// <summary>
+		/// The match in play again (the match scene loaded without a submit): its second half after the first, the same half after a quit.
+		/// The halftime's substitutes (member_change, each a bench place for a field place) join the first half's record that the second half starts from.
+		/// </summary>
+		JsonObject ExeStartLeagueContinue(JsonObject a_user, IDictionary<string, string> a_form)
 		{
-			if (a_user["league_play"] == null) return Refused();
+			JsonObject play = a_user["league_play"]?.AsObject();
+			if (play == null) return Refused();
+			if (a_form.ContainsKey("member_change") && (int)play["half"] == 2)
+			{
+				JsonObject play_data = JsonNode.Parse((string)play["play_data_str"]).AsObject();
+				play_data["member_change"] = JsonNode.Parse(Field(a_form, "member_change"));
+				play["play_data_str"] = play_data.ToJsonString();
+			}
 			return LeagueGameAnswer(a_user);
 		}
 
