@@ -33,6 +33,12 @@ namespace GameServer
 			answer["friend_invite_reward_data"] = invite["reward_data"].DeepClone();
 			answer["reward_chara_data_list"] = new JsonObject();
 			answer["reward_chara_setting_list"] = new JsonObject();
+			// the characters among the rewards ("1,chara_id * 10000 + pose * 100 + costume,num"), shown by the invite dialog
+			foreach (int id in invite["reward_data"].AsObject().SelectMany(r => r.Value.AsObject()).Select(r => ((string)r.Value).Split(',')).Where(r => r[0] == "1").Select(r => int.Parse(r[1])))
+			{
+				answer["reward_chara_data_list"][(id / 10000).ToString()] = new JsonObject { ["chara_id"] = id / 10000, ["name"] = (string)_master.Find("chara_data_m", "chara_id", id / 10000)["name"] };
+				answer["reward_chara_setting_list"][(id / 10000).ToString()] = new JsonObject { ["pose"] = id / 100 % 100, ["costume"] = id % 100 };
+			}
 			answer["code_data_list"] = new JsonObject { ["start_time"] = (string)invite["start_time"], ["end_time"] = (string)invite["end_time"], ["reward"] = (string)invite["reward"] };
 			foreach (string key in new[] { "post_text_twitter", "post_text_line", "web_page_url", "twitter_event_id", "line_event_id" }) answer[key] = invite[key].DeepClone();
 			return answer;

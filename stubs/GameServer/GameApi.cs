@@ -1,5 +1,5 @@
 // Stands in for the game's server: the game API (web/**.php). Each answer is computed from the request's
-// form fields and the user's state, which it updates; unknown endpoints answer res_code 0 and are logged.
+// form fields and the user's state, which it updates; unknown endpoints answer 404 and are logged.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,7 +27,7 @@ namespace GameServer
 			_assets = a_assets;
 		}
 
-		/// <summary>The answer to a web/**.php request.</summary>
+		/// <summary>The answer to a web/**.php request (null: no such endpoint).</summary>
 		public JsonObject Answer(string a_path, IDictionary<string, string> a_form)
 		{
 			JsonObject user = _store.Load();
@@ -121,8 +121,8 @@ namespace GameServer
 				default:
 					answer = DebugAnswer(a_path, ref user, a_form);
 					if (answer != null) break;
-					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered res_code 0)");
-					return new JsonObject { ["res_code"] = 0 };
+					Console.Error.WriteLine("GameServer: no endpoint " + a_path + " (answered 404)");
+					return null;
 			}
 			if (!answer.ContainsKey("res_code")) answer["res_code"] = 0;
 			answer["set_timer"] = Server.Now();

@@ -1,5 +1,6 @@
 // Stands in for the game's servers, run alone: `dotnet run --project stubs/GameServer [DATA_FOLDER]`.
-// Settings: GAME_SERVER_PORT (domain server, HTTP, default 8080), GAME_SERVER_HTTPS_PORT (API and assets, default 8443);
+// Settings: GAME_SERVER_PORT (domain server, HTTP, default 8080), GAME_SERVER_HTTPS_PORT (API and assets, default 8443),
+// GAME_SERVER_CLOCK (the time the server's clock starts at, e.g. 2026-12-16 12:00; default: the machine's clock);
 // the user's state goes to DATA_FOLDER/server/user.json (default: .player).
 using System;
 using System.Threading;

@@ -93,7 +93,8 @@ namespace GameServer
 			DateTime start = Parse((string)ev["start_time"]), end = Parse((string)ev["end_time"]);
 			var records = ev["records"].AsArray().Select(r => r.DeepClone().AsObject()).ToList();
 			int my_point = (a_user["win_point_log"]?.AsArray() ?? new JsonArray()).Where(w => (int)w["exhibition_id"] == 0 && Parse((string)w["time"]) >= start && Parse((string)w["time"]) <= end).Sum(w => (int)w["win_point"]);
-			if (my_point > 0) records.Add(new JsonObject { ["user_id"] = (int)a_user["user_id"], ["owner_name"] = (string)a_user["owner_name"], ["lv"] = (int)a_user["lv"], ["win_point"] = my_point, ["rental_chara_id"] = 0 });
+			JsonObject rental = a_user["chara"].AsObject().Select(c => c.Value.AsObject()).First(c => (int)c["rental"] == 1);
+			if (my_point > 0) records.Add(new JsonObject { ["user_id"] = (int)a_user["user_id"], ["owner_name"] = (string)a_user["owner_name"], ["lv"] = (int)a_user["lv"], ["win_point"] = my_point, ["rental_chara_id"] = (int)rental["chara_id"], ["rental_chara_pose"] = (int)rental["pose"], ["rental_chara_costume"] = (int)rental["costume"] });
 			records = records.OrderByDescending(r => (int)r["win_point"]).ToList();
 			for (int i = 0; i < records.Count; i++) records[i]["ranking_no"] = i + 1;
 			int my_index = records.FindIndex(r => (int)r["user_id"] == (int)a_user["user_id"]);
@@ -107,12 +108,12 @@ namespace GameServer
 				["my_data"] = new JsonObject
 				{
 					["ranking_data"] = my_record == null ? new JsonObject() : new JsonObject { ["ranking_no"] = my_index + 1, ["win_point"] = my_point },
-					["rental_chara_id"] = 0, ["rental_chara_pose"] = 0, ["rental_chara_costume"] = 0,
+					["rental_chara_id"] = (int)rental["chara_id"], ["rental_chara_pose"] = (int)rental["pose"], ["rental_chara_costume"] = (int)rental["costume"],
 				},
 				["record_datas"] = Index(records.Skip(offset).Take(WINPOINT_PAGE).Select(r => (JsonNode)new JsonObject
 				{
 					["user_id"] = (int)r["user_id"], ["owner_name"] = (string)r["owner_name"], ["owner_level"] = (int)r["lv"], ["win_point"] = (int)r["win_point"],
-					["ranking_no"] = (int)r["ranking_no"], ["rental_chara_id"] = (int)r["rental_chara_id"], ["rental_chara_pose"] = 0, ["rental_chara_costume"] = 0,
+					["ranking_no"] = (int)r["ranking_no"], ["rental_chara_id"] = (int)r["rental_chara_id"], ["rental_chara_pose"] = (int)(r["rental_chara_pose"] ?? 0), ["rental_chara_costume"] = (int)(r["rental_chara_costume"] ?? 0),
 				})),
 				["owner_name"] = (string)a_user["owner_name"],
 				["lv"] = (int)a_user["lv"],

@@ -61,7 +61,7 @@ namespace GameServer
 
 		[ThreadStatic] static TimeSpan t_clock_offset;
 
-		/// <summary>How far the game's time is moved from the clock (a test's setting; none by default).</summary>
+		/// <summary>How far the game's time is moved from the clock (a test's, or the setting GAME_SERVER_CLOCK's: the time the clock starts at).</summary>
 		public TimeSpan ClockOffset { get; set; }
 
 		/// <summary>
@@ -71,6 +71,7 @@ namespace GameServer
 		public static Server Start(string a_data_folder, int a_http_port, int a_https_port)
 		{
 			var server = new Server(a_data_folder, a_http_port, a_https_port);
+			if (DateTime.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_CLOCK"), out DateTime clock)) server.ClockOffset = clock - DateTime.Now;
 			server._app.StartAsync().GetAwaiter().GetResult();
 			var addresses = server._app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses;
 			server.HttpPort = new Uri(addresses.First(a => a.StartsWith("http:"))).Port;
@@ -157,7 +158,8 @@ namespace GameServer
 				}
 				if (page == null)
 				{
-					await WriteJson(a_context, answer);
+					if (answer == null) a_context.Response.StatusCode = 404;
+					else await WriteJson(a_context, answer);
 					return;
 				}
 				a_context.Response.ContentType = "text/html; charset=utf-8";
