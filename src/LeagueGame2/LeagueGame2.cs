@@ -1042,6 +1042,8 @@ namespace LeagueGame2 {
 				if (IsMemberChangeData()) {
 					ExeMemberChange();
 				}
+				// ハーフタイムの編成へ今のメンバー（フィールドはデッキの並びに）を渡す
+				Team.HarfTimeEditManager.SetMatchMember(_load_player_data_list, _player_ary.Select((Chara a_chara) => a_chara.GetCharaData()).Reverse().ToList(), _player_ary[0].GetFormationData().GetFormationId());
 				FadeManager.GetInstance().LoadLevel(_is_halftime_skip ? GetSceneName() : "league_game_halftime", 0.0f, 0.0f);
 				yield break;
 			}

@@ -7,13 +7,12 @@ namespace Team
 {
 	/// <summary>
 	/// ハーフタイム編成のマネージャ
-	/// 試合のデッキ（1番）のスタメンをベンチと交代する（3回まで）。リセット・元に戻す/やり直すができる
+	/// 前半の終わりの試合のメンバー（試合が渡す）のフィールドの選手をまだ出ていないベンチと交代する（前半の交代と合わせて3回まで）。リセット・元に戻す/やり直すができる
 	/// ショップへ行って戻っても交代はそのまま。交代は後半の開始で送り、後半のキックオフで行う（試合のメンバー交代の回数に入る）
 	/// </summary>
 	public class HarfTimeEditManager : CommonManager
 	{
 		public const int CHANGE_MAX = 3;	// 交代できる回数
-		private const int DECK_ID = 1;		// 試合のデッキ
 
 		[SerializeField] private TeamStartingMember _starting_member = null;
 		[SerializeField] private HarfTimeBenchDetail _bench_detail = null;		// 右側のベンチ（交代ボタン）
@@ -26,6 +25,7 @@ namespace Team
 
 		// ショップから戻っても残る
 		private static bool _jump_shop_flg = false;
+		private static List<StdChara.CharaDataEx> _member_data;		// 試合の味方（デッキの並び：スタメン11人、ベンチ）
 		private static List<StdChara.CharaDataEx> _start_deck_data;
 		private static List<StdChara.CharaDataEx> _start_bench_data;
 		private static List<StdChara.CharaDataEx> _deck_data;
@@ -44,13 +44,6 @@ namespace Team
 			_undo_redo = new UndoRedoStack(_btn_undo, _btn_redo);
 			bool is_back = _jump_shop_flg;
 			_jump_shop_flg = false;
-			if (!is_back)
-			{
-				DeckData deck = GameMgr.GetInstance().GetDeckData(DECK_ID);
-				_formation_id = deck._formation_id;
-				_start_deck_data = _deck_data = deck._member_list.ConvertAll(man_id => GameMgr.GetInstance().GetCharaData(man_id));
-				_start_bench_data = _bench_data = deck._bench_list.FindAll(man_id => man_id != -1).ConvertAll(man_id => GameMgr.GetInstance().GetCharaData(man_id));
-			}
 			_starting_member.SetStartingMemberHarfTime(this, _deck_data);
 			_bench_detail.SetBenchMember(_bench_data);
 			if (is_back)
@@ -67,6 +60,18 @@ namespace Team
 		}
 
 		/// <summary>
+		/// 前半の終わりに試合が渡すメンバー（ハーフタイムを読み込む前）：試合の味方（デッキの並び）、フィールドにいる選手（デッキの並び、前半の交代を反映）、フォーメーション
+		/// ベンチはまだ出ていない選手（4人まで）
+		/// </summary>
+		public static void SetMatchMember(List<StdChara.CharaDataEx> a_member_data, List<StdChara.CharaDataEx> a_deck_data, int a_formation_id)
+		{
+			_member_data = a_member_data;
+			_formation_id = a_formation_id;
+			_start_deck_data = _deck_data = a_deck_data;
+			_start_bench_data = _bench_data = a_member_data.GetRange(11, Mathf.Min(a_member_data.Count - 11, HarfTimeBenchDetail.BENCH_MAX)).FindAll(data => !a_deck_data.Contains(data));
+		}
+
+		/// <summary>
 		/// 後半の開始（exe_start_league_continue.php）で送る交代：フィールドの番号（試合ではデッキの並びの逆）ごとに、ベンチの何番目と代わるかの予約。送ったら消す
 		/// </summary>
 		public static Dictionary<string, object> PopChangeQuery()
@@ -79,8 +84,8 @@ namespace Team
 			Dictionary<string, object> change = new Dictionary<string, object>();
 			for (int i = 0; i < _deck_data.Count; ++i)
 			{
-				LeagueGame2.MemberChange.ChangeData data = new LeagueGame2.MemberChange.ChangeData { _state = LeagueGame2.MemberChange.STATE.RESERVE, _index = _start_bench_data.IndexOf(_deck_data[i]), _field_index = _deck_data.Count - 1 - i };
-				if (data._index != -1)
+				LeagueGame2.MemberChange.ChangeData data = new LeagueGame2.MemberChange.ChangeData { _state = LeagueGame2.MemberChange.STATE.RESERVE, _index = _member_data.IndexOf(_deck_data[i]) - 11, _field_index = _deck_data.Count - 1 - i };
+				if (_start_bench_data.Contains(_deck_data[i]))
 				{
 					change[data._field_index.ToString()] = data.CreateMetaObj();
 				}
@@ -158,11 +163,11 @@ namespace Team
 
 		#region 交代
 		/// <summary>
-		/// ベンチのa_deck_num番目を選択中のスタメンと交代する（残り回数が無ければできない）
+		/// ベンチのa_deck_num番目を選択中のスタメンと交代する（残り回数が無ければ、前半に交代で入った選手の位置ならできない）
 		/// </summary>
 		public void ChangeDeck(StdChara.CharaDataEx a_chara_data, int a_deck_num)
 		{
-			if (_swap_deck_num == -1 || _swap_bench_flg || _change_cnt >= CHANGE_MAX)
+			if (_swap_deck_num == -1 || _swap_bench_flg || _change_cnt >= CHANGE_MAX || _member_data.IndexOf(_start_deck_data[_swap_deck_num]) >= 11)
 			{
 				AudioManager.PlaySe("se_0008");
 				return;
@@ -187,11 +192,11 @@ namespace Team
 		}
 
 		/// <summary>
-		/// ハーフタイム開始時のメンバーに戻す
+		/// ハーフタイム開始時のメンバーに戻す（前半の交代の回数は残る）
 		/// </summary>
 		public void ExeResetDeckData()
 		{
-			ExeUndoResetDeck(_start_deck_data, _start_bench_data, 0, _start_deck_data.ConvertAll(data => false));
+			ExeUndoResetDeck(_start_deck_data, _start_bench_data, _start_deck_data.FindAll(data => _member_data.IndexOf(data) >= 11).Count, _start_deck_data.ConvertAll(data => false));
 		}
 
 		public void ExeUndoResetDeck(List<StdChara.CharaDataEx> a_deck_data, List<StdChara.CharaDataEx> a_bench_data, int a_change_cnt, List<bool> a_change_flg_list)

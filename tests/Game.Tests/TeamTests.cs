@@ -88,6 +88,9 @@ namespace Game.Tests
 			using (var player = new Player.Player(data, true))
 			{
 				foreach (string command in BOOT.Take(4)) player.Run(command);
+				var deck = GameLib.GameMgr.GetInstance().GetDeckData(1);
+				var members = deck._member_list.Concat(deck._bench_list.Where(a_man_id => a_man_id != -1)).Select(GameLib.GameMgr.GetInstance().GetCharaData).ToList();
+				Team.HarfTimeEditManager.SetMatchMember(members, members.GetRange(0, 11), deck._formation_id);
 				Engine.LoadScene("league_game_halftime");
 				Player.Player.Settle(30000);
 
