@@ -126,5 +126,19 @@ namespace Game.Tests
 				Assert.Equal(9003, (int)run.Server.ReadUser()["league"]["friendmatch_regist"][0]);
 			}
 		}
+
+		[Fact]
+		public void ASecondFriendMatchIdIsRegisteredAfterTheFirst()
+		{
+			using (var run = new PlayerRun())
+			{
+				string output = Boot(run, "tap _onwerRoomBh/_btnExhibition", "tap LeagueExhibitionSymbolOne(Clone)@1/btn_select", "tap btn_regist", "type FriendlyMatch_ID#0 9003",
+					"tap FriendlyMatch_ID/btn_regist", "type FriendlyMatch_ID#0 9002", "tap FriendlyMatch_ID/btn_regist", "screen", "tap Footer/Footer/ButtonReturn", "tap Footer/Footer/ButtonReturn", "tap Footer/_button_return");
+
+				Assert.Contains("FriendlyMatchOne_ID_Deray(Clone)@1/_dytext_user_id: ID:9002", output);
+				Assert.Contains("FriendlyMatch_ID#0 [textfield]: \n", output);
+				Assert.Equal(new[] { 9003, 9002 }, run.Server.ReadUser()["league"]["friendmatch_regist"].AsArray().Select(n => (int)n));
+			}
+		}
 	}
 }

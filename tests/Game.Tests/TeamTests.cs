@@ -49,6 +49,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheDeckArrowPressedSixTimesComesBackToDeckOne()
+		{
+			using (var run = new PlayerRun())
+			{
+				string output = Play(run, Enumerable.Repeat("tap _changeBtnNext", 6).Append("screen").ToArray());
+
+				Assert.Contains("deck1/_benchCharaObj/member1 [tap]", output);
+				Assert.DoesNotContain("deck2/_benchCharaObj/member1 [tap]", output);
+			}
+		}
+
+		[Fact]
 		public void AutoEditPutsTheBestShootersOutAndItsUndoBringsTheTeamBack()
 		{
 			using (var run = new PlayerRun())
