@@ -35,7 +35,8 @@ public class ButtonAction : MonoBehaviour
 	public object	_user_param_obj	= null;							// 呼び出し側が持たせる値
 
 	protected State		_state			= State.NONE;
-	protected State		_decision_state	= State.DECISION;		// 決定後の状態
+	[SerializeField]
+	protected State		_decision_state	= State.DECISION;		// 決定後の状態（NONEなら続けて押せる）
 	protected DelegateFunc	_action_func	= null;
 	protected DelegateFunc2	_action_func2	= null;
 	protected string	_se				= "se_0001";			// 決定時のSE（"-1"で鳴らさない）
