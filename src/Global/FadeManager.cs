@@ -7,7 +7,7 @@ using UnityEngine;
 /// 今のシーンの CommonManager を終了させてから次のシーンを読み込み、次のシーンが始まるまでフェード中とする
 /// その間はローディングパネルを出す (シーンの終了処理がポップアップのために一時的に外すことがある)
 /// シーン名には%以降にパラメータを付けられる (例 "league2_select%1")
-/// 戻る先のシーンは履歴として積む
+/// 戻る先のシーンは履歴として積む (履歴にあるシーンへ進むとそこまで戻る)
 /// </summary>
 public class FadeManager : SingletonMonoBehaviour2<FadeManager>
 {
@@ -79,6 +79,11 @@ public class FadeManager : SingletonMonoBehaviour2<FadeManager>
 			if (!string.IsNullOrEmpty(now_scene)) {
 				_back_scene.Add(now_scene);
 			}
+		}
+		// 履歴にあるシーンへ進むときは、そこまで戻ったことにする (試合からリーグ選択へ戻ったときなど)
+		int back = _back_scene.IndexOf(a_scene);
+		if (back >= 0) {
+			_back_scene.RemoveRange(back, _back_scene.Count - back);
 		}
 		_is_set_current_scene_name = true;
 		_scene_next = a_scene;
