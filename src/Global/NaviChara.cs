@@ -301,10 +301,14 @@ public class NaviChara : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 台詞のボイスを鳴らす
+	/// 台詞を吹き出しに出してボイスを鳴らす
 	/// </summary>
 	public void SetCommentReaction(SerifData a_serif)
 	{
+		if (a_serif != null)
+		{
+			_msg.SetMessage(a_serif._serif);
+		}
 		int voice_no;
 		if (a_serif != null && int.TryParse(a_serif._voice, out voice_no))
 		{

@@ -21,17 +21,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStatusTalksAndSavesTheFavouriteAndTheRental()
+		public void TheStatusTalksItsLinesInTurnAndSavesTheFavouriteAndTheRental()
 		{
 			using (var run = new PlayerRun())
 			{
 				run.Play(BOOT);
 				run.Server.EditUser(a_user => { a_user["chara"]["1"]["rental"] = 0; a_user["chara"]["2"]["rental"] = 1; });
 
-				string output = run.Play("tap Touch to Start", MENU + "[1]", "tap _chara_status/_button_status_talk", "tap _chara_status/_button_status_favorite",
-					"tap _chara_status/_button_rental", "screen", "tap _chara_menu/_list_button", "screen");
+				string output = run.Play("tap Touch to Start", MENU + "[1]", "tap _chara_status/_button_status_talk", "screen", "tap _chara_status/_button_status_talk",
+					"tap _chara_status/_button_status_favorite", "tap _chara_status/_button_rental", "screen", "tap _chara_menu/_list_button", "screen");
 
 				Assert.Contains("_status_info/_name_text: 赤井 ひなた", output);
+				const string LINE = "_chara_status/_navi_chara_status/_message: ";
+				Assert.Equal(new[] { "特訓、付き合ってくれる？", "今日も練習がんばろうね！" }, output.Split("\n").Where(l => l.Contains(LINE)).Select(l => l.Substring(l.IndexOf(LINE) + LINE.Length)));
 				Assert.EndsWith("scene: chara_list", output.Split("\n").Last(l => l.StartsWith("scene:")));
 				Assert.Equal(1, (int)Chara(run, 1)["rental"]);
 				Assert.Equal(0, (int)Chara(run, 2)["rental"]);
