@@ -28,6 +28,7 @@ public class Footer : MonoBehaviour
 		{
 			_button_return.SetActionFunction(Return);
 		}
+		SetType(TYPE.DEFAULT);
 	}
 
 	/// <summary>
