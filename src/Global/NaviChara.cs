@@ -305,12 +305,13 @@ public class NaviChara : MonoBehaviour
 	/// </summary>
 	public void SetCommentReaction(SerifData a_serif)
 	{
-		if (a_serif != null)
+		if (a_serif == null)
 		{
-			_msg.SetMessage(a_serif._serif);
+			return;
 		}
+		_msg.SetMessage(a_serif._serif);
 		int voice_no;
-		if (a_serif != null && int.TryParse(a_serif._voice, out voice_no))
+		if (int.TryParse(a_serif._voice, out voice_no))
 		{
 			AudioManager.PlayVoice(a_serif._chara_id, voice_no, "navi", true, null, _costume);
 		}
