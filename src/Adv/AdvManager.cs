@@ -87,6 +87,10 @@ namespace Adv
 			while (!www.isDone) {
 				yield return 0;
 			}
+			if (!string.IsNullOrEmpty(www.error)) {
+				Finish();
+				yield break;
+			}
 			int error;
 			string text = string.IsNullOrEmpty(www.error) ? TextUtil.DecryptText(www.text, SCRIPT_KEY, out error) : string.Empty;
 			_script = new List<string>(text.Replace("\r", string.Empty).Split('\n'));
