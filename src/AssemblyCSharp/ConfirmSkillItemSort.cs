@@ -24,6 +24,7 @@ public class ConfirmSkillItemSort:ConfirmBase
 	{
 		_action = a_action;
 		_item_id_list = a_item_id_list;
+		_filter_now = a_filter;
 		
 		foreach(ConfirmSkillItemFilterButton filter_button in _filter_list){
 			if(filter_button.GetFilter()==a_filter){
