@@ -84,6 +84,7 @@ public class ConfirmSort:ConfirmBase
 			foreach(ConfirmFilterButton filter_button in _chara_filter_list){
 				if(filter_button.GetFilter()==a_filter){
 					filter_button.Init(this,ConfirmFilterButton.FILTER_STATE.ON);
+					_filter_now = a_filter;
 				}else{
 					filter_button.Init(this,ConfirmFilterButton.FILTER_STATE.OFF);
 				}
@@ -145,6 +146,7 @@ public class ConfirmSort:ConfirmBase
 			foreach(ConfirmFilterButton filter_button in _team_filter_list){
 				if(filter_button.GetFilter()==a_filter){
 					filter_button.Init(this,ConfirmFilterButton.FILTER_STATE.ON);
+					_filter_now = a_filter;
 				}else{
 					filter_button.Init(this,ConfirmFilterButton.FILTER_STATE.OFF);
 				}
