@@ -612,7 +612,10 @@ namespace League2Select
 				{
 					division_m			= GetDeepestDivisionDataM( league_m ) ;
 				}
-				division_m.GetDivisionDataI().SetPrePlaying(true);
+				if( division_m != null )
+				{
+					division_m.GetDivisionDataI().SetPrePlaying(true);
+				}
 			}
 
 			// チュートリアル＝起動本人.
@@ -1560,7 +1563,8 @@ namespace League2Select
 			ButtonAction	challenge_btn_act	= ok_btn_obj.GetComponent<ButtonAction>() ;
 			challenge_btn_act.SetActionFunction( () => 
 				{
-					StartCoroutine( tmp_DivisionChangeMsg( play_division_data_i._league_id , msg_obj , division_data_m ) ) ;
+					int		reset_league_id		= ( play_division_data_i != null ) ? play_division_data_i._league_id : division_data_m._league_id ;
+					StartCoroutine( tmp_DivisionChangeMsg( reset_league_id , msg_obj , division_data_m ) ) ;
 				})  ;
 		}
 		public 			League2DivisionDataI							GetFindPlayDivisionDataI(int league_id)											// 現在積んでいるかチェック.
