@@ -864,6 +864,7 @@ using System;
                         					//起動前に消して終了
                         					_anime_view_start_flg = false;
                         					_notice_view_type = -1;
+                        					_anime_view_set_flg = false;
                         				}
                         				//---------
 
