@@ -134,6 +134,12 @@ public class AdvInfoData : Singleton<AdvInfoData> {
 		}
 		if( ! String.IsNullOrEmpty( www.error ) ) {
 			Common.Log2("ERROR!!:AdvInfoData:" + www.error , 1);
+			foreach(string adv_id in a_adv_id_list)
+				_scenario_info_request.Remove(adv_id);
+			_reading_scenario_info = false;
+			if(a_callback != null) {
+				a_callback();
+			}
 			yield break;
 		}
 		Byte[] data = www.bytes;
