@@ -223,20 +223,24 @@ namespace Gacha {
 			}
 			
 			Texture2D left_tex = ((_img_data_list["left"] as IDictionary)["img"] as Texture2D);
-			_sprite_left.sprite = Sprite.Create(
-				left_tex
-				, new Rect(0, 0, left_tex.width, left_tex.height)
-				, new Vector2(0.5f, 0.5f)
-			);
+			if (left_tex != null) {
+				_sprite_left.sprite = Sprite.Create(
+					left_tex
+					, new Rect(0, 0, left_tex.width, left_tex.height)
+					, new Vector2(0.5f, 0.5f)
+				);
+			}
 			while (!((_img_data_list["right"] as IDictionary).Contains("img"))) {
 				yield return 0;
 			}
 			Texture2D right_tex = ((_img_data_list["right"] as IDictionary)["img"] as Texture2D);
-			_sprite_right.sprite = Sprite.Create(
-				right_tex
-				, new Rect(0, 0, right_tex.width, right_tex.height)
-				, new Vector2(0.5f, 0.5f)
-			);
+			if (right_tex != null) {
+				_sprite_right.sprite = Sprite.Create(
+					right_tex
+					, new Rect(0, 0, right_tex.width, right_tex.height)
+					, new Vector2(0.5f, 0.5f)
+				);
+			}
 
 			// アセットロード
 			if (!String.IsNullOrEmpty(a_object_str)) {
@@ -263,6 +267,9 @@ namespace Gacha {
 				IDictionary data = cbParam as IDictionary;
 				Texture img = loadingData as Texture;
 				data["img"] = img;
+			}
+			else {
+				(cbParam as IDictionary)["img"] = null;
 			}
 		}
 		/** オブジェクトアイコン設定 */
