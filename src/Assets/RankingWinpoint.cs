@@ -155,8 +155,12 @@ namespace Ranking
             }
 
             Dictionary<string, object> my_rank_data = (Dictionary<string, object>)_ranking_data["my_data"];
-            Dictionary<string, object> ranking_data = (Dictionary<string, object>)my_rank_data["ranking_data"];
-            if (my_rank_data != null && my_rank_data.Count > 0 && ranking_data.Count > 0)
+            Dictionary<string, object> ranking_data = (my_rank_data != null) ? (Dictionary<string, object>)my_rank_data["ranking_data"] : null;
+            if (my_rank_data != null && my_rank_data.Count > 0 && ranking_data != null && ranking_data.Count > 0
+                && my_rank_data["rental_chara_id"] != null
+                && int.Parse(my_rank_data["rental_chara_id"].ToString()) != 0
+                && my_rank_data["rental_chara_costume"] != null
+                && my_rank_data["rental_chara_pose"] != null)
             {
                 string icon_id = my_rank_data["rental_chara_id"].ToString();
                 string icon_costume = my_rank_data["rental_chara_costume"].ToString();
@@ -253,7 +257,7 @@ namespace Ranking
         private void CreateMyData()
         {
             Dictionary<string, object> my_rank_data = (Dictionary<string, object>)_ranking_data["my_data"];
-            Dictionary<string, object> ranking_data = (Dictionary<string, object>)my_rank_data["ranking_data"];
+            Dictionary<string, object> ranking_data = (my_rank_data != null) ? (Dictionary<string, object>)my_rank_data["ranking_data"] : null;
 
             RankingWinpointRow.WinpointRowData row_data = new RankingWinpointRow.WinpointRowData();
             row_data._owner_level = "-";
@@ -261,7 +265,7 @@ namespace Ranking
             row_data._win_point = "-";
             row_data._rank = "-";
 
-            if (my_rank_data != null && my_rank_data.Count > 0 && ranking_data.Count > 0)
+            if (my_rank_data != null && my_rank_data.Count > 0 && ranking_data != null && ranking_data.Count > 0)
             {
                 // 順位取得
                 if (ranking_data.Count > 0)
