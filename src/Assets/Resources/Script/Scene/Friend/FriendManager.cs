@@ -1014,9 +1014,7 @@ namespace Friend
                     //フレンド人数が満タンのパターンを確認
                     int tmp_num = StdFriend.getFriendNum();
                     int tmp_max_num = StdFriend.getFriendMaxNum();
-                    if( tmp_max_num <= tmp_num ){
-                        per_btn_obj.SetActive( false );
-                    }
+                    per_btn_obj.SetActive( tmp_num < tmp_max_num );
 
                     _dialog_permit_obj.SetActive( true );
                 }
