@@ -417,13 +417,13 @@ namespace Expedition {
 
 		private void onEndLoadImg(bool isSuccess, int type, string url, object loadingData, object cbParam)
 		{
+			var data = cbParam as IDictionary;
 			if (isSuccess) {
-				var data = cbParam as IDictionary;
 				// Convert.
 				var tex = loadingData as Texture;
 				data["img"] = tex;
-				data["isLoadEnd"] = true;
 			}
+			data["isLoadEnd"] = true;
 		}
 
 		//***********************************************************
@@ -1906,7 +1906,7 @@ namespace Expedition {
 			
 			// 静止画
 			GameObject ssp_bg_img = Common.GetFindGameObj(_ssp_bg_obj,"img");
-			if(ssp_bg_img.GetComponent<SpriteRenderer>().sprite == null) {
+			if(ssp_bg_img.GetComponent<SpriteRenderer>().sprite == null && _ssp_bg_data.ContainsKey("img")) {
 				Dictionary<string, System.Object> d = _ssp_bg_data;
 				Texture2D tex = d["img"] as Texture2D;
 				Rect rect = new Rect (0, 0, tex.width, tex.height);
