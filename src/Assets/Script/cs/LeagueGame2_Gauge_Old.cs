@@ -35,6 +35,7 @@ namespace LeagueGame2
                 _gauge_obj = gauge_obj;
                 _is_gauge_obj_clone = true;
             }
+            _gauge_obj = gauge_obj;
 
             _league = league;
             _chara  = chara;
