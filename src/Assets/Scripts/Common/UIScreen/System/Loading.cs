@@ -75,7 +75,8 @@ public class Loading : MonoBehaviour {
 				loading._indicator.StartIndicator();
 			}
 			loading._loading_task.Add(a_task_name, a_func);
-			loading.StartLoadingTask();
+			if (loading._loading_task.Count == 1)
+				loading.StartLoadingTask();
 		}
 	}
 	/// <summary>
