@@ -1762,11 +1762,11 @@ namespace GameLib {
 
 					// キャッシュ情報を反映させないと、正しくないシナリオなどが来るので
 					//  プロテクトをかける
-					if(Singleton<CacheMgr>.GetInstance().IsEndReadCache() == false) {
+					while(Singleton<CacheMgr>.GetInstance().IsEndReadCache() == false) {
 						yield return 0;
 					}
 					//EventCache対応のため.
-					if(Singleton<EventCacheMgr>.GetInstance().IsEndReadCache() == false) {
+					while(Singleton<EventCacheMgr>.GetInstance().IsEndReadCache() == false) {
 						yield return 0;
 					}
 
@@ -2437,6 +2437,7 @@ namespace GameLib {
 						if(tmp_data[chara_id].Contains(idx)){//すでにセットされている.
 							continue;
 						}
+						tmp_data[chara_id].Add(idx);
 					}else if(splitVoice.Count==2){
 						int chara_id = int.Parse(splitVoice[0]);
 						int idx = int.Parse(splitVoice[1])<5000 ? 1 : 2;//区分判断の閾値は5000にする.
