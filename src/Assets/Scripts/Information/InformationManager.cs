@@ -134,7 +134,7 @@ namespace Information
 		    _informarionDataList = tmp_list;
 
 			int row_num = 0;
-			for(int i=0; i < tmp_list.Count; i++)
+			for(int i=0; i < tmp_list.Count && i < _info_list._list.Count; i++)
 			{
 			    _info_list._list[i].SetActive(true);
    		        Information.InformationButtonAction button = _info_list._list[i].GetComponent<Information.InformationButtonAction>();
