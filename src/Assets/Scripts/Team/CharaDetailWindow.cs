@@ -395,6 +395,8 @@ namespace Team
 		public void OpenDetailWindow(MonoBehaviour a_mono_behaviour, StdChara.CharaDataEx a_chara_data, DETAIL_TYPE a_detail_type, int affi_pos = -1, DelegateFunc a_close_action = null, bool is_half_time = false)
 		{
 			_charaData = a_chara_data;
+			_conditionCureFlg = false;
+			SetActiveConditionTimeText(true);
 			SetCharaDetailData(a_close_action, is_half_time, affi_pos);
 
 			a_mono_behaviour.StartCoroutine(LoadCoroutine(a_mono_behaviour, a_detail_type, a_close_action, is_half_time));
