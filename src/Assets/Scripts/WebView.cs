@@ -25,6 +25,10 @@ public class WebView : MonoBehaviour
             _file_path = url;
         }
 
+        if (webViewObject != null)
+        {
+            Destroy(webViewObject.gameObject);
+        }
         webViewObject = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
         webViewObject.Init(null);
 
