@@ -799,7 +799,7 @@ namespace LeagueGame2
 		private void tmp_EndTicketSkipGame()
 		{
 			
-			HttpLoader loader = new HttpLoader();
+			HttpLoader loader = _http_loader;
 			
 			Dictionary<string, object> send = new Dictionary<string, object>();
 			
