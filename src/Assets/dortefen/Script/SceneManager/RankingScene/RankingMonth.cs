@@ -194,6 +194,10 @@ namespace Ranking
 
 			if( ranking_data == null || ranking_data.Count == 0 )
 			{
+				for ( int i = 0; i < _scroll_obj.Count; i ++ ) {
+					_scroll_obj[i].SetActive( false );
+				}
+				_total_record_num = 0;
 				return;
 			}
 
@@ -386,7 +390,7 @@ namespace Ranking
 
 			if( ranking_data_prev != null && ranking_data_prev.Count != 0 )
 			{
-				Dictionary<string, object> reward_data_ary = (Dictionary<string, object>)ranking_data[ "reward_data" ];
+				Dictionary<string, object> reward_data_ary = (Dictionary<string, object>)ranking_data_prev[ "reward_data" ];
 
 				if( reward_data_ary != null )
 				{
