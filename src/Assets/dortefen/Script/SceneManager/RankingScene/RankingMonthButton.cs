@@ -78,6 +78,10 @@ namespace Ranking
 				EnablePush( SingletonMonoBehaviour< RankingSaveData >.Instance._this_month_flg );
 
 				_month --;
+				if( _month < 1 )
+				{
+					_month = 12;
+				}
 			}
 			else
 			{
