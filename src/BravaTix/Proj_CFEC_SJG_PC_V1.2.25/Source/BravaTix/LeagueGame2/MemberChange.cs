@@ -493,6 +493,7 @@ namespace LeagueGame2
                 StdChara.CharaDataEx chara_ex_data = chara.GetCharaData();
 
                 int value = chara_ex_data.GetSpecialTotalParam(new List<int>() { _event_id }, new List<int>() { int.Parse(Def.GetConstData(Def.CHARA_SPECIAL_TYPE_EVENT_PT)) }, true);
+                _special_param_data[index] += value;
 
                 ChangeData changeData = null;
                 // 「ベンチとフィールド両方に存在する＝既存の交換予定」か判別
