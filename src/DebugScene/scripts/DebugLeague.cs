@@ -77,7 +77,18 @@ public class DebugLeague : DebugInputBase
         }
 
         Dictionary<string, object> ret_data = http_loader.GetResponceData("php1");
+        _division_data_i_list.Clear();
+        _league_divison_play_data_i_list.Clear();
         onGetPHPResponse(ret_data);
+    }
+
+    private IEnumerator reload_after(HttpLoader loader)
+    {
+        while (!loader.IsCmpAll())
+        {
+            yield return null;
+        }
+        yield return StartCoroutine(load_league());
     }
 
     IEnumerator play_league()
@@ -138,6 +149,7 @@ public class DebugLeague : DebugInputBase
         if (ret_data.ContainsKey("league_data_i"))
         {
             IDictionary<string, object> obj = ret_data["league_data_i"] as IDictionary<string, object>;
+            _league_data_list.Clear();
             foreach (KeyValuePair<string, object> data in obj)
             {
                 Dictionary<string, object> info = (Dictionary<string, object>)data.Value;
@@ -394,7 +406,7 @@ public class DebugLeague : DebugInputBase
                 http_loader.Startup();
                 http_loader.AddRequest("php1", Common.GetWebServerURL("web/test/debug_league2_unlock.php"), query);
 				http_loader.StartRequest();
-                StartCoroutine(load_league());
+                StartCoroutine(reload_after(http_loader));
             }
             by += 70;
 
