@@ -214,7 +214,8 @@ public static class Common
 
 	/// <summary>アプリに同梱したファイルのフォルダ</summary>
 	public static string getStreamFolderFilePath() {
-		return "file://" + Path.Combine(AppContext.BaseDirectory, "StreamingAssets") + "/";
+		string path = Application.streamingAssetsPath;
+		return (path.Contains("://") ? path : "file://" + path) + "/";
 	}
 
 	//====================================================

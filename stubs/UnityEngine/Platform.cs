@@ -29,6 +29,8 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return Folder("persistent"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }
+		/// <summary>The files shipped with the app: StreamingAssets beside the build.</summary>
+		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
 		static string Folder(string a_name)
 		{
