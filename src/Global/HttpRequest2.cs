@@ -30,6 +30,7 @@ public class HttpRequest2 {
 	private Dictionary<string, object> _field = new Dictionary<string, object>();
 	private bool _chk_token_flg = true;
 	private bool _is_item_update_flg = false;
+	private bool _is_opening_step_sent = false;
 	private bool _is_loading_panel = true;
 	private int _time_out_second = DEFAULT_TIME_OUT;
 	private SIMPLE_MODE _simple_mode = SIMPLE_MODE.NONE;
@@ -142,7 +143,7 @@ public class HttpRequest2 {
 			// オープニングチュートリアルの進行段階が変わったら次の通信で送る
 			if(UserData.IsOpeningStepUpdate) {
 				form.AddField("opening_step", UserData.GetOpeningStep().ToString());
-				UserData.IsOpeningStepUpdate = false;
+				_is_opening_step_sent = true;
 			}
 		}
 		if(_is_item_update_flg) {
@@ -214,6 +215,10 @@ public class HttpRequest2 {
 					res_code = int.Parse(respons_data["res_code"].ToString());
 				}
 				if(res_code == RES_CODE_SUCCESS) {
+					if(_is_opening_step_sent) {
+						UserData.IsOpeningStepUpdate = false;
+						_is_opening_step_sent = false;
+					}
 					game_mgr.UpdateSystemRespons(respons_data);
 					if(_success_func != null) {
 						_success_func(this);
