@@ -13,6 +13,7 @@ public class TabCheck : MonoBehaviour
 			gameObject.SetActive(false);
 			return;
 		}
+		gameObject.SetActive(true);
 		_num_text.SetText(a_num.ToString());
 	}
 }
