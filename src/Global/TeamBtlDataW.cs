@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using GameLib;
 
 /// <summary>
@@ -20,7 +21,7 @@ public class TeamBtlDataW
 		foreach( string one in meta_obj["team_point_rate"].ToString().Split( '|' ) )
 		{
 			string[] tmp = one.Split( ':' );
-			_team_point_rate[ (TEAM_BTL_TEAM_ID)int.Parse( tmp[0] ) ] = float.Parse( tmp[1] );
+			_team_point_rate[ (TEAM_BTL_TEAM_ID)int.Parse( tmp[0] ) ] = float.Parse( tmp[1], CultureInfo.InvariantCulture );
 		}
 	}
 	public int GetExhibitionId()	{ return _exhibition_id; }
