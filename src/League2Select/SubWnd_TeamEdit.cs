@@ -124,6 +124,10 @@ namespace League2Select
 				}
 				enemy	= rental_wnd.GetTargetUserData();
 			}
+			if(enemy == null)
+			{
+				return;
+			}
 			_root.SetSelectDeckData(deck);
 
 			int	enemy_id	= enemy.GetOwnerUserId();
