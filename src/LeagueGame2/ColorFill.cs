@@ -15,7 +15,10 @@ namespace LeagueGame2 {
 				GameObject fill_obj = new GameObject("fill");
 				fill_obj.transform.SetParent(transform, false);
 				_fill = fill_obj.AddComponent<SpriteRenderer>();
-				_fill.sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0.0f, 0.0f, 1.0f, 1.0f), new Vector2(0.5f, 0.5f), 1.0f);
+				Texture2D fill_tex = new Texture2D(1, 1);
+				fill_tex.SetPixel(0, 0, Color.white);
+				fill_tex.Apply();
+				_fill.sprite = Sprite.Create(fill_tex, new Rect(0.0f, 0.0f, 1.0f, 1.0f), new Vector2(0.5f, 0.5f), 1.0f);
 			}
 			return _fill;
 		}

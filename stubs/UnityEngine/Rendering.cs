@@ -17,6 +17,12 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int a_width, int a_height) { _width = a_width; _height = a_height; }
+
+		/// <summary>Nothing is drawn, so a pixel is not kept.</summary>
+		public void SetPixel(int a_x, int a_y, Color a_color) { }
+
+		/// <summary>Nothing is drawn, so nothing is uploaded.</summary>
+		public void Apply() { }
 	}
 
 	public class Shader : Object
