@@ -52,7 +52,7 @@ namespace LeagueGame2 {
 		}
 
 		public virtual bool IsReqNextTurn() {
-			return false;
+			return _is_next_tern;
 		}
 
 		public Chara GetEventOwnerChara() {
