@@ -194,12 +194,12 @@ public class TutorialFocusPlane : TutorialPlane {
 		
 		if (_isScreenTapNext)
 		{
-			BoxCollider2D collider = colObj.AddComponent<BoxCollider2D>();
+			BoxCollider2D collider = Common.Add_OR_GetComponent<BoxCollider2D>(colObj);
 			collider.size = new Vector2(VIRTUAL_SCREEN_W, VIRTUAL_SCREEN_H);
 		}
 		else
 		{
-			OutSideCollider collider = colObj.AddComponent<OutSideCollider>();
+			OutSideCollider collider = Common.Add_OR_GetComponent<OutSideCollider>(colObj);
 			collider.SetupWithRect(rect);
 		}
 		
