@@ -388,7 +388,7 @@ namespace GameLib
 				}
 			}else{
 				Common.Log2("fileListNoFile2.IsUpdateFileList:false  but check install files",1);
-				FileListText = oldFileText;
+				FileListText = oldFileText ?? string.Empty;
 			}
 			
 			// ハッシュ値
