@@ -78,7 +78,7 @@ public class TeamCharaUnit : ButtonAction
 		List<GameLib.EventDataMgr.OneEventData> eventActiveList = GameLib.EventDataMgr.GetInstance().GetEventActiveList();
 		foreach ( GameLib.EventDataMgr.OneEventData one in eventActiveList )
 		{
-			if(one.IsEventType_TeamEditCharaSpPoint())
+			if(one.IsEventType_TeamEditCharaSpPoint() && data != null)
 			{
 			    SetEventPointData(data);
             }
