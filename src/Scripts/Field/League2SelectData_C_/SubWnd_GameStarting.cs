@@ -422,6 +422,7 @@ namespace League2Select
             for(int co=0; co<deck_node_list.Count; co++)
             {
                 League2DeckNode deck_node   = deck_node_list[co];
+                if (deck_node.GetCharaDataEx() == null) { continue; }
                 string          obj_name    = string.Format("player_one{0}", co+1);
                 GameObject      work_obj    = Common.GetFindGameObj_formPath(select_parent, obj_name);
                 if(work_obj==null)
