@@ -534,6 +534,11 @@ namespace League2Result
             string detail = _division_data_m._popup_promote_detail;
             bool is_end = false;
             GameMgr.GetInstance().EndLoadingPanel();
+            if (_pop_up_window == null)
+            {
+                GameObject pop_up_window_obj = Common.GetFindGameObj_formPath(base.gameObject, "dialog_league");
+                _pop_up_window = pop_up_window_obj.GetComponent<LeaguePopUpWindow>();
+            }
             _pop_up_window.gameObject.SetActive(true);
             _pop_up_window.SetPopUpData2(title, detail, delegate 
             {
@@ -1521,6 +1526,12 @@ namespace League2Result
         {
             EventDataMgr event_mgr = Singleton<EventDataMgr>.GetInstance();
             GameLib.EventDataMgr.OneEventData event_data = event_mgr.GetActiveEventDataOne_formEventTypeScoreAttack();
+
+            EventSpecialNode start_special_node = _league_result_data.GetEventSpecialNode_fromEventId(EVENT_SPECIAL_TYPE.TYPE_AC_POINT, event_data._eventId, 0);
+            if (start_special_node == null)
+            {
+                yield break;
+            }
 
             bool is_end = false;
             StartMiraLeagueWnd(delegate()
