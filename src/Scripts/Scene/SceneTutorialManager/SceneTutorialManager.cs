@@ -151,7 +151,14 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 	// callback
 	private void onEndLoad(bool isSuccess, int type, string url, object loadingData, object cbParam)
 	{
-		_tutorialString = (string)loadingData;
+		if (isSuccess) {
+			_tutorialString = (string)loadingData;
+		}
+		else {
+			_tutorialString = string.Empty;
+			_isHaveTutorial = false;
+			_updateFlg = false;
+		}
 		_isLoadEnd = true;
 	}
 
