@@ -232,6 +232,7 @@ namespace Setting
 				_sound_icon_on.Active ();
 
 				SetAudioMute_dic [_myparent.name] (false);
+				SetAudioVolume_dic [_myparent.name] (_tmp_volume_level / 10f);
 			}
 		}
 	}
