@@ -20,20 +20,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J04_ATakeoverIdAndPasswordAreIssuedInTheOtherMenuRefusedInFullWidthAndRenewed()
+		public void J04_ATakeoverIdAndPasswordAreIssuedInTheOtherMenuRefusedInFullWidthOrUnconfirmedAndRenewed()
 		{
 			using (var run = new PlayerRun())
 			{
 				string output = run.PlayCleanly(BOOT.Concat(new[] { "tap MenuList/menu", "tap btn_takeover", "wait 90", "type TakeOverManager#0 ａｂｃ１２３",
 					"type TakeOverManager#1 ａｂｃ１２３", "tap _send_button", "screen", "tap _confirm_error_close", "type TakeOverManager#0 abc123",
+					"type TakeOverManager#1 abc124", "tap _send_button", "screen", "tap _confirm_error_close", "type TakeOverManager#0 abc123",
 					"type TakeOverManager#1 abc123", "tap _send_button", "wait 90", "screen", "tap _close", "tap btn_takeover", "wait 90", "tap _re_pass_set", "wait 10",
 					"type TakeOverManager#0 xyz789", "type TakeOverManager#1 xyz789", "tap _send_button", "wait 90" }).ToArray());
 
 				string[] screens = output.Split("scene: ");
 				Assert.Contains("_confirm_error_text: 內容輸入錯誤｡\\n請輸入6～12字元以內的半形英文或數字｡", screens[1]);
-				Assert.Contains("_re_pass1: 已設定密碼", screens[2]);
+				Assert.Contains("_confirm_error_text: 內容輸入錯誤｡\\n請輸入6～12字元以內的半形英文或數字｡", screens[2]);
+				Assert.Contains("_re_pass1: 已設定密碼", screens[3]);
 				var takeover = run.Server.ReadUser()["takeover"];
-				Assert.Contains("_takeover_id_text: " + (string)takeover["id"], screens[2]);
+				Assert.Contains("_takeover_id_text: " + (string)takeover["id"], screens[3]);
 				Assert.Equal("xyz789", (string)takeover["pass"]);
 				Assert.Equal(DateTime.Now.AddMonths(6).ToString("yyyy-MM-dd"), ((string)takeover["limit"]).Substring(0, 10));
 				Assert.Equal(1, run.Server.Requests.Count(a_path => a_path == "web/takeover/exe_takeover.php"));

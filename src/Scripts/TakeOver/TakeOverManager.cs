@@ -111,7 +111,7 @@ public class TakeOverManager : SingletonMonoBehaviour<TakeOverManager>
         _send_button.SetActionFunction(() =>
         {
             // パスワードチェック
-            if (!StdTakeOver.CheckEn(_takeover_pass))
+            if (!StdTakeOver.CheckEn(_takeover_pass) || _takeover_pass != _takeover_pass_chk)
             {
                 _takeover_pass = string.Empty;
                 _takeover_pass_chk = string.Empty;
