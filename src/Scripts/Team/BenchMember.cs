@@ -13,6 +13,7 @@ namespace Team
 	    // デッキ０のキャラ情報設定
         public void SetBenchMember( List<int> deck_data )
         {
+            _bench_member.Clear();
 	        for( int now = 0 , now_max = deck_data.Count ; now < now_max ; ++ now )
 	        {
 		        if( now >= BENCH_MAX )
@@ -20,12 +21,13 @@ namespace Team
 			        break;
 		        }
 
+                GameObject a_member = transform.FindChild("member" + (now + 1)).gameObject;
 		        if( deck_data[now] <= -1 )
 		        {
+                    _bench_member.Add(a_member);
 			        continue;
 		        }
 
-                GameObject a_member = transform.FindChild("member" + (now + 1)).gameObject;
                 TeamCharaUnit a_member_script = a_member.GetComponent<TeamCharaUnit>();
 		        
                 int user_charaid = deck_data[now];
