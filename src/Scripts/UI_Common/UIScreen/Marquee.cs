@@ -90,7 +90,7 @@ public class Marquee : MonoBehaviour
 				// 移動
 				_text._trans.SetWaitTime(0f);
 
-				float end_distance = -5.69f + _text.GetComponent<Renderer>().bounds.size.x/2f;
+				float end_distance = -5.69f - _text.GetComponent<Renderer>().bounds.size.x/2f;
 
 				var boxCollider = GetComponent<BoxCollider2D>();
 				if (boxCollider != null)
@@ -130,7 +130,7 @@ public class Marquee : MonoBehaviour
 				// 移動
 				_text._trans.SetWaitTime(_wait_time);
 
-				float end_distance = -5.69f + _text.GetComponent<Renderer>().bounds.size.x/2f;
+				float end_distance = -5.69f - _text.GetComponent<Renderer>().bounds.size.x/2f;
 
 				var boxCollider = GetComponent<BoxCollider2D>();
 				if (boxCollider != null)
