@@ -160,7 +160,6 @@ namespace Ranking {
 					get_ranking_no = "0";
 			}else{
 				get_ranking_no = chara_data["ranking_no"].ToString();
-				get_ranking_no = Common.GetValueCommaStr( long.Parse( get_ranking_no ) );
 			}
 			_chara_ranking_no.GetComponent<RankingCharaRank>().SetRank( int.Parse( get_ranking_no ) );
 
