@@ -121,7 +121,7 @@ public class NumericObj : MonoBehaviour {
 			}
 			else
 			{
-				obj.SetActive( false );
+				ClearNumObj( obj );
 			}
 		}
 		
@@ -216,7 +216,7 @@ public class NumericObj : MonoBehaviour {
 			}
 			else
 			{
-				obj.SetActive( false );
+				ClearNumObj( obj );
 			}
 
 			index --;
