@@ -554,6 +554,7 @@ public class ManageManager : CommonManager
 			_chk_scene_flg = false;
 			Debug.Log("fnc_Sucess_change_staff call_back!!");
 		}else{
+			_chk_scene_flg = false;
 			yield return 1;
 		}
 	}
