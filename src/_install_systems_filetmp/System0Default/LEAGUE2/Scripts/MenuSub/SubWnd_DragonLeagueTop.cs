@@ -271,7 +271,7 @@ namespace League2Select
 				{
 					Common.SetFindTextVal( case_lack, "_dytext_need_actionP", need_motivation.ToString(), 0 ) ;
 					
-					game_start.SetActive( false ) ;
+					case_can_play.SetActive( false ) ;
 					case_lack.SetActive( true ) ;
 				}
 				else
