@@ -426,7 +426,15 @@ namespace GameLib
                         Common.Log2("wwwは失敗した、System.IO.File.Exists も失敗する。", (int)LogLevel.ERROR);
                     }
 
-                    FileStream fs = new FileStream(url,FileMode.Open);
+                    FileStream fs = null;
+                    try
+                    {
+                        fs = new FileStream(url.StartsWith("file://") ? url.Substring("file://".Length) : url, FileMode.Open);
+                    }
+                    catch (System.Exception e)
+                    {
+                        Common.Log2("ファイルオープンに失敗:" + e.Message, (int)LogLevel.ERROR);
+                    }
                     if(fs!=null)
                     {
                         try
@@ -560,7 +568,7 @@ namespace GameLib
             for (int i = 0;i < _node_list.Count;i++)
             {
                 
-                if (_node_list[i].IsCmp())
+                if (_node_list[i].IsCmp() && _node_list[i].asset != null)
                 {
                     Common.Log("AssetBank:DeleteAll:Unload:"+_node_list[i].name);
                     _node_list[i].asset.Unload(true);
@@ -809,7 +817,10 @@ namespace GameLib
             {
                 Debug.Log("ssp_shader load error :" + w2.error);
             }
-            w2.assetBundle.LoadAllAssets();
+            if (w2.assetBundle != null)
+            {
+                w2.assetBundle.LoadAllAssets();
+            }
 
 
             _isBootEnd = true;
@@ -858,7 +869,7 @@ namespace GameLib
             string url = string.Empty;
             url = "file://" + path;
 
-            string fileName = Path.GetFileName(asset_name);
+            string fileName = Path.GetFileName(asset_name == string.Empty ? path : asset_name);
             var manifest = _manifestDict[bundleCategory];
             Hash128 hash = manifest.GetAssetBundleHash(fileName);
 
