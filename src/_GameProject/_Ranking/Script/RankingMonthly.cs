@@ -205,6 +205,9 @@ namespace Ranking {
 
 			if( SingletonMonoBehaviour<RankingSaveData>.Instance._this_month_flg != true ){
 				rank_id--;
+				if( rank_id < 1 ){
+					rank_id = 12;
+				}
 			}
 
 			_this_month.GetComponent<RankingPrefabChange>().Change( rank_id - 1 );
