@@ -20,7 +20,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J31_AScenarioIsReadLineByLineItsChoiceLeadsToTheBranchWhoseRewardIsGivenAndItCountsAsRead()
+		public void AScenarioIsReadLineByLineItsChoiceLeadsToTheBranchWhoseRewardIsGivenAndItCountsAsRead()
 		{
 			using (var run = WithScenario())
 			{

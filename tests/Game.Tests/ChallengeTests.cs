@@ -12,7 +12,7 @@ namespace Game.Tests
 		const string TOTAL = "ChallengeTotal/_scroll_list/ChallengeRow(Clone)@";
 
 		[Fact]
-		public void J27_ATrainingClearsTheDailyChallengeWhoseRewardIsClaimedAndAnotherIsOpened()
+		public void ATrainingClearsTheDailyChallengeWhoseRewardIsClaimedAndAnotherIsOpened()
 		{
 			using (var run = new PlayerRun())
 			{

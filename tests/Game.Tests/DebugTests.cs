@@ -12,7 +12,7 @@ namespace Game.Tests
 		const string LEAGUE = "DebugCommandManager/page_league/DebugLeague#";
 
 		[Fact]
-		public void J37_TheDebugMenuSetsTheOwnerLevelUnlocksALeagueMovesTheDivisionReachedAndDeletesTheUser()
+		public void TheDebugMenuSetsTheOwnerLevelUnlocksALeagueMovesTheDivisionReachedAndDeletesTheUser()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -43,7 +43,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J37_TheDebugToolsAddItemsSetGoldTheRentalPointsWithTheRewardsReachedAndTheTutorialsProgress()
+		public void TheDebugToolsAddItemsSetGoldTheRentalPointsWithTheRewardsReachedAndTheTutorialsProgress()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -65,7 +65,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J38_AMasterTableThatFailsToLoadIsReportedToTheServerWithItsSceneAndStack()
+		public void AMasterTableThatFailsToLoadIsReportedToTheServerWithItsSceneAndStack()
 		{
 			using (var run = new PlayerRun())
 			{

@@ -12,7 +12,7 @@ namespace Game.Tests
 		const string LIST = "_expedition_chara_list_obj/ExpeditionListOne(Clone)(Clone)@";
 
 		[Fact]
-		public void J25_MembersNotInADeckAreSentAwayAndReturnWithExpAndItems()
+		public void MembersNotInADeckAreSentAwayAndReturnWithExpAndItems()
 		{
 			using (var run = new PlayerRun())
 			{

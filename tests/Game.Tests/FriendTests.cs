@@ -17,7 +17,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J28_AnOwnerFoundByIdIsAskedAndWithdrawnARequestIsAcceptedAnotherRefusedAndTheFriendReleased()
+		public void AnOwnerFoundByIdIsAskedAndWithdrawnARequestIsAcceptedAnotherRefusedAndTheFriendReleased()
 		{
 			using (var run = new PlayerRun())
 			{

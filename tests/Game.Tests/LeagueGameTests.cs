@@ -22,7 +22,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J22_ASemiAutoMatchPlaysBothHalvesPostsItsResultAndTheSameSubmitPlaysTheSameMatch()
+		public void ASemiAutoMatchPlaysBothHalvesPostsItsResultAndTheSameSubmitPlaysTheSameMatch()
 		{
 			string[] commands = { "tap btn_semiauto", "tap gameStartSubmit/btn_gamestart", "wait 300", "screen", "wait 1800", "tap _button_next", "wait 300", "screen", "wait 4000", "screen" };
 			using (var run = new PlayerRun())
@@ -53,7 +53,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J22_InManualModeTheBallHoldersPanelChoosesThePassAndTheShot()
+		public void InManualModeTheBallHoldersPanelChoosesThePassAndTheShot()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -68,7 +68,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J22_TheTacticAndTheSpecialSwitchChangeAndASubstituteReservedInTheFirstHalfPlaysTheSecond()
+		public void TheTacticAndTheSpecialSwitchChangeAndASubstituteReservedInTheFirstHalfPlaysTheSecond()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -88,7 +88,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J22_TheFirstHalfGoesToTheHalftimeEditWhoseSubstituteKeptThroughTheShopComesOnInTheSecondHalf()
+		public void TheFirstHalfGoesToTheHalftimeEditWhoseSubstituteKeptThroughTheShopComesOnInTheSecondHalf()
 		{
 			using (var run = new PlayerRun())
 			{

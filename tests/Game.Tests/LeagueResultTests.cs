@@ -30,7 +30,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J24_ALastGameWonWithARentalShowsTheIncomeTheRewardsThePromotionAndAsksTheRentalOwnerOnce()
+		public void ALastGameWonWithARentalShowsTheIncomeTheRewardsThePromotionAndAsksTheRentalOwnerOnce()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
 			using (var player = new Player.Player(data, true))

@@ -28,7 +28,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J19_ADivisionShowsItsCostAndRewardsShortStaminaOpensTheStaminaDialogAndAnotherDivisionIsChallengedAfterAReset()
+		public void ADivisionShowsItsCostAndRewardsShortStaminaOpensTheStaminaDialogAndAnotherDivisionIsChallengedAfterAReset()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -58,7 +58,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J21_TheRentalTheModeAndTheCaptainAreChosenAndTheMatchIsSubmittedWithTheDeck()
+		public void TheRentalTheModeAndTheCaptainAreChosenAndTheMatchIsSubmittedWithTheDeck()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -81,7 +81,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J23_ASecondGameIsSkippedWithATicketAfterTheDivisionsPointsAreSummedAndItsResultLeadsBackWithTheNewPoints()
+		public void ASecondGameIsSkippedWithATicketAfterTheDivisionsPointsAreSummedAndItsResultLeadsBackWithTheNewPoints()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -106,7 +106,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J20_TheExhibitionsOpenTheDragonLeagueAFriendMatchRegistrationAndTheTeamBattle()
+		public void TheExhibitionsOpenTheDragonLeagueAFriendMatchRegistrationAndTheTeamBattle()
 		{
 			using (var run = new PlayerRun())
 			{

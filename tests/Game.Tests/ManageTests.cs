@@ -12,7 +12,7 @@ namespace Game.Tests
 		const string COMPANY = "_manage_detail/_left_area/manage_type(３つから１つを選択)/company/";
 
 		[Fact]
-		public void J26_ACompanyIsExtendedItsBuildShortenedAndACharacterPutInAsStaff()
+		public void ACompanyIsExtendedItsBuildShortenedAndACharacterPutInAsStaff()
 		{
 			using (var run = new PlayerRun())
 			{

@@ -15,7 +15,7 @@ namespace Game.Tests
 		const string STAMINA = "_yarukiInfo/";
 
 		[Fact]
-		public void J07_SpentStaminaIsBoughtBackWithTheHeartsThereAreAndRefusedWithoutHearts()
+		public void SpentStaminaIsBoughtBackWithTheHeartsThereAreAndRefusedWithoutHearts()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -41,7 +41,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J33_TheBgmVolumeAndTheMutedSeStayAfterLeavingAndARestart()
+		public void TheBgmVolumeAndTheMutedSeStayAfterLeavingAndARestart()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -78,7 +78,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J34_TheNoticesShowNewestFirstWithTheirLinesAndABannerOrLineThatNamesASceneOpensIt()
+		public void TheNoticesShowNewestFirstWithTheirLinesAndABannerOrLineThatNamesASceneOpensIt()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -98,7 +98,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J35_TheOtherMenuOpensTheContactPageTheTermsAndTheReviewWhichIsAskedNoMore()
+		public void TheOtherMenuOpensTheContactPageTheTermsAndTheReviewWhichIsAskedNoMore()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			var logs = new System.Collections.Generic.List<string>();
@@ -127,7 +127,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J36_TheGameRecordCountsTheMatchesByKindAndDayWithTheItemsAndSkillsHeld()
+		public void TheGameRecordCountsTheMatchesByKindAndDayWithTheItemsAndSkillsHeld()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			using (var player = new Player.Player(data, true))

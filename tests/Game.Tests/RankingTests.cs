@@ -26,7 +26,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J29_TheCharactersAreRankedByTheirFansAndACharacterShowsItsSupportersTheUsersOwnAndLastMonth()
+		public void TheCharactersAreRankedByTheirFansAndACharacterShowsItsSupportersTheUsersOwnAndLastMonth()
 		{
 			using (var run = WithFans())
 			{

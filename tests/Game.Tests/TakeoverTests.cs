@@ -20,7 +20,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J04_ATakeoverIdAndPasswordAreIssuedInTheOtherMenuRefusedInFullWidthOrUnconfirmedAndRenewed()
+		public void ATakeoverIdAndPasswordAreIssuedInTheOtherMenuRefusedInFullWidthOrUnconfirmedAndRenewed()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -44,7 +44,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J03_OnANewPhoneTheTakeoverBringsBackTheFirstUserAfterAWrongPasswordAndTheSocialLoginsFail()
+		public void OnANewPhoneTheTakeoverBringsBackTheFirstUserAfterAWrongPasswordAndTheSocialLoginsFail()
 		{
 			using (var run = new PlayerRun())
 			{

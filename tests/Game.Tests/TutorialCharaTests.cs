@@ -8,7 +8,7 @@ namespace Game.Tests
 		const string NAVI = "TutorialMain(Clone)/TutorialFocus(Clone)/tutorial_nav(Clone)/tutorial_nav_left(Clone)/_msg: ";
 
 		[Fact]
-		public void J32_AfterTheTutorialMatchTheCharaTutorialWalksTrainingPresentAndCostumeToTheLoginBonusOnce()
+		public void AfterTheTutorialMatchTheCharaTutorialWalksTrainingPresentAndCostumeToTheLoginBonusOnce()
 		{
 			using (var run = new PlayerRun())
 			{

@@ -10,7 +10,7 @@ namespace Game.Tests
 		const string NAVI = "TutorialNormalPlane(Clone)/tutorial_nav(Clone)/tutorial_nav_left(Clone)/_msg: ";
 
 		[Fact]
-		public void J32_WithoutTheSkipTheOpeningTutorialPlaysItsMatchByHandShowsItsResultStepsAndGoesOnToTheCharaTutorial()
+		public void WithoutTheSkipTheOpeningTutorialPlaysItsMatchByHandShowsItsResultStepsAndGoesOnToTheCharaTutorial()
 		{
 			using (var run = new PlayerRun())
 			{
@@ -42,7 +42,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J32_ASceneOverlayShowsItsStepsOneTapEachAndOnceItEndedNotAgain()
+		public void ASceneOverlayShowsItsStepsOneTapEachAndOnceItEndedNotAgain()
 		{
 			using (var run = new PlayerRun())
 			{

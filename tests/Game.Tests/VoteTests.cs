@@ -23,7 +23,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J30_FansBuyTicketsACharacterGetsTwoVotesTheRarityNarrowsAndTheResultsShowThisVoteAndTheLast()
+		public void FansBuyTicketsACharacterGetsTwoVotesTheRarityNarrowsAndTheResultsShowThisVoteAndTheLast()
 		{
 			using (var run = OnDay(20))
 			{
