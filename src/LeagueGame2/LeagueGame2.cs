@@ -657,7 +657,7 @@ namespace LeagueGame2 {
 					one["fan"] = chara.GetFan();
 					one["shoot"] = chara.GetShootCnt();
 					one["shoot_success"] = chara.GetShootSuccessCnt();
-					one["play_game"] = (int)chara.GetPlayGame();
+					one["play_game"] = chara.GetPlayGame();
 					one["field"] = System.Array.IndexOf(GetMyTeamAry(chara), chara);
 					one["exchange_order"] = chara.exchange_order;
 					one["exchange_bench"] = chara.exchange_bench;
