@@ -1563,8 +1563,7 @@ namespace League2Select
 			ButtonAction	challenge_btn_act	= ok_btn_obj.GetComponent<ButtonAction>() ;
 			challenge_btn_act.SetActionFunction( () => 
 				{
-					int		reset_league_id		= ( play_division_data_i != null ) ? play_division_data_i._league_id : division_data_m._league_id ;
-					StartCoroutine( tmp_DivisionChangeMsg( reset_league_id , msg_obj , division_data_m ) ) ;
+					StartCoroutine( tmp_DivisionChangeMsg( division_data_m._league_id , msg_obj , division_data_m ) ) ;
 				})  ;
 		}
 		public 			League2DivisionDataI							GetFindPlayDivisionDataI(int league_id)											// 現在積んでいるかチェック.
