@@ -113,14 +113,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>An item master row, as the master data load sets it.</summary>
-		static void Item(int a_item_id, int a_category, int a_effect, string a_ruby)
+		internal static void Item(int a_item_id, int a_category, int a_effect, string a_ruby)
 		{
 			ItemManager.SetItemData(new ItemManager.ItemData(new Dictionary<string, object> { { "item_id", a_item_id }, { "item_category", a_category }, { "item_name", a_ruby },
 				{ "item_ruby", a_ruby }, { "item_text", "" }, { "max_num", 99 }, { "effect", a_effect }, { "g_ball", 10 }, { "sort_no", 1 } }));
 		}
 
 		/// <summary>A server answer or master table as the game reads it.</summary>
-		static Dictionary<string, object> Json(string a_text)
+		internal static Dictionary<string, object> Json(string a_text)
 		{
 			return Common.JsonData2DictionaryEx(LitJson.JsonMapper.ToObject(a_text));
 		}

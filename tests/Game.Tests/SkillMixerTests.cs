@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using GameLib;
+using SkillMixer;
 using Xunit;
 
 namespace Game.Tests
@@ -59,6 +62,21 @@ namespace Game.Tests
 				Assert.Contains("_composition_dialog/_text_success_rate: 96%", output);
 				Assert.Contains("_composition_dialog/_obj_pay/_text_heart: 12", output);
 			}
+		}
+
+		[Fact]
+		public void TheOwnedCountSortPutsTheFewestFirstRisingAndTheMostFirstFalling()
+		{
+			GameRun.Reset();
+			var skills = new List<MixerSkillData>();
+			foreach (var (item_id, num) in new[] { (9301, 1), (9302, 6), (9303, 4) })
+			{
+				CharaRuleTests.Item(item_id, (int)ItemManager.CATEGORY.CHARA_SKILL, item_id, "");
+				skills.Add(new MixerSkillData { _num = num, _skill_data = new SkillData(CharaRuleTests.Json("{\"skill_id\":" + item_id + ",\"skill_category\":1,\"item_id\":" + item_id + "}")) });
+			}
+
+			Assert.Equal(new[] { 9301, 9303, 9302 }, SkillMixerSort.SortData(SkillMixerSort.SORT.NUM_ASC, skills));
+			Assert.Equal(new[] { 9302, 9303, 9301 }, SkillMixerSort.SortData(SkillMixerSort.SORT.NUM_DESC, skills));
 		}
 	}
 }

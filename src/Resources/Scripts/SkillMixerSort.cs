@@ -189,7 +189,7 @@ namespace SkillMixer
 									int val_a = (int)mixer_skill_data[a._item_id]._num;
 									int val_b = (int)mixer_skill_data[b._item_id]._num;
 								
-									int tVal = val_a - val_b;
+									int tVal = val_b - val_a;
 								
 									if( tVal > 0 )	
 									{
@@ -210,7 +210,7 @@ namespace SkillMixer
 									int val_a = (int)mixer_skill_data[a._item_id]._num;
 									int val_b = (int)mixer_skill_data[b._item_id]._num;
 											
-									int tVal = val_b - val_a;
+									int tVal = val_a - val_b;
 											
 									if( tVal > 0 )	
 									{
