@@ -270,8 +270,8 @@ namespace Ranking
 				Sprite sprite = Sprite.Create(tex, rect, new Vector2(0.5f, 0.5f));
 				_banner_img1.GetComponent<SpriteRenderer>().sprite = sprite;
 
-				_loaded_list[1] = true;
 			}
+			_loaded_list[1] = true;
 		}
 
 		private void onEndLoadImg_2( bool isSuccess,
@@ -291,8 +291,8 @@ namespace Ranking
 				Rect rect = new Rect(0, 0, tex.width, tex.height);
 				Sprite sprite = Sprite.Create(tex, rect, new Vector2(0.5f, 0.5f));
 				_banner_img2.GetComponent<SpriteRenderer>().sprite = sprite;
-				_loaded_list[2] = true;
 			}
+			_loaded_list[2] = true;
 		}
 
 		private void onEndLoadImg_3( bool isSuccess,
@@ -312,8 +312,8 @@ namespace Ranking
 				Rect rect = new Rect(0, 0, tex.width, tex.height);
 				Sprite sprite = Sprite.Create(tex, rect, new Vector2(0.5f, 0.5f));
 				_banner_img3.GetComponent<SpriteRenderer>().sprite = sprite;
-				_loaded_list[3] = true;
 			}
+			_loaded_list[3] = true;
 		}
 	}
 }
