@@ -168,7 +168,7 @@ namespace Expedition
 				pn.SetParam( _chara_data );
 
 				int current_stamina = _chara_data._stamina;
-				int max_stamina = _chara_data._stamina;
+				int max_stamina = _chara_data.GetParamMax( (int)StdChara.PARAM_TYPE.PARAM_STAMINA );
 				SetStaminaGauge( current_stamina , max_stamina );
 
 
