@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using GameLib;
 using Other;
@@ -77,6 +78,16 @@ namespace Game.Tests
 			Assert.Equal(3, game.GetCharaMasterData(1)._rarity);
 			Assert.Equal("Long Shot", game.GetSkillData(101)._skill_name);
 			Assert.Null(game.GetSkillData(102));
+		}
+
+		[Fact]
+		public void ARewardListKeepsTheCountOfEachEntryOfTheSameObject()
+		{
+			GameRun.Reset();
+			GameMgr game = GameMgr.GetInstance();
+			game.SetObjectData2(3, 0, null);
+
+			Assert.Equal(new[] { 100, 500 }, game.ConvertObjectDataList("3,0,100|3,0,500").Select(a_reward => a_reward._num));
 		}
 
 		[Fact]

@@ -2479,7 +2479,7 @@ namespace GameLib {
 			_object_data2_ary[a_type][a_id] = new ObjectData(a_type, a_id, data);
 		}
 
-		public ObjectData GetObjectData2(int a_type, int a_id, int a_num=-1, int a_extra=-1, long a_probability = 10000, bool a_clone_flg = false) 
+		public ObjectData GetObjectData2(int a_type, int a_id, int a_num=-1, int a_extra=-1, long a_probability = 10000, bool a_clone_flg = true) 
 		{
 			ObjectData obj = null;
 			bool override_item = false;
@@ -2584,7 +2584,7 @@ namespace GameLib {
 			return obj;
 		}
 
-		public List<ObjectData> ConvertObjectDataList(string a_object, bool a_clone_flg = false)
+		public List<ObjectData> ConvertObjectDataList(string a_object, bool a_clone_flg = true)
 		{
 			var obj_list=new List<ObjectData>();
 			List<string> splitList = Common.SplitText( a_object, "|" );
