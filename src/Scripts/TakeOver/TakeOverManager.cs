@@ -280,7 +280,7 @@ public class TakeOverManager : SingletonMonoBehaviour<TakeOverManager>
 
                 if (_takeover_pass != string.Empty)
                 {
-                    Rect _takeover_pass_chk_rect = a_scaler.GetRect(155, 340, 525, 50);
+                    Rect _takeover_pass_chk_rect = a_scaler.GetRect(155, 459, 525, 50);
                     _takeover_pass_chk = GUI.TextField(_takeover_pass_chk_rect, _takeover_pass_chk, 12, style);
                     //入力した内容が縦幅以上になった場合を修正
                     _takeover_pass_chk = a_scaler.SetNoLineBreakString(_takeover_pass_chk);
@@ -330,7 +330,7 @@ public class TakeOverManager : SingletonMonoBehaviour<TakeOverManager>
                 _takeover_pass = a_scaler.SetNoLineBreakString(_takeover_pass);
                 if (_takeover_pass != string.Empty)
                 {
-                    Rect _takeover_pass_chk_rect = a_scaler.GetRect(155, 340, 525, 50);
+                    Rect _takeover_pass_chk_rect = a_scaler.GetRect(155, 459, 525, 50);
                     _takeover_pass_chk = GUI.TextField(_takeover_pass_chk_rect, _takeover_pass_chk, 12, style);
                     //入力した内容が縦幅以上になった場合を修正
                     _takeover_pass_chk = a_scaler.SetNoLineBreakString(_takeover_pass_chk);
