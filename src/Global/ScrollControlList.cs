@@ -83,6 +83,14 @@ public class ScrollControlList : MonoBehaviour
 	}
 
 	/// <summary>
+	/// 列数
+	/// </summary>
+	public int GetCols()
+	{
+		return _cols;
+	}
+
+	/// <summary>
 	/// 行をリストの子にしてa_index番目の位置に置く
 	/// </summary>
 	public void SetObjectParam(ref GameObject a_obj, int a_index)
