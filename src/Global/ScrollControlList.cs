@@ -83,11 +83,11 @@ public class ScrollControlList : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 列数
+	/// リスト全体の行数（列数で折り返した数）
 	/// </summary>
-	public int GetCols()
+	public int GetListRows()
 	{
-		return _cols;
+		return (_num + _cols - 1) / _cols;
 	}
 
 	/// <summary>
@@ -214,8 +214,7 @@ public class ScrollControlList : MonoBehaviour
 	/// </summary>
 	private float GetScrollMax()
 	{
-		int rows = (_num + _cols - 1) / _cols;
-		return Mathf.Max(0f, (rows - _rows) * _height);
+		return Mathf.Max(0f, (GetListRows() - _rows) * _height);
 	}
 
 	/// <summary>

@@ -35,7 +35,7 @@ public class ScrollControlListBar : MonoBehaviour
 		{
 			return;
 		}
-		float scale = Mathf.Clamp01((float)_list.GetRows() / Mathf.Max(1, (_list.GetNum() + _list.GetCols() - 1) / _list.GetCols()));
+		float scale = Mathf.Clamp01((float)_list.GetRows() / Mathf.Max(1, _list.GetListRows()));
 		transform.localScale = new Vector3(_base_scale.x, _base_scale.y * scale, _base_scale.z);
 		SetBarActive(scale < 1f);
 	}
